@@ -1,0 +1,70 @@
+#if USE_UNI_LUA
+using LuaAPI = UniLua.Lua;
+using RealStatePtr = UniLua.ILuaState;
+using LuaCSFunction = UniLua.CSharpFunctionDelegate;
+#else
+using LuaAPI = XLua.LuaDLL.Lua;
+using RealStatePtr = System.IntPtr;
+using LuaCSFunction = XLua.LuaDLL.lua_CSFunction;
+#endif
+
+using XLua;
+
+
+namespace XLua.CSObjectWrap
+{
+    using Utils = XLua.Utils;
+    public class FairyGUIVertAlignTypeWrap 
+    {
+        public static void __Register(RealStatePtr L)
+        {
+			ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
+            System.Type type = typeof(FairyGUI.VertAlignType);
+			Utils.BeginObjectRegister(type, L, translator, 0, 0, 0, 0, -1);
+			
+			Utils.EndObjectRegister(type, L, translator, null, null, 
+			    null, null, null);
+
+            Utils.BeginClassRegister(type, L, null, 4, 0, 0);
+            
+			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Top", FairyGUI.VertAlignType.Top);
+			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Middle", FairyGUI.VertAlignType.Middle);
+			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Bottom", FairyGUI.VertAlignType.Bottom);
+			
+			
+			Utils.RegisterFunc(L, LuaIndexes.LUA_REGISTRYINDEX, "__CastFrom", __CastFrom);
+            Utils.EndClassRegister(type, L, translator);
+        }
+        
+		
+		[MonoPInvokeCallbackAttribute(typeof(LuaCSFunction))]
+        static int __CastFrom(RealStatePtr L)
+        {
+			ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
+			LuaTypes lua_type = LuaAPI.lua_type(L, 1);
+			if (lua_type == LuaTypes.LUA_TNUMBER)
+			{
+				translator.PushFairyGUIVertAlignType(L, (FairyGUI.VertAlignType)LuaAPI.xlua_tointeger(L, 1));
+			}
+            else if(lua_type == LuaTypes.LUA_TSTRING)
+            {
+                if (LuaAPI.xlua_is_eq_str(L, 1, "Top"))
+                    translator.PushFairyGUIVertAlignType(L, FairyGUI.VertAlignType.Top);
+                else if (LuaAPI.xlua_is_eq_str(L, 1, "Middle"))
+                    translator.PushFairyGUIVertAlignType(L, FairyGUI.VertAlignType.Middle);
+                else if (LuaAPI.xlua_is_eq_str(L, 1, "Bottom"))
+                    translator.PushFairyGUIVertAlignType(L, FairyGUI.VertAlignType.Bottom);
+                else 
+                    return LuaAPI.luaL_error(L, "invalid string for FairyGUI.VertAlignType!");
+            }
+			else
+			{
+				return LuaAPI.luaL_error(L, "invalid lua type for FairyGUI.VertAlignType! Expect number or string, got + " + lua_type);
+			}
+			
+            return 1;
+        }
+		
+		
+    }
+}

@@ -1,0 +1,745 @@
+namespace XLua
+{
+	using System;
+	using System.Reflection;
+	using LuaDLL = XLua.LuaDLL.Lua;
+	using BF = System.Reflection.BindingFlags;
+
+
+	/// <summary>
+	/// One instance wraps a single Lua function reference held in a given LuaEnv. Each
+	/// __Gen_Delegate_Imp method calls that function for one callback signature, following the same
+	/// steps every time. First it pushes the error handler, then the function, then the arguments
+	/// in parameter order. It then runs a protected call, turns any Lua error into an exception,
+	/// and restores the stack.
+	/// </summary>
+	public class DelegateBridge : DelegateBridgeBase
+{
+	/// <summary>
+	/// The list is empty, so lookups through it find no bridge instances.
+	/// </summary>
+	internal static DelegateBridge[] DelegateBridgeList = new DelegateBridge[] {
+		
+	};
+	public static bool Gen_Flag = false;
+	/// <summary>
+	/// The static constructor runs the first time the class is touched, so Gen_Flag reads true from
+	/// then on.
+	/// </summary>
+	static DelegateBridge()
+	{
+		Gen_Flag = true;
+	}
+	public DelegateBridge(int reference, LuaEnv luaenv) : base(reference, luaenv)
+	{
+	}
+	
+	public void __Gen_Delegate_Imp0()
+	{
+        IntPtr L = luaEnv.rawL;
+        // load_error_func pushes the error handler and returns its stack index. Every later index
+        // in these wrappers is taken relative to it: the Lua function sits at errFunc + 1, its
+        // arguments follow, and after the call any result starts at errFunc + 1. If the stack held
+        // 3 values on entry, the handler is at 4, the function at 5, and errFunc - 1 is 3, the
+        // original top.
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+		LuaDLL.lua_getref(L, luaReference);
+        
+        
+        // Zero arguments and zero results are requested, so any values the Lua function returns
+        // are dropped.
+        int __gen_error = LuaDLL.lua_pcall(L, 0, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            // A nonzero status means the Lua function raised an error. The stack top from before
+            // this call is passed so the error can be reported and the stack cut back before the
+            // exception leaves. Without this, the Lua error would be lost silently.
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        // Resetting the top to errFunc - 1 removes the handler and anything the call left behind.
+        // This returns the Lua stack to its size on entry, so repeated callbacks do not grow it.
+        // It must come after every read from the stack.
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public void __Gen_Delegate_Imp1(System.Single p0,System.Single p1)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+		LuaDLL.lua_getref(L, luaReference);
+        
+        // Lua numbers are doubles, so both floats are widened without loss.
+        LuaDLL.lua_pushnumber(L, p0);
+        LuaDLL.lua_pushnumber(L, p1);
+        
+        int __gen_error = LuaDLL.lua_pcall(L, 2, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public void __Gen_Delegate_Imp2(System.Int32 p0,System.Int32 p1)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+		LuaDLL.lua_getref(L, luaReference);
+        
+        // Int32 values fit in a Lua integer, so they arrive in the script as whole numbers.
+        LuaDLL.xlua_pushinteger(L, p0);
+        LuaDLL.xlua_pushinteger(L, p1);
+        
+        int __gen_error = LuaDLL.lua_pcall(L, 2, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public System.Boolean __Gen_Delegate_Imp3(System.Int32 p0)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+		LuaDLL.lua_getref(L, luaReference);
+        
+        LuaDLL.xlua_pushinteger(L, p0);
+        
+        // One result is requested, so the return value always lands at errFunc + 1 whatever the
+        // Lua function actually returned.
+        int __gen_error = LuaDLL.lua_pcall(L, 1, 1, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        
+        
+        // The result must be read before lua_settop, which would pop it. Because exactly one
+        // result was requested, a Lua function that returns nothing yields nil here, which reads
+        // as false. Only nil and false are false in Lua, so 0 or an empty string returned from Lua
+        // reads as true.
+        System.Boolean __gen_ret_temp = LuaDLL.lua_toboolean(L, errFunc + 1);
+        LuaDLL.lua_settop(L, errFunc - 1);
+        
+        
+        return __gen_ret_temp;
+	}
+	
+	public void __Gen_Delegate_Imp4(System.Object p0)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        var translator = luaEnv.translator;
+		LuaDLL.lua_getref(L, luaReference);
+        
+        // The parameter's static type is Object, so PushAny chooses the Lua representation from
+        // the value's runtime type.
+        translator.PushAny(L, p0);
+        
+        int __gen_error = LuaDLL.lua_pcall(L, 1, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public void __Gen_Delegate_Imp5(System.String p0,System.Object p1)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        var translator = luaEnv.translator;
+		LuaDLL.lua_getref(L, luaReference);
+        
+        LuaDLL.lua_pushstring(L, p0);
+        translator.PushAny(L, p1);
+        
+        int __gen_error = LuaDLL.lua_pcall(L, 2, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public void __Gen_Delegate_Imp6(System.Object p0,System.Object p1)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        var translator = luaEnv.translator;
+		LuaDLL.lua_getref(L, luaReference);
+        
+        translator.PushAny(L, p0);
+        translator.PushAny(L, p1);
+        
+        int __gen_error = LuaDLL.lua_pcall(L, 2, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public void __Gen_Delegate_Imp7(System.Object p0,System.Object p1,System.Object p2)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        var translator = luaEnv.translator;
+		LuaDLL.lua_getref(L, luaReference);
+        
+        translator.PushAny(L, p0);
+        translator.PushAny(L, p1);
+        translator.PushAny(L, p2);
+        
+        int __gen_error = LuaDLL.lua_pcall(L, 3, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public void __Gen_Delegate_Imp8(System.String p0)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+		LuaDLL.lua_getref(L, luaReference);
+        
+        LuaDLL.lua_pushstring(L, p0);
+        
+        int __gen_error = LuaDLL.lua_pcall(L, 1, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public void __Gen_Delegate_Imp9(BehaviorDesigner.Runtime.Behavior p0)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        var translator = luaEnv.translator;
+		LuaDLL.lua_getref(L, luaReference);
+        
+        // Push is used here rather than PushAny because the parameter has a concrete static type,
+        // so the overload for that type is chosen at compile time.
+        translator.Push(L, p0);
+        
+        int __gen_error = LuaDLL.lua_pcall(L, 1, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public void __Gen_Delegate_Imp10(UnityGameFramework.Runtime.EntityLogic p0,UnityEngine.Transform p1,System.Object p2)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        var translator = luaEnv.translator;
+		LuaDLL.lua_getref(L, luaReference);
+        
+        translator.Push(L, p0);
+        translator.Push(L, p1);
+        translator.PushAny(L, p2);
+        
+        int __gen_error = LuaDLL.lua_pcall(L, 3, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public void __Gen_Delegate_Imp11(System.Object p0,GameFramework.Event.GameEventArgs p1)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        var translator = luaEnv.translator;
+		LuaDLL.lua_getref(L, luaReference);
+        
+        translator.PushAny(L, p0);
+        translator.Push(L, p1);
+        
+        int __gen_error = LuaDLL.lua_pcall(L, 2, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public void __Gen_Delegate_Imp12(UnityGameFramework.Runtime.EntityLogic p0,System.Object p1)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        var translator = luaEnv.translator;
+		LuaDLL.lua_getref(L, luaReference);
+        
+        translator.Push(L, p0);
+        translator.PushAny(L, p1);
+        
+        int __gen_error = LuaDLL.lua_pcall(L, 2, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public void __Gen_Delegate_Imp13(System.String p0,System.Object p1,System.Single p2,System.Object p3)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        var translator = luaEnv.translator;
+		LuaDLL.lua_getref(L, luaReference);
+        
+        LuaDLL.lua_pushstring(L, p0);
+        translator.PushAny(L, p1);
+        // The float progress value is widened to a Lua number, placed between the two object
+        // arguments in the same order as the delegate's parameters.
+        LuaDLL.lua_pushnumber(L, p2);
+        translator.PushAny(L, p3);
+        
+        int __gen_error = LuaDLL.lua_pcall(L, 4, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public void __Gen_Delegate_Imp14(System.String p0,GameFramework.Resource.LoadResourceStatus p1,System.String p2,System.Object p3)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        var translator = luaEnv.translator;
+		LuaDLL.lua_getref(L, luaReference);
+        
+        LuaDLL.lua_pushstring(L, p0);
+        // The enum value goes through the translator's Push, not a plain integer push, so the
+        // script receives it in the translator's representation for that enum type.
+        translator.Push(L, p1);
+        LuaDLL.lua_pushstring(L, p2);
+        translator.PushAny(L, p3);
+        
+        int __gen_error = LuaDLL.lua_pcall(L, 4, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public void __Gen_Delegate_Imp15(System.String p0,System.Single p1,System.Object p2)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        var translator = luaEnv.translator;
+		LuaDLL.lua_getref(L, luaReference);
+        
+        LuaDLL.lua_pushstring(L, p0);
+        LuaDLL.lua_pushnumber(L, p1);
+        translator.PushAny(L, p2);
+        
+        int __gen_error = LuaDLL.lua_pcall(L, 3, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public void __Gen_Delegate_Imp16(System.String p0,System.String p1,System.Int32 p2,System.Int32 p3,System.Object p4)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        var translator = luaEnv.translator;
+		LuaDLL.lua_getref(L, luaReference);
+        
+        LuaDLL.lua_pushstring(L, p0);
+        LuaDLL.lua_pushstring(L, p1);
+        LuaDLL.xlua_pushinteger(L, p2);
+        LuaDLL.xlua_pushinteger(L, p3);
+        translator.PushAny(L, p4);
+        
+        int __gen_error = LuaDLL.lua_pcall(L, 5, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public void __Gen_Delegate_Imp17(System.String p0,System.String p1,UnityEngine.LogType p2)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        var translator = luaEnv.translator;
+		LuaDLL.lua_getref(L, luaReference);
+        
+        LuaDLL.lua_pushstring(L, p0);
+        LuaDLL.lua_pushstring(L, p1);
+        // LogType is an enum, so it is pushed through the translator like the resource status in
+        // __Gen_Delegate_Imp14.
+        translator.Push(L, p2);
+        
+        int __gen_error = LuaDLL.lua_pcall(L, 3, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public void __Gen_Delegate_Imp18(System.String p0,System.String p1,System.Object p2)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        var translator = luaEnv.translator;
+		LuaDLL.lua_getref(L, luaReference);
+        
+        LuaDLL.lua_pushstring(L, p0);
+        LuaDLL.lua_pushstring(L, p1);
+        translator.PushAny(L, p2);
+        
+        int __gen_error = LuaDLL.lua_pcall(L, 3, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public void __Gen_Delegate_Imp19(System.Int32 p0)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+		LuaDLL.lua_getref(L, luaReference);
+        
+        LuaDLL.xlua_pushinteger(L, p0);
+        
+        int __gen_error = LuaDLL.lua_pcall(L, 1, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public void __Gen_Delegate_Imp20(System.Int32 p0,System.Byte[] p1)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+		LuaDLL.lua_getref(L, luaReference);
+        
+        LuaDLL.xlua_pushinteger(L, p0);
+        // The byte array is pushed as a Lua string. Lua strings may hold arbitrary bytes,
+        // including zeros, so the payload reaches the script unchanged in content.
+        LuaDLL.lua_pushstring(L, p1);
+        
+        int __gen_error = LuaDLL.lua_pcall(L, 2, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public void __Gen_Delegate_Imp21(System.Int32 p0,System.String p1)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+		LuaDLL.lua_getref(L, luaReference);
+        
+        LuaDLL.xlua_pushinteger(L, p0);
+        LuaDLL.lua_pushstring(L, p1);
+        
+        int __gen_error = LuaDLL.lua_pcall(L, 2, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public void __Gen_Delegate_Imp22(FairyGUI.EventContext p0)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        var translator = luaEnv.translator;
+		LuaDLL.lua_getref(L, luaReference);
+        
+        translator.Push(L, p0);
+        
+        int __gen_error = LuaDLL.lua_pcall(L, 1, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public void __Gen_Delegate_Imp23(FairyGUI.GTweener p0)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        var translator = luaEnv.translator;
+		LuaDLL.lua_getref(L, luaReference);
+        
+        translator.Push(L, p0);
+        
+        int __gen_error = LuaDLL.lua_pcall(L, 1, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public void __Gen_Delegate_Imp24(System.Int32 p0,FairyGUI.GObject p1)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        var translator = luaEnv.translator;
+		LuaDLL.lua_getref(L, luaReference);
+        
+        LuaDLL.xlua_pushinteger(L, p0);
+        translator.Push(L, p1);
+        
+        int __gen_error = LuaDLL.lua_pcall(L, 2, 0, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        LuaDLL.lua_settop(L, errFunc - 1);
+	}
+	
+	public System.String __Gen_Delegate_Imp25(System.Int32 p0)
+	{
+        IntPtr L = luaEnv.rawL;
+        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+		LuaDLL.lua_getref(L, luaReference);
+        
+        LuaDLL.xlua_pushinteger(L, p0);
+        
+        // One result is requested, so Lua pads a missing return with nil and drops any extra
+        // returns.
+        int __gen_error = LuaDLL.lua_pcall(L, 1, 1, errFunc); 
+        if (__gen_error != 0)
+        {
+            luaEnv.ThrowExceptionFromError(errFunc - 1);
+        }
+        
+        
+        // The string is taken off the stack before lua_settop pops the value it came from. With
+        // one result requested, a function that returns nothing leaves nil in that slot.
+        System.String __gen_ret_temp = LuaDLL.lua_tostring(L, errFunc + 1);
+        LuaDLL.lua_settop(L, errFunc - 1);
+        
+        
+        return __gen_ret_temp;
+	}
+	
+	
+	/// <summary>
+	/// Maps a requested delegate type to the wrapper method with a matching signature. Matching is
+	/// by exact type equality, so a subclass or any type not listed here gets null, and the order
+	/// of the checks does not change the result. Several delegate types share one wrapper because
+	/// their parameter lists and return types are identical. For example, Action, TweenCallback and
+	/// the FairyGUI no-argument callbacks all bind to __Gen_Delegate_Imp0.
+	/// </summary>
+	public override Delegate GetDelegateByType(Type type)
+	{
+		// Action maps to the no-argument wrapper.
+		if (type == typeof(System.Action))
+		{
+			System.Action ret = new System.Action(__Gen_Delegate_Imp0);
+			return ret;
+		}
+		if (type == typeof(DG.Tweening.TweenCallback))
+		{
+			DG.Tweening.TweenCallback ret = new DG.Tweening.TweenCallback(__Gen_Delegate_Imp0);
+			return ret;
+		}
+		if (type == typeof(FairyGUI.EventCallback0))
+		{
+			FairyGUI.EventCallback0 ret = new FairyGUI.EventCallback0(__Gen_Delegate_Imp0);
+			return ret;
+		}
+		if (type == typeof(FairyGUI.GTweenCallback))
+		{
+			FairyGUI.GTweenCallback ret = new FairyGUI.GTweenCallback(__Gen_Delegate_Imp0);
+			return ret;
+		}
+		if (type == typeof(FairyGUI.UILoadCallback))
+		{
+			FairyGUI.UILoadCallback ret = new FairyGUI.UILoadCallback(__Gen_Delegate_Imp0);
+			return ret;
+		}
+		if (type == typeof(FairyGUI.PlayCompleteCallback))
+		{
+			FairyGUI.PlayCompleteCallback ret = new FairyGUI.PlayCompleteCallback(__Gen_Delegate_Imp0);
+			return ret;
+		}
+		if (type == typeof(FairyGUI.TransitionHook))
+		{
+			FairyGUI.TransitionHook ret = new FairyGUI.TransitionHook(__Gen_Delegate_Imp0);
+			return ret;
+		}
+		if (type == typeof(System.Action<System.Single,System.Single>))
+		{
+			System.Action<System.Single,System.Single> ret = new System.Action<System.Single,System.Single>(__Gen_Delegate_Imp1);
+			return ret;
+		}
+		if (type == typeof(System.Action<System.Int32,System.Int32>))
+		{
+			System.Action<System.Int32,System.Int32> ret = new System.Action<System.Int32,System.Int32>(__Gen_Delegate_Imp2);
+			return ret;
+		}
+		// This is the only entry here that returns a boolean. Its result follows the Lua truth
+		// rules described in __Gen_Delegate_Imp3.
+		if (type == typeof(System.Func<System.Int32,System.Boolean>))
+		{
+			System.Func<System.Int32,System.Boolean> ret = new System.Func<System.Int32,System.Boolean>(__Gen_Delegate_Imp3);
+			return ret;
+		}
+		if (type == typeof(System.Action<System.Object>))
+		{
+			System.Action<System.Object> ret = new System.Action<System.Object>(__Gen_Delegate_Imp4);
+			return ret;
+		}
+		if (type == typeof(FairyGUI.TimerCallback))
+		{
+			FairyGUI.TimerCallback ret = new FairyGUI.TimerCallback(__Gen_Delegate_Imp4);
+			return ret;
+		}
+		if (type == typeof(System.Action<System.String,System.Object>))
+		{
+			System.Action<System.String,System.Object> ret = new System.Action<System.String,System.Object>(__Gen_Delegate_Imp5);
+			return ret;
+		}
+		if (type == typeof(System.Action<System.Object,System.Object>))
+		{
+			System.Action<System.Object,System.Object> ret = new System.Action<System.Object,System.Object>(__Gen_Delegate_Imp6);
+			return ret;
+		}
+		if (type == typeof(System.Action<System.Object,System.Object,System.Object>))
+		{
+			System.Action<System.Object,System.Object,System.Object> ret = new System.Action<System.Object,System.Object,System.Object>(__Gen_Delegate_Imp7);
+			return ret;
+		}
+		if (type == typeof(System.Action<System.String>))
+		{
+			System.Action<System.String> ret = new System.Action<System.String>(__Gen_Delegate_Imp8);
+			return ret;
+		}
+		if (type == typeof(BehaviorDesigner.Runtime.Behavior.BehaviorHandler))
+		{
+			BehaviorDesigner.Runtime.Behavior.BehaviorHandler ret = new BehaviorDesigner.Runtime.Behavior.BehaviorHandler(__Gen_Delegate_Imp9);
+			return ret;
+		}
+		if (type == typeof(System.Action<UnityGameFramework.Runtime.EntityLogic,UnityEngine.Transform,System.Object>))
+		{
+			System.Action<UnityGameFramework.Runtime.EntityLogic,UnityEngine.Transform,System.Object> ret = new System.Action<UnityGameFramework.Runtime.EntityLogic,UnityEngine.Transform,System.Object>(__Gen_Delegate_Imp10);
+			return ret;
+		}
+		// EventHandler passes the sender as Object and the event args as the concrete
+		// GameEventArgs type, matching the push calls in __Gen_Delegate_Imp11.
+		if (type == typeof(System.EventHandler<GameFramework.Event.GameEventArgs>))
+		{
+			System.EventHandler<GameFramework.Event.GameEventArgs> ret = new System.EventHandler<GameFramework.Event.GameEventArgs>(__Gen_Delegate_Imp11);
+			return ret;
+		}
+		if (type == typeof(System.Action<UnityGameFramework.Runtime.EntityLogic,System.Object>))
+		{
+			System.Action<UnityGameFramework.Runtime.EntityLogic,System.Object> ret = new System.Action<UnityGameFramework.Runtime.EntityLogic,System.Object>(__Gen_Delegate_Imp12);
+			return ret;
+		}
+		if (type == typeof(GameFramework.Resource.LoadAssetSuccessCallback))
+		{
+			GameFramework.Resource.LoadAssetSuccessCallback ret = new GameFramework.Resource.LoadAssetSuccessCallback(__Gen_Delegate_Imp13);
+			return ret;
+		}
+		if (type == typeof(GameFramework.Resource.LoadAssetFailureCallback))
+		{
+			GameFramework.Resource.LoadAssetFailureCallback ret = new GameFramework.Resource.LoadAssetFailureCallback(__Gen_Delegate_Imp14);
+			return ret;
+		}
+		if (type == typeof(GameFramework.Resource.LoadAssetUpdateCallback))
+		{
+			GameFramework.Resource.LoadAssetUpdateCallback ret = new GameFramework.Resource.LoadAssetUpdateCallback(__Gen_Delegate_Imp15);
+			return ret;
+		}
+		// The scene load success and update delegates share the string, float, object shape of
+		// LoadAssetUpdateCallback, so all three use __Gen_Delegate_Imp15.
+		if (type == typeof(Game.Runtime.LoadSceneSuccess))
+		{
+			Game.Runtime.LoadSceneSuccess ret = new Game.Runtime.LoadSceneSuccess(__Gen_Delegate_Imp15);
+			return ret;
+		}
+		if (type == typeof(Game.Runtime.LoadSceneUpdate))
+		{
+			Game.Runtime.LoadSceneUpdate ret = new Game.Runtime.LoadSceneUpdate(__Gen_Delegate_Imp15);
+			return ret;
+		}
+		if (type == typeof(GameFramework.Resource.LoadAssetDependencyAssetCallback))
+		{
+			GameFramework.Resource.LoadAssetDependencyAssetCallback ret = new GameFramework.Resource.LoadAssetDependencyAssetCallback(__Gen_Delegate_Imp16);
+			return ret;
+		}
+		if (type == typeof(UnityEngine.Application.LogCallback))
+		{
+			UnityEngine.Application.LogCallback ret = new UnityEngine.Application.LogCallback(__Gen_Delegate_Imp17);
+			return ret;
+		}
+		if (type == typeof(Game.Runtime.LoadSceneFailure))
+		{
+			Game.Runtime.LoadSceneFailure ret = new Game.Runtime.LoadSceneFailure(__Gen_Delegate_Imp18);
+			return ret;
+		}
+		if (type == typeof(Game.Runtime.WebRequestExtensionStart))
+		{
+			Game.Runtime.WebRequestExtensionStart ret = new Game.Runtime.WebRequestExtensionStart(__Gen_Delegate_Imp19);
+			return ret;
+		}
+		if (type == typeof(Game.Runtime.WebRequestExtensionSuccess))
+		{
+			Game.Runtime.WebRequestExtensionSuccess ret = new Game.Runtime.WebRequestExtensionSuccess(__Gen_Delegate_Imp20);
+			return ret;
+		}
+		if (type == typeof(Game.Runtime.WebRequestExtensionFailure))
+		{
+			Game.Runtime.WebRequestExtensionFailure ret = new Game.Runtime.WebRequestExtensionFailure(__Gen_Delegate_Imp21);
+			return ret;
+		}
+		if (type == typeof(FairyGUI.EventCallback1))
+		{
+			FairyGUI.EventCallback1 ret = new FairyGUI.EventCallback1(__Gen_Delegate_Imp22);
+			return ret;
+		}
+		if (type == typeof(FairyGUI.GTweenCallback1))
+		{
+			FairyGUI.GTweenCallback1 ret = new FairyGUI.GTweenCallback1(__Gen_Delegate_Imp23);
+			return ret;
+		}
+		if (type == typeof(FairyGUI.ListItemRenderer))
+		{
+			FairyGUI.ListItemRenderer ret = new FairyGUI.ListItemRenderer(__Gen_Delegate_Imp24);
+			return ret;
+		}
+		if (type == typeof(FairyGUI.ListItemProvider))
+		{
+			// This is the only entry that returns a string, taken from the Lua function's single
+			// result.
+			FairyGUI.ListItemProvider ret = new FairyGUI.ListItemProvider(__Gen_Delegate_Imp25);
+			return ret;
+		}
+		// Types not listed above get null, so callers must handle a missing bridge themselves.
+		return null;
+	}
+}
+}
