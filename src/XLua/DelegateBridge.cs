@@ -2,7 +2,7 @@ namespace XLua
 {
 	using System;
 	using System.Reflection;
-	using LuaDLL = XLua.LuaDLL.Lua;
+	using LuaAPI = XLua.LuaDLL.Lua;
 	using BF = System.Reflection.BindingFlags;
 
 
@@ -42,13 +42,13 @@ namespace XLua
         // arguments follow, and after the call any result starts at errFunc + 1. If the stack held
         // 3 values on entry, the handler is at 4, the function at 5, and errFunc - 1 is 3, the
         // original top.
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
-		LuaDLL.lua_getref(L, luaReference);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
+		LuaAPI.lua_getref(L, luaReference);
         
         
         // Zero arguments and zero results are requested, so any values the Lua function returns
         // are dropped.
-        int __gen_error = LuaDLL.lua_pcall(L, 0, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 0, 0, errFunc); 
         if (__gen_error != 0)
         {
             // A nonzero status means the Lua function raised an error. The stack top from before
@@ -59,56 +59,56 @@ namespace XLua
         // Resetting the top to errFunc - 1 removes the handler and anything the call left behind.
         // This returns the Lua stack to its size on entry, so repeated callbacks do not grow it.
         // It must come after every read from the stack.
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public void __Gen_Delegate_Imp1(System.Single p0,System.Single p1)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
-		LuaDLL.lua_getref(L, luaReference);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
+		LuaAPI.lua_getref(L, luaReference);
         
         // Lua numbers are doubles, so both floats are widened without loss.
-        LuaDLL.lua_pushnumber(L, p0);
-        LuaDLL.lua_pushnumber(L, p1);
+        LuaAPI.lua_pushnumber(L, p0);
+        LuaAPI.lua_pushnumber(L, p1);
         
-        int __gen_error = LuaDLL.lua_pcall(L, 2, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 2, 0, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
         }
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public void __Gen_Delegate_Imp2(System.Int32 p0,System.Int32 p1)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
-		LuaDLL.lua_getref(L, luaReference);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
+		LuaAPI.lua_getref(L, luaReference);
         
         // Int32 values fit in a Lua integer, so they arrive in the script as whole numbers.
-        LuaDLL.xlua_pushinteger(L, p0);
-        LuaDLL.xlua_pushinteger(L, p1);
+        LuaAPI.xlua_pushinteger(L, p0);
+        LuaAPI.xlua_pushinteger(L, p1);
         
-        int __gen_error = LuaDLL.lua_pcall(L, 2, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 2, 0, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
         }
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public System.Boolean __Gen_Delegate_Imp3(System.Int32 p0)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
-		LuaDLL.lua_getref(L, luaReference);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
+		LuaAPI.lua_getref(L, luaReference);
         
-        LuaDLL.xlua_pushinteger(L, p0);
+        LuaAPI.xlua_pushinteger(L, p0);
         
         // One result is requested, so the return value always lands at errFunc + 1 whatever the
         // Lua function actually returned.
-        int __gen_error = LuaDLL.lua_pcall(L, 1, 1, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 1, 1, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
@@ -119,8 +119,8 @@ namespace XLua
         // result was requested, a Lua function that returns nothing yields nil here, which reads
         // as false. Only nil and false are false in Lua, so 0 or an empty string returned from Lua
         // reads as true.
-        System.Boolean __gen_ret_temp = LuaDLL.lua_toboolean(L, errFunc + 1);
-        LuaDLL.lua_settop(L, errFunc - 1);
+        System.Boolean __gen_ret_temp = LuaAPI.lua_toboolean(L, errFunc + 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
         
         
         return __gen_ret_temp;
@@ -129,406 +129,406 @@ namespace XLua
 	public void __Gen_Delegate_Imp4(System.Object p0)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
         var translator = luaEnv.translator;
-		LuaDLL.lua_getref(L, luaReference);
+		LuaAPI.lua_getref(L, luaReference);
         
         // The parameter's static type is Object, so PushAny chooses the Lua representation from
         // the value's runtime type.
         translator.PushAny(L, p0);
         
-        int __gen_error = LuaDLL.lua_pcall(L, 1, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 1, 0, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
         }
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public void __Gen_Delegate_Imp5(System.String p0,System.Object p1)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
         var translator = luaEnv.translator;
-		LuaDLL.lua_getref(L, luaReference);
+		LuaAPI.lua_getref(L, luaReference);
         
-        LuaDLL.lua_pushstring(L, p0);
+        LuaAPI.lua_pushstring(L, p0);
         translator.PushAny(L, p1);
         
-        int __gen_error = LuaDLL.lua_pcall(L, 2, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 2, 0, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
         }
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public void __Gen_Delegate_Imp6(System.Object p0,System.Object p1)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
         var translator = luaEnv.translator;
-		LuaDLL.lua_getref(L, luaReference);
+		LuaAPI.lua_getref(L, luaReference);
         
         translator.PushAny(L, p0);
         translator.PushAny(L, p1);
         
-        int __gen_error = LuaDLL.lua_pcall(L, 2, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 2, 0, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
         }
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public void __Gen_Delegate_Imp7(System.Object p0,System.Object p1,System.Object p2)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
         var translator = luaEnv.translator;
-		LuaDLL.lua_getref(L, luaReference);
+		LuaAPI.lua_getref(L, luaReference);
         
         translator.PushAny(L, p0);
         translator.PushAny(L, p1);
         translator.PushAny(L, p2);
         
-        int __gen_error = LuaDLL.lua_pcall(L, 3, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 3, 0, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
         }
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public void __Gen_Delegate_Imp8(System.String p0)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
-		LuaDLL.lua_getref(L, luaReference);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
+		LuaAPI.lua_getref(L, luaReference);
         
-        LuaDLL.lua_pushstring(L, p0);
+        LuaAPI.lua_pushstring(L, p0);
         
-        int __gen_error = LuaDLL.lua_pcall(L, 1, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 1, 0, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
         }
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public void __Gen_Delegate_Imp9(BehaviorDesigner.Runtime.Behavior p0)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
         var translator = luaEnv.translator;
-		LuaDLL.lua_getref(L, luaReference);
+		LuaAPI.lua_getref(L, luaReference);
         
         // Push is used here rather than PushAny because the parameter has a concrete static type,
         // so the overload for that type is chosen at compile time.
         translator.Push(L, p0);
         
-        int __gen_error = LuaDLL.lua_pcall(L, 1, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 1, 0, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
         }
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public void __Gen_Delegate_Imp10(UnityGameFramework.Runtime.EntityLogic p0,UnityEngine.Transform p1,System.Object p2)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
         var translator = luaEnv.translator;
-		LuaDLL.lua_getref(L, luaReference);
+		LuaAPI.lua_getref(L, luaReference);
         
         translator.Push(L, p0);
         translator.Push(L, p1);
         translator.PushAny(L, p2);
         
-        int __gen_error = LuaDLL.lua_pcall(L, 3, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 3, 0, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
         }
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public void __Gen_Delegate_Imp11(System.Object p0,GameFramework.Event.GameEventArgs p1)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
         var translator = luaEnv.translator;
-		LuaDLL.lua_getref(L, luaReference);
+		LuaAPI.lua_getref(L, luaReference);
         
         translator.PushAny(L, p0);
         translator.Push(L, p1);
         
-        int __gen_error = LuaDLL.lua_pcall(L, 2, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 2, 0, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
         }
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public void __Gen_Delegate_Imp12(UnityGameFramework.Runtime.EntityLogic p0,System.Object p1)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
         var translator = luaEnv.translator;
-		LuaDLL.lua_getref(L, luaReference);
+		LuaAPI.lua_getref(L, luaReference);
         
         translator.Push(L, p0);
         translator.PushAny(L, p1);
         
-        int __gen_error = LuaDLL.lua_pcall(L, 2, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 2, 0, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
         }
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public void __Gen_Delegate_Imp13(System.String p0,System.Object p1,System.Single p2,System.Object p3)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
         var translator = luaEnv.translator;
-		LuaDLL.lua_getref(L, luaReference);
+		LuaAPI.lua_getref(L, luaReference);
         
-        LuaDLL.lua_pushstring(L, p0);
+        LuaAPI.lua_pushstring(L, p0);
         translator.PushAny(L, p1);
         // The float progress value is widened to a Lua number, placed between the two object
         // arguments in the same order as the delegate's parameters.
-        LuaDLL.lua_pushnumber(L, p2);
+        LuaAPI.lua_pushnumber(L, p2);
         translator.PushAny(L, p3);
         
-        int __gen_error = LuaDLL.lua_pcall(L, 4, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 4, 0, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
         }
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public void __Gen_Delegate_Imp14(System.String p0,GameFramework.Resource.LoadResourceStatus p1,System.String p2,System.Object p3)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
         var translator = luaEnv.translator;
-		LuaDLL.lua_getref(L, luaReference);
+		LuaAPI.lua_getref(L, luaReference);
         
-        LuaDLL.lua_pushstring(L, p0);
+        LuaAPI.lua_pushstring(L, p0);
         // The enum value goes through the translator's Push, not a plain integer push, so the
         // script receives it in the translator's representation for that enum type.
         translator.Push(L, p1);
-        LuaDLL.lua_pushstring(L, p2);
+        LuaAPI.lua_pushstring(L, p2);
         translator.PushAny(L, p3);
         
-        int __gen_error = LuaDLL.lua_pcall(L, 4, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 4, 0, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
         }
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public void __Gen_Delegate_Imp15(System.String p0,System.Single p1,System.Object p2)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
         var translator = luaEnv.translator;
-		LuaDLL.lua_getref(L, luaReference);
+		LuaAPI.lua_getref(L, luaReference);
         
-        LuaDLL.lua_pushstring(L, p0);
-        LuaDLL.lua_pushnumber(L, p1);
+        LuaAPI.lua_pushstring(L, p0);
+        LuaAPI.lua_pushnumber(L, p1);
         translator.PushAny(L, p2);
         
-        int __gen_error = LuaDLL.lua_pcall(L, 3, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 3, 0, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
         }
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public void __Gen_Delegate_Imp16(System.String p0,System.String p1,System.Int32 p2,System.Int32 p3,System.Object p4)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
         var translator = luaEnv.translator;
-		LuaDLL.lua_getref(L, luaReference);
+		LuaAPI.lua_getref(L, luaReference);
         
-        LuaDLL.lua_pushstring(L, p0);
-        LuaDLL.lua_pushstring(L, p1);
-        LuaDLL.xlua_pushinteger(L, p2);
-        LuaDLL.xlua_pushinteger(L, p3);
+        LuaAPI.lua_pushstring(L, p0);
+        LuaAPI.lua_pushstring(L, p1);
+        LuaAPI.xlua_pushinteger(L, p2);
+        LuaAPI.xlua_pushinteger(L, p3);
         translator.PushAny(L, p4);
         
-        int __gen_error = LuaDLL.lua_pcall(L, 5, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 5, 0, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
         }
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public void __Gen_Delegate_Imp17(System.String p0,System.String p1,UnityEngine.LogType p2)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
         var translator = luaEnv.translator;
-		LuaDLL.lua_getref(L, luaReference);
+		LuaAPI.lua_getref(L, luaReference);
         
-        LuaDLL.lua_pushstring(L, p0);
-        LuaDLL.lua_pushstring(L, p1);
+        LuaAPI.lua_pushstring(L, p0);
+        LuaAPI.lua_pushstring(L, p1);
         // LogType is an enum, so it is pushed through the translator like the resource status in
         // __Gen_Delegate_Imp14.
         translator.Push(L, p2);
         
-        int __gen_error = LuaDLL.lua_pcall(L, 3, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 3, 0, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
         }
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public void __Gen_Delegate_Imp18(System.String p0,System.String p1,System.Object p2)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
         var translator = luaEnv.translator;
-		LuaDLL.lua_getref(L, luaReference);
+		LuaAPI.lua_getref(L, luaReference);
         
-        LuaDLL.lua_pushstring(L, p0);
-        LuaDLL.lua_pushstring(L, p1);
+        LuaAPI.lua_pushstring(L, p0);
+        LuaAPI.lua_pushstring(L, p1);
         translator.PushAny(L, p2);
         
-        int __gen_error = LuaDLL.lua_pcall(L, 3, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 3, 0, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
         }
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public void __Gen_Delegate_Imp19(System.Int32 p0)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
-		LuaDLL.lua_getref(L, luaReference);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
+		LuaAPI.lua_getref(L, luaReference);
         
-        LuaDLL.xlua_pushinteger(L, p0);
+        LuaAPI.xlua_pushinteger(L, p0);
         
-        int __gen_error = LuaDLL.lua_pcall(L, 1, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 1, 0, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
         }
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public void __Gen_Delegate_Imp20(System.Int32 p0,System.Byte[] p1)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
-		LuaDLL.lua_getref(L, luaReference);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
+		LuaAPI.lua_getref(L, luaReference);
         
-        LuaDLL.xlua_pushinteger(L, p0);
+        LuaAPI.xlua_pushinteger(L, p0);
         // The byte array is pushed as a Lua string. Lua strings may hold arbitrary bytes,
         // including zeros, so the payload reaches the script unchanged in content.
-        LuaDLL.lua_pushstring(L, p1);
+        LuaAPI.lua_pushstring(L, p1);
         
-        int __gen_error = LuaDLL.lua_pcall(L, 2, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 2, 0, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
         }
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public void __Gen_Delegate_Imp21(System.Int32 p0,System.String p1)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
-		LuaDLL.lua_getref(L, luaReference);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
+		LuaAPI.lua_getref(L, luaReference);
         
-        LuaDLL.xlua_pushinteger(L, p0);
-        LuaDLL.lua_pushstring(L, p1);
+        LuaAPI.xlua_pushinteger(L, p0);
+        LuaAPI.lua_pushstring(L, p1);
         
-        int __gen_error = LuaDLL.lua_pcall(L, 2, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 2, 0, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
         }
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public void __Gen_Delegate_Imp22(FairyGUI.EventContext p0)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
         var translator = luaEnv.translator;
-		LuaDLL.lua_getref(L, luaReference);
+		LuaAPI.lua_getref(L, luaReference);
         
         translator.Push(L, p0);
         
-        int __gen_error = LuaDLL.lua_pcall(L, 1, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 1, 0, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
         }
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public void __Gen_Delegate_Imp23(FairyGUI.GTweener p0)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
         var translator = luaEnv.translator;
-		LuaDLL.lua_getref(L, luaReference);
+		LuaAPI.lua_getref(L, luaReference);
         
         translator.Push(L, p0);
         
-        int __gen_error = LuaDLL.lua_pcall(L, 1, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 1, 0, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
         }
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public void __Gen_Delegate_Imp24(System.Int32 p0,FairyGUI.GObject p1)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
         var translator = luaEnv.translator;
-		LuaDLL.lua_getref(L, luaReference);
+		LuaAPI.lua_getref(L, luaReference);
         
-        LuaDLL.xlua_pushinteger(L, p0);
+        LuaAPI.xlua_pushinteger(L, p0);
         translator.Push(L, p1);
         
-        int __gen_error = LuaDLL.lua_pcall(L, 2, 0, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 2, 0, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
         }
-        LuaDLL.lua_settop(L, errFunc - 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
 	}
 	
 	public System.String __Gen_Delegate_Imp25(System.Int32 p0)
 	{
         IntPtr L = luaEnv.rawL;
-        int errFunc = LuaDLL.load_error_func(L, errorFuncRef);
-		LuaDLL.lua_getref(L, luaReference);
+        int errFunc = LuaAPI.load_error_func(L, errorFuncRef);
+		LuaAPI.lua_getref(L, luaReference);
         
-        LuaDLL.xlua_pushinteger(L, p0);
+        LuaAPI.xlua_pushinteger(L, p0);
         
         // One result is requested, so Lua pads a missing return with nil and drops any extra
         // returns.
-        int __gen_error = LuaDLL.lua_pcall(L, 1, 1, errFunc); 
+        int __gen_error = LuaAPI.lua_pcall(L, 1, 1, errFunc); 
         if (__gen_error != 0)
         {
             luaEnv.ThrowExceptionFromError(errFunc - 1);
@@ -537,8 +537,8 @@ namespace XLua
         
         // The string is taken off the stack before lua_settop pops the value it came from. With
         // one result requested, a function that returns nothing leaves nil in that slot.
-        System.String __gen_ret_temp = LuaDLL.lua_tostring(L, errFunc + 1);
-        LuaDLL.lua_settop(L, errFunc - 1);
+        System.String __gen_ret_temp = LuaAPI.lua_tostring(L, errFunc + 1);
+        LuaAPI.lua_settop(L, errFunc - 1);
         
         
         return __gen_ret_temp;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityGameFramework.Runtime;
 using GameFramework;
 using GameFramework.Entity;
-using CSharpExtension;
 using BehaviorDesigner.Runtime;
 
 namespace Game.Runtime

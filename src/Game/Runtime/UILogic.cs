@@ -9,12 +9,10 @@ using FairyGUI;
 using LitJson;
 using Game.Runtime;
 using GameFramework.Event;
-using SceneSpaceStationTest.Runtime;
 using XLua;
 using UnityEngine.Networking;
 using System.Collections;
 using UnityEngine.Video;
-using UnityGameFramework.Runtime.NPBehave;
 using System.Linq;
 
 namespace Game.Runtime

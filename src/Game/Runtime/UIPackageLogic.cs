@@ -1,6 +1,5 @@
 using FairyGUI;
 using GameFramework.Event;
-using SceneSpaceStationTest.Runtime;
 using UnityEngine;
 using UnityGameFramework.Runtime;
 using XLua;

@@ -23,29 +23,29 @@ namespace XLua.CSObjectWrap
 			// Each name registered here is the Lua-side method name. A script call such as
 			// tree:SetVariableInt("hp", 5) puts the tree at stack index 1, the name at 2 and the
 			// value at 3.
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "SetVariableGameObjectList", _m_SetVariableGameObjectList);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "SetVariableGameObject", _m_SetVariableGameObject);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "SetVariableEntityData", _m_SetVariableEntityData);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "SetVariableEntityDataList", _m_SetVariableEntityDataList);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "SetVariableString", _m_SetVariableString);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "SetVariableStringList", _m_SetVariableStringList);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "SetVariableInt", _m_SetVariableInt);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "GetVariableInt", _m_GetVariableInt);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "SetVariableIntList", _m_SetVariableIntList);
-            Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "SetVariableFloat", _m_SetVariableFloat);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "SetVariableBool", _m_SetVariableBool);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "GetVariableBool", _m_GetVariableBool);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "SetVariableUserData", _m_SetVariableUserData);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "SetVariableBehaviorData", _m_SetVariableBehaviorData);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "SetVariableBehaviorDataList", _m_SetVariableBehaviorDataList);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "SetVariableVector3", _m_SetVariableVector3);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "GetVariableVector3", _m_GetVariableVector3);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "SetVariableSkillResultList", _m_SetVariableSkillResultList);
-            Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "RegisterOnEvent", _m_RegisterOnEvent);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "RegisterOnEventTwo", _m_RegisterOnEventTwo);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "SendObjectEvent", _m_SendObjectEvent);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "UnRegisterOnEvent", _m_UnRegisterOnEvent);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "MergeVariables", _m_MergeVariables);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetVariableGameObjectList", _m_SetVariableGameObjectList);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetVariableGameObject", _m_SetVariableGameObject);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetVariableEntityData", _m_SetVariableEntityData);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetVariableEntityDataList", _m_SetVariableEntityDataList);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetVariableString", _m_SetVariableString);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetVariableStringList", _m_SetVariableStringList);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetVariableInt", _m_SetVariableInt);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetVariableInt", _m_GetVariableInt);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetVariableIntList", _m_SetVariableIntList);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetVariableFloat", _m_SetVariableFloat);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetVariableBool", _m_SetVariableBool);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetVariableBool", _m_GetVariableBool);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetVariableUserData", _m_SetVariableUserData);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetVariableBehaviorData", _m_SetVariableBehaviorData);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetVariableBehaviorDataList", _m_SetVariableBehaviorDataList);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetVariableVector3", _m_SetVariableVector3);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetVariableVector3", _m_GetVariableVector3);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetVariableSkillResultList", _m_SetVariableSkillResultList);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "RegisterOnEvent", _m_RegisterOnEvent);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "RegisterOnEventTwo", _m_RegisterOnEventTwo);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "SendObjectEvent", _m_SendObjectEvent);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "UnRegisterOnEvent", _m_UnRegisterOnEvent);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "MergeVariables", _m_MergeVariables);
 			
             // No getters, setters or metamethods are passed, so scripts see only the methods
             // registered above and no fields or properties.

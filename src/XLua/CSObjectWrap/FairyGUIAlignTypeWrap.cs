@@ -27,12 +27,12 @@ namespace XLua.CSObjectWrap
 
             Utils.BeginClassRegister(type, L, null, 4, 0, 0);
             
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Left", FairyGUI.AlignType.Left);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Center", FairyGUI.AlignType.Center);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Right", FairyGUI.AlignType.Right);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Left", FairyGUI.AlignType.Left);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Center", FairyGUI.AlignType.Center);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Right", FairyGUI.AlignType.Right);
 			
 			
-			Utils.RegisterFunc(L, LuaIndexes.LUA_REGISTRYINDEX, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             Utils.EndClassRegister(type, L, translator);
         }
         

@@ -27,15 +27,15 @@ namespace XLua.CSObjectWrap
 
             Utils.BeginClassRegister(type, L, null, 7, 0, 0);
             
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "None", FairyGUI.FillType.None);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Scale", FairyGUI.FillType.Scale);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "ScaleMatchHeight", FairyGUI.FillType.ScaleMatchHeight);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "ScaleMatchWidth", FairyGUI.FillType.ScaleMatchWidth);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "ScaleFree", FairyGUI.FillType.ScaleFree);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "ScaleNoBorder", FairyGUI.FillType.ScaleNoBorder);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "None", FairyGUI.FillType.None);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Scale", FairyGUI.FillType.Scale);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "ScaleMatchHeight", FairyGUI.FillType.ScaleMatchHeight);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "ScaleMatchWidth", FairyGUI.FillType.ScaleMatchWidth);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "ScaleFree", FairyGUI.FillType.ScaleFree);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "ScaleNoBorder", FairyGUI.FillType.ScaleNoBorder);
 			
 			
-			Utils.RegisterFunc(L, LuaIndexes.LUA_REGISTRYINDEX, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             Utils.EndClassRegister(type, L, translator);
         }
         

@@ -28,26 +28,26 @@ namespace XLua.CSObjectWrap
 
             Utils.BeginClassRegister(type, L, null, 18, 0, 0);
             
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Image", FairyGUI.ObjectType.Image);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "MovieClip", FairyGUI.ObjectType.MovieClip);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Swf", FairyGUI.ObjectType.Swf);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Graph", FairyGUI.ObjectType.Graph);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Loader", FairyGUI.ObjectType.Loader);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Group", FairyGUI.ObjectType.Group);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Text", FairyGUI.ObjectType.Text);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "RichText", FairyGUI.ObjectType.RichText);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "InputText", FairyGUI.ObjectType.InputText);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Component", FairyGUI.ObjectType.Component);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "List", FairyGUI.ObjectType.List);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Label", FairyGUI.ObjectType.Label);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Button", FairyGUI.ObjectType.Button);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "ComboBox", FairyGUI.ObjectType.ComboBox);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "ProgressBar", FairyGUI.ObjectType.ProgressBar);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Slider", FairyGUI.ObjectType.Slider);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "ScrollBar", FairyGUI.ObjectType.ScrollBar);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Image", FairyGUI.ObjectType.Image);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "MovieClip", FairyGUI.ObjectType.MovieClip);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Swf", FairyGUI.ObjectType.Swf);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Graph", FairyGUI.ObjectType.Graph);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Loader", FairyGUI.ObjectType.Loader);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Group", FairyGUI.ObjectType.Group);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Text", FairyGUI.ObjectType.Text);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "RichText", FairyGUI.ObjectType.RichText);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "InputText", FairyGUI.ObjectType.InputText);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Component", FairyGUI.ObjectType.Component);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "List", FairyGUI.ObjectType.List);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Label", FairyGUI.ObjectType.Label);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Button", FairyGUI.ObjectType.Button);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "ComboBox", FairyGUI.ObjectType.ComboBox);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "ProgressBar", FairyGUI.ObjectType.ProgressBar);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Slider", FairyGUI.ObjectType.Slider);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "ScrollBar", FairyGUI.ObjectType.ScrollBar);
 			
 			
-			Utils.RegisterFunc(L, LuaIndexes.LUA_REGISTRYINDEX, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             Utils.EndClassRegister(type, L, translator);
         }
         

@@ -27,12 +27,12 @@ namespace XLua.CSObjectWrap
 
             Utils.BeginClassRegister(type, L, null, 4, 0, 0);
             
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Visible", FairyGUI.OverflowType.Visible);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Hidden", FairyGUI.OverflowType.Hidden);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Scroll", FairyGUI.OverflowType.Scroll);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Visible", FairyGUI.OverflowType.Visible);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Hidden", FairyGUI.OverflowType.Hidden);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Scroll", FairyGUI.OverflowType.Scroll);
 			
 			
-			Utils.RegisterFunc(L, LuaIndexes.LUA_REGISTRYINDEX, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             Utils.EndClassRegister(type, L, translator);
         }
         

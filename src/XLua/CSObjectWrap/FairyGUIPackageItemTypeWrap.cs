@@ -27,18 +27,18 @@ namespace XLua.CSObjectWrap
 
             Utils.BeginClassRegister(type, L, null, 10, 0, 0);
             
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Image", FairyGUI.PackageItemType.Image);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "MovieClip", FairyGUI.PackageItemType.MovieClip);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Sound", FairyGUI.PackageItemType.Sound);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Component", FairyGUI.PackageItemType.Component);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Atlas", FairyGUI.PackageItemType.Atlas);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Font", FairyGUI.PackageItemType.Font);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Swf", FairyGUI.PackageItemType.Swf);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Misc", FairyGUI.PackageItemType.Misc);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Unknown", FairyGUI.PackageItemType.Unknown);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Image", FairyGUI.PackageItemType.Image);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "MovieClip", FairyGUI.PackageItemType.MovieClip);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Sound", FairyGUI.PackageItemType.Sound);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Component", FairyGUI.PackageItemType.Component);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Atlas", FairyGUI.PackageItemType.Atlas);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Font", FairyGUI.PackageItemType.Font);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Swf", FairyGUI.PackageItemType.Swf);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Misc", FairyGUI.PackageItemType.Misc);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Unknown", FairyGUI.PackageItemType.Unknown);
 			
 			
-			Utils.RegisterFunc(L, LuaIndexes.LUA_REGISTRYINDEX, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             Utils.EndClassRegister(type, L, translator);
         }
         

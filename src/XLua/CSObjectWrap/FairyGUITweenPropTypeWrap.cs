@@ -27,26 +27,26 @@ namespace XLua.CSObjectWrap
 
             Utils.BeginClassRegister(type, L, null, 18, 0, 0);
             
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "None", FairyGUI.TweenPropType.None);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "X", FairyGUI.TweenPropType.X);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Y", FairyGUI.TweenPropType.Y);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Z", FairyGUI.TweenPropType.Z);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "XY", FairyGUI.TweenPropType.XY);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Position", FairyGUI.TweenPropType.Position);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Width", FairyGUI.TweenPropType.Width);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Height", FairyGUI.TweenPropType.Height);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Size", FairyGUI.TweenPropType.Size);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "ScaleX", FairyGUI.TweenPropType.ScaleX);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "ScaleY", FairyGUI.TweenPropType.ScaleY);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Scale", FairyGUI.TweenPropType.Scale);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Rotation", FairyGUI.TweenPropType.Rotation);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "RotationX", FairyGUI.TweenPropType.RotationX);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "RotationY", FairyGUI.TweenPropType.RotationY);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Alpha", FairyGUI.TweenPropType.Alpha);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Progress", FairyGUI.TweenPropType.Progress);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "None", FairyGUI.TweenPropType.None);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "X", FairyGUI.TweenPropType.X);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Y", FairyGUI.TweenPropType.Y);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Z", FairyGUI.TweenPropType.Z);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "XY", FairyGUI.TweenPropType.XY);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Position", FairyGUI.TweenPropType.Position);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Width", FairyGUI.TweenPropType.Width);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Height", FairyGUI.TweenPropType.Height);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Size", FairyGUI.TweenPropType.Size);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "ScaleX", FairyGUI.TweenPropType.ScaleX);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "ScaleY", FairyGUI.TweenPropType.ScaleY);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Scale", FairyGUI.TweenPropType.Scale);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Rotation", FairyGUI.TweenPropType.Rotation);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "RotationX", FairyGUI.TweenPropType.RotationX);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "RotationY", FairyGUI.TweenPropType.RotationY);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Alpha", FairyGUI.TweenPropType.Alpha);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Progress", FairyGUI.TweenPropType.Progress);
 			
 			
-			Utils.RegisterFunc(L, LuaIndexes.LUA_REGISTRYINDEX, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             Utils.EndClassRegister(type, L, translator);
         }
         

@@ -27,12 +27,12 @@ namespace XLua.CSObjectWrap
 
             Utils.BeginClassRegister(type, L, null, 4, 0, 0);
             
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Top", FairyGUI.VertAlignType.Top);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Middle", FairyGUI.VertAlignType.Middle);
-			Utils.RegisterObject(L, translator, LuaIndexes.LUA_REGISTRYINDEX, "Bottom", FairyGUI.VertAlignType.Bottom);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Top", FairyGUI.VertAlignType.Top);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Middle", FairyGUI.VertAlignType.Middle);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Bottom", FairyGUI.VertAlignType.Bottom);
 			
 			
-			Utils.RegisterFunc(L, LuaIndexes.LUA_REGISTRYINDEX, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             Utils.EndClassRegister(type, L, translator);
         }
         

@@ -18,7 +18,7 @@ namespace XLua.CSObjectWrap
             // the RegisterFunc calls below; add a member and the matching count has to grow with
             // it.
             Utils.BeginObjectRegister(type, L, translator, 0, 1, 1, 1, -1);
-            Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "GetEnterEntityList", _m_GetEnterEntityList);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetEnterEntityList", _m_GetEnterEntityList);
 			
 			Utils.RegisterFunc(L, Utils.GETTER_IDX, "enterEntityList", _g_get_enterEntityList);
             Utils.RegisterFunc(L, Utils.SETTER_IDX, "enterEntityList", _s_set_enterEntityList);

@@ -15,7 +15,7 @@ namespace XLua.CSObjectWrap
             // One method, two getters (bytes, Id) and one setter (bytes); Id has no setter, so Lua
             // can read it but never assign it.
             Utils.BeginObjectRegister(type, L, translator, 0, 1, 2, 1, -1);
-            Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "Clear", _m_Clear);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Clear", _m_Clear);
 			
 			Utils.RegisterFunc(L, Utils.GETTER_IDX, "bytes", _g_get_bytes);
             Utils.RegisterFunc(L, Utils.GETTER_IDX, "Id", _g_get_Id);

@@ -3,7 +3,6 @@ namespace XLua.CSObjectWrap
     using System;
     using UnityEngine.Audio;
     using UnityEngine;
-    using UnityGameFramework.Extension;
     using UnityGameFramework.Runtime;
 
     /// <summary>

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Game.Runtime
+{
+    public static class YieldHelper
+    {
+        public static readonly WaitForEndOfFrame EndOfFrame = new WaitForEndOfFrame();
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using Example;
+using Game.Runtime;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class StartTests : IDisposable
+    {
+        public StartTests()
+        {
+            Engine.Reset();
+        }
+
+        public void Dispose()
+        {
+            Engine.Reset();
+        }
+
+        [Fact]
+        public void StartReachesEditorModeWithLoadingScreenAndGroups()
+        {
+            UnityEngine.Application.version = "1.2.3";
+            StartScene.Build(StartScene.FindExampleRoot());
+            bool reached = false;
+            for (int i = 0; i < 20 && !reached; i++)
+            {
+                Engine.Step();
+                reached = ClientApp.Procedure != null && ClientApp.Procedure.CurrentProcedure is ProcedureEditorMode;
+            }
+            Assert.True(reached);
+            Assert.Equal("ver.1_2_3", LoadingUILogic.Instance.MainWin.asCom.GetChild("ver").text);
+            foreach (string group in new[] { "Package", "UI", "Main", "Box", "WaitBox", "HeadBar", "Border", "Broadcast", "Tips", "Guide", "Cloud" })
+            {
+                Assert.True(ClientApp.UI.HasUIGroup(group), group);
+            }
+            foreach (string group in new[] { "ShowActor2", "ShowActor", "Player", "Camera", "Monster", "Equip", "Effect", "UIEffect", "Pet", "TDPet", "TDMonster", "Light", "MainCamera", "loadingModel" })
+            {
+                Assert.True(ClientApp.Entity.HasEntityGroup(group), group);
+            }
+        }
+    }
+}
