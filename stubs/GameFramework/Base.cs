@@ -36,19 +36,6 @@ namespace GameFramework
             return new T();
         }
 
-        public static IReference Acquire(Type referenceType)
-        {
-            lock (s_Pools)
-            {
-                Stack<IReference> pool;
-                if (s_Pools.TryGetValue(referenceType, out pool) && pool.Count > 0)
-                {
-                    return pool.Pop();
-                }
-            }
-            return (IReference)Activator.CreateInstance(referenceType);
-        }
-
         /// <summary>
         /// Clears the reference and keeps it for the next Acquire of its type.
         /// </summary>
@@ -71,15 +58,6 @@ namespace GameFramework
                 {
                     pool.Push(reference);
                 }
-            }
-        }
-
-        public static int GetUnusedCount(Type referenceType)
-        {
-            lock (s_Pools)
-            {
-                Stack<IReference> pool;
-                return s_Pools.TryGetValue(referenceType, out pool) ? pool.Count : 0;
             }
         }
 
@@ -127,11 +105,6 @@ namespace GameFramework
         }
 
         private static ILogHelper s_LogHelper;
-
-        public static ILogHelper LogHelper
-        {
-            get { return s_LogHelper; }
-        }
 
         public static void SetLogHelper(ILogHelper logHelper)
         {

@@ -22,17 +22,6 @@ namespace GameFramework.Event
             get { return 100; }
         }
 
-        public int EventCount
-        {
-            get { lock (m_Events) { return m_Events.Count; } }
-        }
-
-        public int Count(int id)
-        {
-            List<EventHandler<GameEventArgs>> handlers;
-            return m_Handlers.TryGetValue(id, out handlers) ? handlers.Count : 0;
-        }
-
         public bool Check(int id, EventHandler<GameEventArgs> handler)
         {
             List<EventHandler<GameEventArgs>> handlers;

@@ -10,8 +10,6 @@ namespace GameFramework.Fsm
 
         T Owner { get; }
 
-        int FsmStateCount { get; }
-
         bool IsRunning { get; }
 
         bool IsDestroyed { get; }
@@ -20,23 +18,13 @@ namespace GameFramework.Fsm
 
         float CurrentStateTime { get; }
 
-        void Start<TState>() where TState : FsmState<T>;
-
         void Start(Type stateType);
 
-        bool HasState<TState>() where TState : FsmState<T>;
-
-        TState GetState<TState>() where TState : FsmState<T>;
-
         FsmState<T> GetState(Type stateType);
-
-        FsmState<T>[] GetAllStates();
 
         bool HasData(string name);
 
         TData GetData<TData>(string name);
-
-        object GetData(string name);
 
         void SetData<TData>(string name, TData data);
 
@@ -104,8 +92,6 @@ namespace GameFramework.Fsm
 
         public abstract bool IsDestroyed { get; }
 
-        public abstract string CurrentStateName { get; }
-
         internal abstract void Update(float elapseSeconds, float realElapseSeconds);
 
         internal abstract void Shutdown();
@@ -163,22 +149,13 @@ namespace GameFramework.Fsm
 
         public override Type OwnerType { get { return typeof(T); } }
 
-        public int FsmStateCount { get { return m_States.Count; } }
-
         public override bool IsRunning { get { return m_CurrentState != null; } }
 
         public override bool IsDestroyed { get { return m_IsDestroyed; } }
 
         public FsmState<T> CurrentState { get { return m_CurrentState; } }
 
-        public override string CurrentStateName { get { return m_CurrentState != null ? m_CurrentState.GetType().FullName : null; } }
-
         public float CurrentStateTime { get { return m_CurrentStateTime; } }
-
-        public void Start<TState>() where TState : FsmState<T>
-        {
-            Start(typeof(TState));
-        }
 
         public void Start(Type stateType)
         {
@@ -200,25 +177,10 @@ namespace GameFramework.Fsm
             m_CurrentState.InternalEnter(this);
         }
 
-        public bool HasState<TState>() where TState : FsmState<T>
-        {
-            return m_States.ContainsKey(typeof(TState));
-        }
-
-        public TState GetState<TState>() where TState : FsmState<T>
-        {
-            return (TState)GetState(typeof(TState));
-        }
-
         public FsmState<T> GetState(Type stateType)
         {
             FsmState<T> state;
             return stateType != null && m_States.TryGetValue(stateType, out state) ? state : null;
-        }
-
-        public FsmState<T>[] GetAllStates()
-        {
-            return m_StateOrder.ToArray();
         }
 
         public bool HasData(string name)
@@ -230,12 +192,6 @@ namespace GameFramework.Fsm
         {
             object data;
             return m_Datas.TryGetValue(name, out data) && data is TData ? (TData)data : default(TData);
-        }
-
-        public object GetData(string name)
-        {
-            object data;
-            return m_Datas.TryGetValue(name, out data) ? data : null;
         }
 
         public void SetData<TData>(string name, TData data)
@@ -308,11 +264,6 @@ namespace GameFramework.Fsm
             get { return 1; }
         }
 
-        public int Count
-        {
-            get { return m_Fsms.Count; }
-        }
-
         public IFsm<T> CreateFsm<T>(string name, T owner, params FsmState<T>[] states) where T : class
         {
             if (HasFsm<T>(name))
@@ -339,11 +290,6 @@ namespace GameFramework.Fsm
                 }
             }
             return null;
-        }
-
-        public FsmBase[] GetAllFsms()
-        {
-            return m_Fsms.ToArray();
         }
 
         public bool DestroyFsm<T>(string name) where T : class

@@ -48,11 +48,6 @@ namespace GameFramework
             s_Modules.Insert(index, module);
         }
 
-        public static void UnregisterModule(GameFrameworkModule module)
-        {
-            s_Modules.Remove(module);
-        }
-
         public static T GetModule<T>() where T : GameFrameworkModule
         {
             foreach (GameFrameworkModule module in s_Modules)

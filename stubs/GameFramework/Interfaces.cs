@@ -5,11 +5,7 @@ namespace GameFramework.Entity
     {
         int Id { get; }
 
-        string EntityAssetName { get; }
-
         object Handle { get; }
-
-        IEntityGroup EntityGroup { get; }
     }
 
     public interface IEntityGroupHelper
@@ -20,13 +16,7 @@ namespace GameFramework.Entity
     {
         string Name { get; }
 
-        int EntityCount { get; }
-
         IEntityGroupHelper Helper { get; }
-
-        bool HasEntity(int entityId);
-
-        IEntity GetEntity(int entityId);
 
         IEntity[] GetAllEntities();
     }
@@ -38,19 +28,7 @@ namespace GameFramework.UI
     {
         string Name { get; }
 
-        int Depth { get; }
-
-        bool Pause { get; }
-
-        int UIFormCount { get; }
-
-        IUIForm CurrentUIForm { get; }
-
         bool HasUIForm(int serialId);
-
-        bool HasUIForm(string uiFormAssetName);
-
-        IUIForm GetUIForm(int serialId);
 
         IUIForm[] GetAllUIForms();
     }
@@ -60,12 +38,6 @@ namespace GameFramework.UI
         int SerialId { get; }
 
         string UIFormAssetName { get; }
-
-        object Handle { get; }
-
-        IUIGroup UIGroup { get; }
-
-        int DepthInUIGroup { get; }
     }
 }
 
@@ -73,30 +45,7 @@ namespace GameFramework.Sound
 {
     public sealed class PlaySoundParams
     {
-        public PlaySoundParams()
-        {
-            Time = 0f;
-            MuteInSoundGroup = false;
-            Loop = false;
-            Priority = 0;
-            VolumeInSoundGroup = 1f;
-            Pitch = 1f;
-            SpatialBlend = 0f;
-        }
-
-        public float Time { get; set; }
-
-        public bool MuteInSoundGroup { get; set; }
-
         public bool Loop { get; set; }
-
-        public int Priority { get; set; }
-
-        public float VolumeInSoundGroup { get; set; }
-
-        public float Pitch { get; set; }
-
-        public float SpatialBlend { get; set; }
     }
 }
 

@@ -65,14 +65,5 @@ namespace GameFramework.Localization
             return true;
         }
 
-        public bool RemoveRawString(string key)
-        {
-            return key != null && m_Dictionary.Remove(key);
-        }
-
-        public void RemoveAllRawStrings()
-        {
-            m_Dictionary.Clear();
-        }
     }
 }

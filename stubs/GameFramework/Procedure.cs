@@ -8,11 +8,6 @@ namespace GameFramework.Procedure
     {
         ProcedureBase CurrentProcedure { get; }
 
-        float CurrentProcedureTime { get; }
-
-        bool HasProcedure(Type procedureType);
-
-        ProcedureBase GetProcedure(Type procedureType);
     }
 
     public abstract class ProcedureBase : FsmState<IProcedureManager>
@@ -32,19 +27,9 @@ namespace GameFramework.Procedure
             get { return -10; }
         }
 
-        public IFsm<IProcedureManager> ProcedureFsm
-        {
-            get { return m_ProcedureFsm; }
-        }
-
         public ProcedureBase CurrentProcedure
         {
             get { return m_ProcedureFsm != null ? (ProcedureBase)m_ProcedureFsm.CurrentState : null; }
-        }
-
-        public float CurrentProcedureTime
-        {
-            get { return m_ProcedureFsm != null ? m_ProcedureFsm.CurrentStateTime : 0f; }
         }
 
         public void Initialize(FsmManager fsmManager, params ProcedureBase[] procedures)
@@ -62,11 +47,6 @@ namespace GameFramework.Procedure
             ((Fsm<IProcedureManager>)m_ProcedureFsm).StateChanged = OnProcedureChanged;
         }
 
-        public void StartProcedure<T>() where T : ProcedureBase
-        {
-            StartProcedure(typeof(T));
-        }
-
         public void StartProcedure(Type procedureType)
         {
             if (m_ProcedureFsm == null)
@@ -74,16 +54,6 @@ namespace GameFramework.Procedure
                 throw new GameFrameworkException("You must initialize procedure first.");
             }
             m_ProcedureFsm.Start(procedureType);
-        }
-
-        public bool HasProcedure(Type procedureType)
-        {
-            return m_ProcedureFsm != null && m_ProcedureFsm.GetState(procedureType) != null;
-        }
-
-        public ProcedureBase GetProcedure(Type procedureType)
-        {
-            return m_ProcedureFsm != null ? (ProcedureBase)m_ProcedureFsm.GetState(procedureType) : null;
         }
 
         public override void Update(float elapseSeconds, float realElapseSeconds)

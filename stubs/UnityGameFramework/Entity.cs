@@ -93,12 +93,6 @@ namespace UnityGameFramework.Runtime
             }
         }
 
-        public string Name
-        {
-            get { return gameObject.name; }
-            set { gameObject.name = value; }
-        }
-
         public bool Available { get; private set; }
 
         public bool Visible

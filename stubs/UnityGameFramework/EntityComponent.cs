@@ -32,28 +32,6 @@ namespace UnityGameFramework.Runtime
                 get { return HelperBase; }
             }
 
-            public int EntityCount
-            {
-                get { return Entities.Count; }
-            }
-
-            public bool HasEntity(int entityId)
-            {
-                return GetEntity(entityId) != null;
-            }
-
-            public IEntity GetEntity(int entityId)
-            {
-                foreach (Entity entity in Entities)
-                {
-                    if (entity != null && entity.Id == entityId)
-                    {
-                        return entity;
-                    }
-                }
-                return null;
-            }
-
             public IEntity[] GetAllEntities()
             {
                 return Entities.ToArray();
@@ -120,16 +98,6 @@ namespace UnityGameFramework.Runtime
         private EventComponent m_EventComponent;
         private ResourceComponent m_ResourceComponent;
 
-        public int EntityCount
-        {
-            get { return m_Entities.Count; }
-        }
-
-        public int EntityGroupCount
-        {
-            get { return m_EntityGroups.Count; }
-        }
-
         protected override void Awake()
         {
             base.Awake();
@@ -160,11 +128,6 @@ namespace UnityGameFramework.Runtime
         {
             EntityGroup group;
             return !string.IsNullOrEmpty(entityGroupName) && m_EntityGroups.TryGetValue(entityGroupName, out group) ? group : null;
-        }
-
-        public IEntityGroup[] GetAllEntityGroups()
-        {
-            return new List<EntityGroup>(m_EntityGroups.Values).ToArray();
         }
 
         /// <summary>
@@ -202,16 +165,6 @@ namespace UnityGameFramework.Runtime
         {
             EntityInfo info;
             return m_Entities.TryGetValue(entityId, out info) && !info.Hiding ? info.Entity : null;
-        }
-
-        public Entity[] GetAllLoadedEntities()
-        {
-            List<Entity> entities = new List<Entity>();
-            foreach (EntityInfo info in m_Entities.Values)
-            {
-                entities.Add(info.Entity);
-            }
-            return entities.ToArray();
         }
 
         public bool IsLoadingEntity(int entityId)
@@ -335,7 +288,7 @@ namespace UnityGameFramework.Runtime
         /// Hides a shown entity (its children first, then detaching it from its parent; OnHide; back to the
         /// group's pool) or cancels an entity still loading.
         /// </summary>
-        public void HideEntity(int entityId, object userData)
+        private void HideEntity(int entityId, object userData)
         {
             LoadingInfo loading;
             if (m_Loading.TryGetValue(entityId, out loading))
@@ -357,33 +310,13 @@ namespace UnityGameFramework.Runtime
             HideEntity(entity, null);
         }
 
-        public void HideEntity(Entity entity, object userData)
+        private void HideEntity(Entity entity, object userData)
         {
             if (entity == null)
             {
                 throw new GameFrameworkException("Entity is invalid.");
             }
             HideEntity(entity.Id, userData);
-        }
-
-        public void HideAllLoadedEntities()
-        {
-            foreach (EntityInfo info in new List<EntityInfo>(m_Entities.Values))
-            {
-                if (!info.Hiding && m_Entities.ContainsValue(info))
-                {
-                    InternalHideEntity(info, null);
-                }
-            }
-        }
-
-        public void HideAllLoadingEntities()
-        {
-            foreach (LoadingInfo loading in m_Loading.Values)
-            {
-                m_CanceledSerialIds.Add(loading.SerialId);
-            }
-            m_Loading.Clear();
         }
 
         private void InternalHideEntity(EntityInfo info, object userData)
@@ -431,26 +364,6 @@ namespace UnityGameFramework.Runtime
             return 0;
         }
 
-        public Entity GetParentEntity(int childEntityId)
-        {
-            EntityInfo info;
-            return m_Entities.TryGetValue(childEntityId, out info) && info.Parent != null ? info.Parent.Entity : null;
-        }
-
-        public Entity[] GetChildEntities(int parentEntityId)
-        {
-            List<Entity> children = new List<Entity>();
-            EntityInfo info;
-            if (m_Entities.TryGetValue(parentEntityId, out info))
-            {
-                foreach (EntityInfo child in info.Children)
-                {
-                    children.Add(child.Entity);
-                }
-            }
-            return children.ToArray();
-        }
-
         /// <summary>
         /// Attaches under the parent's child at the path (or named so anywhere below it; the parent itself
         /// when the path is empty or not found).
@@ -460,7 +373,7 @@ namespace UnityGameFramework.Runtime
             AttachEntity(childEntityId, parentEntityId, parentTransformPath, null);
         }
 
-        public void AttachEntity(int childEntityId, int parentEntityId, string parentTransformPath, object userData)
+        private void AttachEntity(int childEntityId, int parentEntityId, string parentTransformPath, object userData)
         {
             Entity parentEntity = GetEntity(parentEntityId);
             if (parentEntity == null)
@@ -485,7 +398,7 @@ namespace UnityGameFramework.Runtime
             AttachEntity(childEntity, parentEntity, parentTransform, null);
         }
 
-        public void AttachEntity(Entity childEntity, Entity parentEntity, Transform parentTransform, object userData)
+        private void AttachEntity(Entity childEntity, Entity parentEntity, Transform parentTransform, object userData)
         {
             if (childEntity == null || parentEntity == null)
             {
@@ -509,32 +422,6 @@ namespace UnityGameFramework.Runtime
             parentTransform = parentTransform ?? parentEntity.transform;
             parentEntity.Logic.InternalAttached(childEntity.Logic, parentTransform, userData);
             childEntity.Logic.InternalAttachTo(parentEntity.Logic, parentTransform, userData);
-        }
-
-        public void DetachEntity(int childEntityId)
-        {
-            DetachEntity(childEntityId, null);
-        }
-
-        public void DetachEntity(int childEntityId, object userData)
-        {
-            EntityInfo info;
-            if (m_Entities.TryGetValue(childEntityId, out info))
-            {
-                DetachEntity(info, userData);
-            }
-        }
-
-        public void DetachChildEntities(int parentEntityId)
-        {
-            EntityInfo info;
-            if (m_Entities.TryGetValue(parentEntityId, out info))
-            {
-                while (info.Children.Count > 0)
-                {
-                    DetachEntity(info.Children[0], null);
-                }
-            }
         }
 
         private static void DetachEntity(EntityInfo childInfo, object userData)

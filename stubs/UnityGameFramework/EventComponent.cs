@@ -9,16 +9,6 @@ namespace UnityGameFramework.Runtime
     {
         private EventManager m_EventManager;
 
-        public int Count(int id)
-        {
-            return m_EventManager.Count(id);
-        }
-
-        public int EventCount
-        {
-            get { return m_EventManager.EventCount; }
-        }
-
         protected override void Awake()
         {
             base.Awake();

@@ -12,11 +12,6 @@ namespace UnityGameFramework.Runtime
     {
         private FsmManager m_FsmManager;
 
-        public int Count
-        {
-            get { return m_FsmManager.Count; }
-        }
-
         protected override void Awake()
         {
             base.Awake();
@@ -35,25 +30,6 @@ namespace UnityGameFramework.Runtime
             return fsmManager;
         }
 
-        public bool HasFsm<T>(string name) where T : class
-        {
-            return m_FsmManager.HasFsm<T>(name);
-        }
-
-        public IFsm<T> GetFsm<T>(string name) where T : class
-        {
-            return m_FsmManager.GetFsm<T>(name);
-        }
-
-        public IFsm<T> CreateFsm<T>(string name, T owner, params FsmState<T>[] states) where T : class
-        {
-            return m_FsmManager.CreateFsm(name, owner, states);
-        }
-
-        public bool DestroyFsm<T>(string name) where T : class
-        {
-            return m_FsmManager.DestroyFsm<T>(name);
-        }
     }
 
     public sealed class ProcedureComponent : GameFrameworkComponent
@@ -72,16 +48,6 @@ namespace UnityGameFramework.Runtime
         public ProcedureBase CurrentProcedure
         {
             get { return m_ProcedureManager != null ? m_ProcedureManager.CurrentProcedure : null; }
-        }
-
-        public float CurrentProcedureTime
-        {
-            get { return m_ProcedureManager != null ? m_ProcedureManager.CurrentProcedureTime : 0f; }
-        }
-
-        public IFsm<IProcedureManager> ProcedureFsm
-        {
-            get { return m_ProcedureManager != null ? m_ProcedureManager.ProcedureFsm : null; }
         }
 
         protected override void Awake()
@@ -134,24 +100,5 @@ namespace UnityGameFramework.Runtime
             }
         }
 
-        public bool HasProcedure<T>() where T : ProcedureBase
-        {
-            return m_ProcedureManager.HasProcedure(typeof(T));
-        }
-
-        public bool HasProcedure(Type procedureType)
-        {
-            return m_ProcedureManager.HasProcedure(procedureType);
-        }
-
-        public ProcedureBase GetProcedure<T>() where T : ProcedureBase
-        {
-            return m_ProcedureManager.GetProcedure(typeof(T));
-        }
-
-        public ProcedureBase GetProcedure(Type procedureType)
-        {
-            return m_ProcedureManager.GetProcedure(procedureType);
-        }
     }
 }

@@ -119,11 +119,6 @@ namespace UnityGameFramework.Runtime
             }
         }
 
-        public int DictionaryCount
-        {
-            get { return m_LocalizationManager.DictionaryCount; }
-        }
-
         public DefaultLocalizationHelper Helper
         {
             get
@@ -178,21 +173,6 @@ namespace UnityGameFramework.Runtime
         public string GetString(string key, params object[] args)
         {
             return m_LocalizationManager.GetString(key, args);
-        }
-
-        public bool HasRawString(string key)
-        {
-            return m_LocalizationManager.HasRawString(key);
-        }
-
-        public string GetRawString(string key)
-        {
-            return m_LocalizationManager.GetRawString(key);
-        }
-
-        public bool RemoveRawString(string key)
-        {
-            return m_LocalizationManager.RemoveRawString(key);
         }
 
         private void OnLoadDictionarySuccess(string dictionaryAssetName, object dictionaryAsset, float duration, object userData)

@@ -37,8 +37,6 @@ namespace UnityGameFramework.Runtime
 
         public ResourceMode ResourceMode { get; set; } = ResourceMode.Package;
 
-        public ReadWritePathType ReadWritePathType { get; set; } = ReadWritePathType.Unspecified;
-
         /// <summary>
         /// Folder holding the packaged assets (default: the engine's asset root).
         /// </summary>
@@ -53,15 +51,8 @@ namespace UnityGameFramework.Runtime
         /// </summary>
         public string ReadWritePath
         {
-            get { return m_ReadWritePath ?? (ReadWritePathType == ReadWritePathType.TemporaryCache ? Application.temporaryCachePath : Application.persistentDataPath); }
+            get { return m_ReadWritePath ?? Application.persistentDataPath; }
             set { m_ReadWritePath = value; }
-        }
-
-        public bool ResourcesInitialized { get; private set; }
-
-        public int LoadingAssetCount
-        {
-            get { return m_LoadRequests.Count; }
         }
 
         protected override void Awake()
@@ -122,15 +113,10 @@ namespace UnityGameFramework.Runtime
             }
         }
 
-        public bool HasAsset(string assetName)
-        {
-            return !string.IsNullOrEmpty(assetName) && File.Exists(GetAssetFullPath(assetName));
-        }
-
         /// <summary>
         /// The file an asset name is read from in the current mode.
         /// </summary>
-        public string GetAssetFullPath(string assetName)
+        private string GetAssetFullPath(string assetName)
         {
             BaseComponent baseComponent = GameEntry.GetComponent<BaseComponent>();
             if (baseComponent == null || baseComponent.EditorResourceMode)
@@ -177,7 +163,6 @@ namespace UnityGameFramework.Runtime
         {
             if (m_InitCallbacks.Count > 0)
             {
-                ResourcesInitialized = true;
                 InitResourcesCompleteCallback[] callbacks = m_InitCallbacks.ToArray();
                 m_InitCallbacks.Clear();
                 foreach (InitResourcesCompleteCallback callback in callbacks)

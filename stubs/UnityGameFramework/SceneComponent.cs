@@ -58,11 +58,6 @@ namespace UnityGameFramework.Runtime
             return m_LoadingScenes.Exists(s => s.SceneAssetName == sceneAssetName);
         }
 
-        public void LoadScene(string sceneAssetName)
-        {
-            LoadScene(sceneAssetName, null);
-        }
-
         /// <summary>
         /// Starts loading: LoadSceneUpdateEventArgs on the next framework update, then the scene exists and
         /// LoadSceneSuccessEventArgs (Duration, UserData) follows on the one after.
@@ -80,11 +75,6 @@ namespace UnityGameFramework.Runtime
                 return;
             }
             m_LoadingScenes.Add(new LoadingScene { SceneAssetName = sceneAssetName, UserData = userData, StartTime = Time.realtimeSinceStartup });
-        }
-
-        public void UnloadScene(string sceneAssetName)
-        {
-            UnloadScene(sceneAssetName, null);
         }
 
         /// <summary>

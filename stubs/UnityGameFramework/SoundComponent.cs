@@ -41,16 +41,6 @@ namespace UnityGameFramework.Runtime
         private int m_Serial;
         private SoundHelperBase m_SoundHelper;
 
-        public int SoundGroupCount
-        {
-            get { return m_SoundGroups.Count; }
-        }
-
-        public SoundHelperBase SoundHelper
-        {
-            get { return m_SoundHelper; }
-        }
-
         protected override void Awake()
         {
             base.Awake();
@@ -63,12 +53,6 @@ namespace UnityGameFramework.Runtime
         public bool HasSoundGroup(string soundGroupName)
         {
             return !string.IsNullOrEmpty(soundGroupName) && m_SoundGroups.ContainsKey(soundGroupName);
-        }
-
-        public SoundGroupHelperBase GetSoundGroupHelper(string soundGroupName)
-        {
-            SoundGroup group;
-            return soundGroupName != null && m_SoundGroups.TryGetValue(soundGroupName, out group) ? group.Helper : null;
         }
 
         /// <summary>
@@ -92,23 +76,6 @@ namespace UnityGameFramework.Runtime
                 Helper = helper.AddComponent<DefaultSoundGroupHelper>()
             });
             return true;
-        }
-
-        public bool IsLoadingSound(int serialId)
-        {
-            return m_Loading.ContainsKey(serialId);
-        }
-
-        public bool IsPlayingSound(int serialId)
-        {
-            foreach (SoundGroup group in m_SoundGroups.Values)
-            {
-                if (group.Playing.Exists(s => s.SerialId == serialId && !s.Loading))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         /// <summary>
@@ -202,17 +169,6 @@ namespace UnityGameFramework.Runtime
                 }
             }
             return false;
-        }
-
-        public void StopAllLoadedSounds()
-        {
-            foreach (SoundGroup group in m_SoundGroups.Values)
-            {
-                foreach (PlayingSound sound in group.Playing.ToArray())
-                {
-                    Stop(group, sound);
-                }
-            }
         }
 
         private void Stop(SoundGroup group, PlayingSound sound)

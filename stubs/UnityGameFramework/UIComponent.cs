@@ -15,7 +15,6 @@ namespace UnityGameFramework.Runtime
         private sealed class UIGroup : IUIGroup
         {
             public readonly List<UIForm> Forms = new List<UIForm>();
-            private bool m_Pause;
 
             public string Name { get; set; }
 
@@ -23,37 +22,9 @@ namespace UnityGameFramework.Runtime
 
             public Transform Helper { get; set; }
 
-            public bool Pause
-            {
-                get { return m_Pause; }
-                set
-                {
-                    if (m_Pause != value)
-                    {
-                        m_Pause = value;
-                        Refresh();
-                    }
-                }
-            }
-
-            public int UIFormCount
-            {
-                get { return Forms.Count; }
-            }
-
-            public IUIForm CurrentUIForm
-            {
-                get { return Forms.Count > 0 ? Forms[0] : null; }
-            }
-
             public bool HasUIForm(int serialId)
             {
                 return GetUIForm(serialId) != null;
-            }
-
-            public bool HasUIForm(string uiFormAssetName)
-            {
-                return Forms.Exists(f => f.UIFormAssetName == uiFormAssetName);
             }
 
             public IUIForm GetUIForm(int serialId)
@@ -99,12 +70,11 @@ namespace UnityGameFramework.Runtime
             }
 
             /// <summary>
-            /// Depths from the top down; the top form is revealed, the ones below covered; forms under one that
-            /// pauses covered forms (or all, when the group is paused) are paused, the others resumed.
+            /// Depths from the top down; open forms are resumed (a form added or removed is paused); the top form
+            /// is revealed, the ones below it covered.
             /// </summary>
             public void Refresh()
             {
-                bool pause = m_Pause;
                 bool cover = false;
                 int depth = Forms.Count;
                 foreach (UIForm uiForm in Forms.ToArray())
@@ -115,28 +85,10 @@ namespace UnityGameFramework.Runtime
                     }
                     uiForm.OnDepthChanged(Depth, depth--);
                     UIFormLogic logic = uiForm.Logic;
-                    if (pause)
-                    {
-                        if (!uiForm.Covered)
-                        {
-                            uiForm.Covered = true;
-                            logic?.InternalCover();
-                        }
-                        if (!uiForm.Paused)
-                        {
-                            uiForm.Paused = true;
-                            logic?.InternalPause();
-                        }
-                        continue;
-                    }
                     if (uiForm.Paused)
                     {
                         uiForm.Paused = false;
                         logic?.InternalResume();
-                    }
-                    if (uiForm.PauseCoveredUIForm)
-                    {
-                        pause = true;
                     }
                     if (cover)
                     {
@@ -179,7 +131,6 @@ namespace UnityGameFramework.Runtime
             public int SerialId;
             public string AssetName;
             public UIGroup Group;
-            public bool PauseCoveredUIForm;
             public object UserData;
         }
 
@@ -190,11 +141,6 @@ namespace UnityGameFramework.Runtime
         private int m_Serial;
         private Transform m_InstanceRoot;
         private ResourceComponent m_ResourceComponent;
-
-        public int UIGroupCount
-        {
-            get { return m_UIGroups.Count; }
-        }
 
         protected override void Awake()
         {
@@ -222,16 +168,6 @@ namespace UnityGameFramework.Runtime
             return string.IsNullOrEmpty(uiGroupName) ? null : m_UIGroups.Find(g => g.Name == uiGroupName);
         }
 
-        public IUIGroup[] GetAllUIGroups()
-        {
-            return m_UIGroups.ToArray();
-        }
-
-        public bool AddUIGroup(string uiGroupName)
-        {
-            return AddUIGroup(uiGroupName, 0);
-        }
-
         /// <summary>
         /// Adds a group with its helper object; false if the name is taken.
         /// </summary>
@@ -252,29 +188,11 @@ namespace UnityGameFramework.Runtime
             return GetUIForm(serialId) != null;
         }
 
-        public bool HasUIForm(string uiFormAssetName)
-        {
-            return GetUIForm(uiFormAssetName) != null;
-        }
-
         public UIForm GetUIForm(int serialId)
         {
             foreach (UIGroup group in m_UIGroups)
             {
                 UIForm uiForm = (UIForm)group.GetUIForm(serialId);
-                if (uiForm != null)
-                {
-                    return uiForm;
-                }
-            }
-            return null;
-        }
-
-        public UIForm GetUIForm(string uiFormAssetName)
-        {
-            foreach (UIGroup group in m_UIGroups)
-            {
-                UIForm uiForm = group.Forms.Find(f => f.UIFormAssetName == uiFormAssetName);
                 if (uiForm != null)
                 {
                     return uiForm;
@@ -293,31 +211,9 @@ namespace UnityGameFramework.Runtime
             return forms.ToArray();
         }
 
-        public int[] GetAllLoadingUIFormSerialIds()
-        {
-            return new List<int>(m_Loading.Keys).ToArray();
-        }
-
         public bool IsLoadingUIForm(int serialId)
         {
             return m_Loading.ContainsKey(serialId);
-        }
-
-        public bool IsLoadingUIForm(string uiFormAssetName)
-        {
-            foreach (LoadingInfo loading in m_Loading.Values)
-            {
-                if (loading.AssetName == uiFormAssetName)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public int OpenUIForm(string uiFormAssetName, string uiGroupName)
-        {
-            return OpenUIForm(uiFormAssetName, uiGroupName, null);
         }
 
         /// <summary>
@@ -350,7 +246,7 @@ namespace UnityGameFramework.Runtime
             if (pooled != null)
             {
                 m_Pool.Remove(pooled);
-                InternalOpenUIForm(serialId, uiFormAssetName, group, pooled, false, false, userData);
+                InternalOpenUIForm(serialId, uiFormAssetName, group, pooled, false, userData);
                 return serialId;
             }
             LoadingInfo loading = new LoadingInfo { SerialId = serialId, AssetName = uiFormAssetName, Group = group, UserData = userData };
@@ -381,7 +277,7 @@ namespace UnityGameFramework.Runtime
             {
                 uiForm = instance.AddComponent<UIForm>();
             }
-            InternalOpenUIForm(loading.SerialId, uiFormAssetName, loading.Group, uiForm, loading.PauseCoveredUIForm, true, loading.UserData);
+            InternalOpenUIForm(loading.SerialId, uiFormAssetName, loading.Group, uiForm, true, loading.UserData);
         }
 
         private void OnLoadUIFormFailure(string uiFormAssetName, LoadResourceStatus status, string errorMessage, object userData)
@@ -395,10 +291,10 @@ namespace UnityGameFramework.Runtime
             Debug.LogError("Open UI form failure, asset name '" + uiFormAssetName + "', status '" + status + "', error message '" + errorMessage + "'.");
         }
 
-        private void InternalOpenUIForm(int serialId, string uiFormAssetName, UIGroup group, UIForm uiForm, bool pauseCoveredUIForm, bool isNewInstance, object userData)
+        private void InternalOpenUIForm(int serialId, string uiFormAssetName, UIGroup group, UIForm uiForm, bool isNewInstance, object userData)
         {
             uiForm.transform.SetParent(group.Helper);
-            uiForm.OnInit(serialId, uiFormAssetName, group, pauseCoveredUIForm, isNewInstance, userData);
+            uiForm.OnInit(serialId, uiFormAssetName, group, isNewInstance, userData);
             group.AddUIForm(uiForm);
             uiForm.Logic?.InternalOpen(userData);
             group.Refresh();
@@ -428,12 +324,7 @@ namespace UnityGameFramework.Runtime
             CloseUIForm(uiForm, userData);
         }
 
-        public void CloseUIForm(UIForm uiForm)
-        {
-            CloseUIForm(uiForm, null);
-        }
-
-        public void CloseUIForm(UIForm uiForm, object userData)
+        private void CloseUIForm(UIForm uiForm, object userData)
         {
             if (uiForm == null)
             {
@@ -451,34 +342,6 @@ namespace UnityGameFramework.Runtime
                 }
                 m_Pool.Add(uiForm);
             }
-        }
-
-        public void CloseAllLoadedUIForms()
-        {
-            foreach (UIForm uiForm in GetAllLoadedUIForms())
-            {
-                if (HasUIForm(uiForm.SerialId))
-                {
-                    CloseUIForm(uiForm, null);
-                }
-            }
-        }
-
-        public void CloseAllLoadingUIForms()
-        {
-            foreach (int serialId in m_Loading.Keys)
-            {
-                m_Canceled.Add(serialId);
-            }
-            m_Loading.Clear();
-        }
-
-        public void RefocusUIForm(UIForm uiForm, object userData)
-        {
-            UIGroup group = (UIGroup)uiForm.UIGroup;
-            group.RefocusUIForm(uiForm);
-            group.Refresh();
-            uiForm.Logic?.InternalRefocus(userData);
         }
 
         private void OnFrameworkUpdate(float elapseSeconds, float realElapseSeconds)

@@ -15,16 +15,9 @@ namespace UnityGameFramework.Runtime
 
         public string UIFormAssetName { get; private set; }
 
-        public object Handle
-        {
-            get { return gameObject; }
-        }
-
         public IUIGroup UIGroup { get; private set; }
 
         public int DepthInUIGroup { get; private set; }
-
-        public bool PauseCoveredUIForm { get; private set; }
 
         public UIFormLogic Logic
         {
@@ -35,12 +28,11 @@ namespace UnityGameFramework.Runtime
 
         internal bool Paused { get; set; }
 
-        internal void OnInit(int serialId, string uiFormAssetName, IUIGroup uiGroup, bool pauseCoveredUIForm, bool isNewInstance, object userData)
+        internal void OnInit(int serialId, string uiFormAssetName, IUIGroup uiGroup, bool isNewInstance, object userData)
         {
             SerialId = serialId;
             UIFormAssetName = uiFormAssetName;
             UIGroup = uiGroup;
-            PauseCoveredUIForm = pauseCoveredUIForm;
             DepthInUIGroup = 0;
             if (!isNewInstance)
             {
@@ -81,12 +73,6 @@ namespace UnityGameFramework.Runtime
                 }
                 return m_UIForm;
             }
-        }
-
-        public string Name
-        {
-            get { return gameObject.name; }
-            set { gameObject.name = value; }
         }
 
         public bool Available { get; private set; }

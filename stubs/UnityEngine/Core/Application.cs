@@ -124,12 +124,25 @@ namespace UnityEngine
             Engine.OpenedUrls.Add(url);
         }
 
+        [ThreadStatic]
+        private static bool s_InLogHandler;
+
+        // a log written by a handler is printed but not handed to the handlers again
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
             LogCallback handler = logMessageReceived;
-            if (handler != null)
+            if (handler == null || s_InLogHandler)
+            {
+                return;
+            }
+            s_InLogHandler = true;
+            try
             {
                 handler(condition, stackTrace, type);
+            }
+            finally
+            {
+                s_InLogHandler = false;
             }
         }
 

@@ -66,7 +66,7 @@ namespace UnityEngine
         private static void Emit(LogType type, string condition, string stackTrace)
         {
             string prefix = type == LogType.Log ? string.Empty : "[" + type + "] ";
-            Console.WriteLine(prefix + condition);
+            Console.WriteLine(type == LogType.Exception ? prefix + condition + Environment.NewLine + stackTrace : prefix + condition);
             if (StandIn.Engine.IsMainThread)
             {
                 Application.RaiseLog(condition, stackTrace, type);

@@ -339,18 +339,20 @@ namespace UnityEngine
             {
                 return null;
             }
+            // a path: "/a/b" starts at a root object, "a/b" at any object named a
             if (name.IndexOf('/') >= 0)
             {
+                bool fromRoot = name[0] == '/';
                 string path = name.TrimStart('/');
                 int slash = path.IndexOf('/');
-                string rootName = slash < 0 ? path : path.Substring(0, slash);
-                foreach (GameObject root in SceneRegistry.AllRoots())
+                string first = slash < 0 ? path : path.Substring(0, slash);
+                foreach (GameObject start in fromRoot ? SceneRegistry.AllRoots() : SceneRegistry.AllSceneObjects())
                 {
-                    if (root.m_Name != rootName)
+                    if (start.m_Name != first)
                     {
                         continue;
                     }
-                    Transform found = slash < 0 ? root.m_Transform : root.m_Transform.Find(path.Substring(slash + 1));
+                    Transform found = slash < 0 ? start.m_Transform : start.m_Transform.Find(path.Substring(slash + 1));
                     if (found != null && found.m_GameObject.activeInHierarchy)
                     {
                         return found.m_GameObject;

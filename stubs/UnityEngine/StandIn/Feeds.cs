@@ -130,7 +130,8 @@ namespace UnityEngine.StandIn
         }
     }
 
-    // Physics hits nothing unless fed: Raycast asks RaycastHandler, else takes the next queued hit.
+    // Physics hits nothing unless fed: Raycast asks RaycastHandler, else takes the next queued hit, which counts
+    // only when its collider's layer is in the layer mask and it lies within the ray's maxDistance.
     public static class PhysicsFeed
     {
         private static readonly Queue<RaycastHit> s_Hits = new Queue<RaycastHit>();
@@ -162,7 +163,15 @@ namespace UnityEngine.StandIn
             if (s_Hits.Count > 0)
             {
                 hit = s_Hits.Dequeue();
-                return true;
+                if (hit.distance == 0f)
+                {
+                    hit.distance = Vector3.Distance(ray.origin, hit.point);
+                }
+                bool inMask = hit.collider == null || (layerMask & (1 << hit.collider.gameObject.layer)) != 0;
+                if (inMask && hit.distance <= maxDistance)
+                {
+                    return true;
+                }
             }
             hit = default(RaycastHit);
             return false;
