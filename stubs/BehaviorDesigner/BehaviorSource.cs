@@ -55,16 +55,24 @@ namespace BehaviorDesigner.Runtime
             }
         }
 
-        /// <summary>Sets the named variable's value; a SharedVariable value hands over its value.</summary>
+        /// <summary>
+        /// Sets the named variable's value; a SharedVariable value hands over its value (the same
+        /// object for reference types), and is added as a new variable of its type when name is missing.
+        /// </summary>
         internal void SetVariableValue(string name, object value)
         {
+            var shared = value as SharedVariable;
             SharedVariable v = GetVariable(name);
             if (v == null)
             {
-                Debug.LogWarning("Behavior Designer: no variable named " + name + " in " + behaviorName);
-                return;
+                if (shared == null)
+                {
+                    Debug.LogWarning("Behavior Designer: no variable named " + name + " in " + behaviorName);
+                    return;
+                }
+                v = (SharedVariable)System.Activator.CreateInstance(shared.GetType());
+                SetVariable(name, v);
             }
-            var shared = value as SharedVariable;
             v.SetValue(shared != null ? shared.GetValue() : value);
         }
 

@@ -1,35 +1,17 @@
-using System;
 using Example;
 using Game.Runtime;
-using UnityEngine.StandIn;
 using Xunit;
 
 namespace Game.Tests
 {
-    public class StartTests : IDisposable
+    public class StartTests : GameTest
     {
-        public StartTests()
-        {
-            Engine.Reset();
-        }
-
-        public void Dispose()
-        {
-            Engine.Reset();
-        }
-
         [Fact]
         public void StartReachesEditorModeWithLoadingScreenAndGroups()
         {
             UnityEngine.Application.version = "1.2.3";
-            StartScene.Build(StartScene.FindExampleRoot());
-            bool reached = false;
-            for (int i = 0; i < 20 && !reached; i++)
-            {
-                Engine.Step();
-                reached = ClientApp.Procedure != null && ClientApp.Procedure.CurrentProcedure is ProcedureEditorMode;
-            }
-            Assert.True(reached);
+            StartScene.Build(Root);
+            Assert.True(StepUntil(() => ClientApp.Procedure != null && ClientApp.Procedure.CurrentProcedure is ProcedureEditorMode, 20));
             Assert.Equal("ver.1_2_3", LoadingUILogic.Instance.MainWin.asCom.GetChild("ver").text);
             foreach (string group in new[] { "Package", "UI", "Main", "Box", "WaitBox", "HeadBar", "Border", "Broadcast", "Tips", "Guide", "Cloud" })
             {

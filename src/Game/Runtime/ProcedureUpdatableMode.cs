@@ -376,7 +376,7 @@ namespace Game.Runtime
             }
 
             int current = updateTotalZipLength;
-            double mb = current / 1024 / 1024;
+            double mb = current / 1024.0 / 1024.0;
             string temp = string.Empty;
             temp = current + "B";
             if (current > 1024)
