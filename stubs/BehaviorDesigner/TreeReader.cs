@@ -1,5 +1,5 @@
 // Stand-in for Behavior Designer's tree serialization: reads tree assets (.asset JSON) and builds task objects (replacement for Behavior Designer).
-//
+
 // Tree file format (an ExternalBehavior .asset, loaded by UnityEngine.StandIn.AssetFile.Load):
 // {
 //   "type": "BehaviorDesigner.Runtime.ExternalBehaviorTree",

@@ -202,11 +202,10 @@ namespace Servers
                         Respond(stream, 200, "OK", content, 0, content.Length, headOnly);
                     }
                 }
-                catch (IOException)
+                catch (Exception)
                 {
-                }
-                catch (SocketException)
-                {
+                    // A broken connection or a request the folder cannot answer (e.g. a path with NUL): the
+                    // connection just closes; an exception must not end the process from a pool thread.
                 }
             }
         }

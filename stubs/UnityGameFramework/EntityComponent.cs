@@ -279,16 +279,11 @@ namespace UnityGameFramework.Runtime
             }
         }
 
-        public void HideEntity(int entityId)
-        {
-            HideEntity(entityId, null);
-        }
-
         /// <summary>
         /// Hides a shown entity (its children first, then detaching it from its parent; OnHide; back to the
         /// group's pool) or cancels an entity still loading.
         /// </summary>
-        private void HideEntity(int entityId, object userData)
+        public void HideEntity(int entityId)
         {
             LoadingInfo loading;
             if (m_Loading.TryGetValue(entityId, out loading))
@@ -302,21 +297,16 @@ namespace UnityGameFramework.Runtime
             {
                 throw new GameFrameworkException("Can not find entity '" + entityId + "'.");
             }
-            InternalHideEntity(info, userData);
+            InternalHideEntity(info, null);
         }
 
         public void HideEntity(Entity entity)
-        {
-            HideEntity(entity, null);
-        }
-
-        private void HideEntity(Entity entity, object userData)
         {
             if (entity == null)
             {
                 throw new GameFrameworkException("Entity is invalid.");
             }
-            HideEntity(entity.Id, userData);
+            HideEntity(entity.Id);
         }
 
         private void InternalHideEntity(EntityInfo info, object userData)
@@ -370,11 +360,6 @@ namespace UnityGameFramework.Runtime
         /// </summary>
         public void AttachEntity(int childEntityId, int parentEntityId, string parentTransformPath)
         {
-            AttachEntity(childEntityId, parentEntityId, parentTransformPath, null);
-        }
-
-        private void AttachEntity(int childEntityId, int parentEntityId, string parentTransformPath, object userData)
-        {
             Entity parentEntity = GetEntity(parentEntityId);
             if (parentEntity == null)
             {
@@ -390,15 +375,10 @@ namespace UnityGameFramework.Runtime
                     Debug.LogWarning("Can not find transform path '" + parentTransformPath + "' from parent entity '" + parentEntity.name + "'.");
                 }
             }
-            AttachEntity(GetEntity(childEntityId), parentEntity, parentTransform ?? parentEntity.transform, userData);
+            AttachEntity(GetEntity(childEntityId), parentEntity, parentTransform ?? parentEntity.transform);
         }
 
         public void AttachEntity(Entity childEntity, Entity parentEntity, Transform parentTransform)
-        {
-            AttachEntity(childEntity, parentEntity, parentTransform, null);
-        }
-
-        private void AttachEntity(Entity childEntity, Entity parentEntity, Transform parentTransform, object userData)
         {
             if (childEntity == null || parentEntity == null)
             {
@@ -416,12 +396,12 @@ namespace UnityGameFramework.Runtime
             {
                 throw new GameFrameworkException("Can not attach entity '" + childEntity.Id + "' to itself.");
             }
-            DetachEntity(childInfo, userData);
+            DetachEntity(childInfo, null);
             childInfo.Parent = parentInfo;
             parentInfo.Children.Add(childInfo);
             parentTransform = parentTransform ?? parentEntity.transform;
-            parentEntity.Logic.InternalAttached(childEntity.Logic, parentTransform, userData);
-            childEntity.Logic.InternalAttachTo(parentEntity.Logic, parentTransform, userData);
+            parentEntity.Logic.InternalAttached(childEntity.Logic, parentTransform, null);
+            childEntity.Logic.InternalAttachTo(parentEntity.Logic, parentTransform, null);
         }
 
         private static void DetachEntity(EntityInfo childInfo, object userData)

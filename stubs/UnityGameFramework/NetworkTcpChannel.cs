@@ -362,16 +362,21 @@ namespace UnityGameFramework.Runtime
         {
             m_ReceivedSinceHeartBeat = true;
             MissHeartBeatCount = 0;
-            if (m_Handlers.TryGetValue(packet.Id, out IPacketHandler handler))
+            try
             {
-                handler.Handle(this, packet);
+                if (m_Handlers.TryGetValue(packet.Id, out IPacketHandler handler))
+                {
+                    handler.Handle(this, packet);
+                }
+                else
+                {
+                    UnityEngine.Debug.LogWarning("Network channel '" + Name + "' has no handler for packet id " + packet.Id + ".");
+                }
             }
-            else
+            finally
             {
-                UnityEngine.Debug.LogWarning("Network channel '" + Name + "' has no handler for packet id " + packet.Id + ".");
+                ReferencePool.Release(packet);
             }
-
-            ReferencePool.Release(packet);
         }
 
         private void Post(int generation, Action action)

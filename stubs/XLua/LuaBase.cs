@@ -52,42 +52,9 @@ namespace XLua
             LuaAPI.lua_getref(L, luaReference);
         }
 
-        internal int Reference
-        {
-            get { return luaReference; }
-        }
-
         internal LuaEnv Env
         {
             get { return luaEnv; }
-        }
-
-        public override bool Equals(object o)
-        {
-            LuaBase other = o as LuaBase;
-            if (other == null || other.luaEnv != luaEnv || luaEnv.Disposed)
-            {
-                return false;
-            }
-            IntPtr L = luaEnv.rawL;
-            push(L);
-            other.push(L);
-            bool eq = LuaAPI.lua_rawequal(L, -1, -2) != 0;
-            LuaAPI.lua_pop(L, 2);
-            return eq;
-        }
-
-        public override int GetHashCode()
-        {
-            if (luaEnv == null || luaEnv.Disposed)
-            {
-                return luaReference;
-            }
-            IntPtr L = luaEnv.rawL;
-            push(L);
-            int h = LuaAPI.lua_topointer(L, -1).GetHashCode();
-            LuaAPI.lua_pop(L, 1);
-            return h;
         }
     }
 
@@ -203,11 +170,6 @@ namespace XLua
         /// <summary>Calls the function; returns its results, or null when it returned none.</summary>
         public object[] Call(params object[] args)
         {
-            return Call(args, null);
-        }
-
-        public object[] Call(object[] args, Type[] returnTypes)
-        {
             IntPtr L = luaEnv.rawL;
             ObjectTranslator translator = luaEnv.translator;
             int oldTop = LuaAPI.lua_gettop(L);
@@ -223,7 +185,7 @@ namespace XLua
             {
                 luaEnv.ThrowExceptionFromError(oldTop);
             }
-            object[] results = translator.PopResults(L, errFunc, returnTypes);
+            object[] results = translator.PopResults(L, errFunc);
             LuaAPI.lua_settop(L, oldTop);
             return results;
         }

@@ -62,7 +62,6 @@ namespace XLua
             [DllImport(DLL, CallingConvention = CallingConvention.Cdecl)] internal static extern IntPtr lua_tolstring(IntPtr L, int idx, out UIntPtr len);
             [DllImport(DLL, CallingConvention = CallingConvention.Cdecl)] internal static extern IntPtr lua_touserdata(IntPtr L, int idx);
             [DllImport(DLL, CallingConvention = CallingConvention.Cdecl)] internal static extern IntPtr lua_tothread(IntPtr L, int idx);
-            [DllImport(DLL, CallingConvention = CallingConvention.Cdecl)] internal static extern IntPtr lua_topointer(IntPtr L, int idx);
             [DllImport(DLL, CallingConvention = CallingConvention.Cdecl)] internal static extern UIntPtr lua_rawlen(IntPtr L, int idx);
             [DllImport(DLL, CallingConvention = CallingConvention.Cdecl)] internal static extern int lua_rawequal(IntPtr L, int a, int b);
             [DllImport(DLL, CallingConvention = CallingConvention.Cdecl)] internal static extern void lua_pushnil(IntPtr L);

@@ -319,12 +319,6 @@ return h
             LuaAPI.lua_gc(L, LuaAPI.LUA_GCCOLLECT, 0);
         }
 
-        /// <summary>Releases the handles that C# dropped (queued by finalizers); called on the main thread.</summary>
-        public void Tick()
-        {
-            ReleasePending();
-        }
-
         internal void EnqueueUnref(int reference, bool isDelegateBridge)
         {
             if (!m_Disposed)
@@ -333,6 +327,7 @@ return h
             }
         }
 
+        /// <summary>Releases the handles that C# dropped (queued by finalizers); runs on the main thread at GC, NewTable, DoString.</summary>
         internal void ReleasePending()
         {
             if (m_Disposed)

@@ -145,7 +145,7 @@ namespace XLua
         }
 
         /// <summary>Pushes a C# function as a Lua function (raising its luaL_error as a Lua error).</summary>
-        public void PushFunction(IntPtr L, LuaDLL.lua_CSFunction f)
+        internal void PushFunction(IntPtr L, LuaDLL.lua_CSFunction f)
         {
             if (f == null)
             {
@@ -166,7 +166,7 @@ namespace XLua
             m_FunctionRefs[id] = LuaAPI.luaL_ref(L, LuaIndexes.LUA_REGISTRYINDEX);
         }
 
-        internal object[] PopResults(IntPtr L, int errFunc, Type[] types = null)
+        internal object[] PopResults(IntPtr L, int errFunc)
         {
             int top = LuaAPI.lua_gettop(L);
             int n = top - errFunc;
@@ -177,8 +177,7 @@ namespace XLua
             object[] results = new object[n];
             for (int i = 0; i < n; i++)
             {
-                Type t = types != null && i < types.Length ? types[i] : typeof(object);
-                results[i] = GetObject(L, errFunc + 1 + i, t);
+                results[i] = GetObject(L, errFunc + 1 + i, typeof(object));
             }
             return results;
         }

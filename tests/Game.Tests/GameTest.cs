@@ -17,6 +17,7 @@ namespace Game.Tests
         {
             Engine.Reset();
             Root = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+            UnityEngine.Application.persistentDataPath = Path.Combine(Root, "persistent");
             string resources = Path.Combine(StartScene.FindExampleRoot(), "Assets", "Resources");
             Write("Assets/Resources/loading_1000.prefab", File.ReadAllText(Path.Combine(resources, "loading_1000.prefab")));
             Write("Assets/Resources/UI/Loading.xml", File.ReadAllText(Path.Combine(resources, "UI", "Loading.xml")));

@@ -7,7 +7,6 @@ using System.Threading;
 using Example;
 using FairyGUI;
 using Game.Runtime;
-using GameFramework.Event;
 using GameFramework.Resource;
 using Servers;
 using UnityEngine;
@@ -49,6 +48,7 @@ namespace Game.Tests
 
         public void Dispose()
         {
+            SetDiskSpace("0");
             Engine.Reset();
             Environment.SetEnvironmentVariable("http_proxy", m_OldProxy);
             m_Cdn.Stop();
@@ -58,25 +58,16 @@ namespace Game.Tests
         [Fact]
         public void YesDownloadsBothResourcesAndReachesPreLoad()
         {
-            Start();
-            ClientApp.SDK.gameObject.SendMessage("SDK_GetDiskSpace", "ret,1,value,1024");
+            Start("1024");
             List<string> events = new List<string>();
             ClientApp.Event.Subscribe(ResourceUpdateStartEventArgs.EventId, (s, e) => events.Add("start " + ((ResourceUpdateStartEventArgs)e).Name));
             ClientApp.Event.Subscribe(ResourceUpdateSuccessEventArgs.EventId, (s, e) =>
                 events.Add("success " + ((ResourceUpdateSuccessEventArgs)e).Name + " " + ((ResourceUpdateSuccessEventArgs)e).Length));
-            try
-            {
-                GComponent box = WaitForBox("yesNoBox");
-                Assert.Equal("需要更新資源: 4KB", box.GetChild("msg").text);
-                Assert.Equal("ver.1_2_3_7", Main.GetChild("ver").text);
-                box.GetChild("btnYes").onClick.Call();
-                StepUntil(() => ClientApp.Procedure.CurrentProcedure is ProcedurePreLoad);
-            }
-            finally
-            {
-                ClientApp.SDK.gameObject.SendMessage("SDK_GetDiskSpace", "ret,1,value,0");
-            }
-
+            GComponent box = WaitForBox("yesNoBox");
+            Assert.Equal("需要更新資源: 4KB", box.GetChild("msg").text);
+            Assert.Equal("ver.1_2_3_7", Main.GetChild("ver").text);
+            box.GetChild("btnYes").onClick.Call();
+            StepUntil(() => ClientApp.Procedure.CurrentProcedure is ProcedurePreLoad);
             Assert.Equal(new[] { "start " + ResA, "success " + ResA + " 3000", "start " + ResB, "success " + ResB + " 2000" }, events);
             Assert.Equal(new string('a', 3000), Load(ResA));
             Assert.Equal(new string('b', 2000), Load(ResB));
@@ -86,7 +77,7 @@ namespace Game.Tests
         public void FailingFirstServerShowsRetryBoxAndOkAsksSecond()
         {
             m_Cdn.SetUnreachable("patch.cdn.example", true);
-            Start();
+            Start("1024");
             GComponent box = WaitForBox("okBox");
             Assert.Equal("請求下載服務器失敗, 檢查網絡環境點擊確定重新請求!", box.GetChild("msg").text);
             m_Cdn.SetUnreachable("patch.cdn.example", false);
@@ -100,9 +91,9 @@ namespace Game.Tests
         {
             string b = Path.Combine(m_Temp, "cdn", "bq", "res", ResB);
             File.Move(b, b + ".away");
-            Start();
+            Start("0"); // MB free, under the 5000 bytes to download: the storage warning
             GComponent yesNo = WaitForBox("yesNoBox");
-            Assert.StartsWith("存儲空間不足。", yesNo.GetChild("msg").text);
+            Assert.StartsWith("存儲空間不足。資源下載需要[color=#3b9f2e]4KB[/color]", yesNo.GetChild("msg").text);
             yesNo.GetChild("btnYes").onClick.Call();
             GComponent box = WaitForBox("okBox");
             Assert.Equal("有資源更新失敗，檢查網絡環境點擊確定重新更新!", box.GetChild("msg").text);
@@ -115,13 +106,21 @@ namespace Game.Tests
 
         private static GComponent Main => LoadingUILogic.Instance.MainWin.asCom;
 
-        private void Start()
+        private void Start(string diskSpaceMb)
         {
             UnityEngine.Application.version = "1.2.3";
             GameObject root = StartScene.Build(StartScene.FindExampleRoot(), editorResourceMode: false);
             ResourceComponent resource = root.GetComponent<ResourceComponent>();
             resource.ResourceMode = ResourceMode.Updatable;
             resource.ReadWritePath = Path.Combine(m_Temp, "rw");
+            Engine.Step();
+            SetDiskSpace(diskSpaceMb);
+        }
+
+        /// <summary>The free space the publishing kit reports, through the SDK object's reply message.</summary>
+        private static void SetDiskSpace(string mb)
+        {
+            GameObject.Find("SDK")?.SendMessage("SDK_GetDiskSpace", "ret,1,value," + mb);
         }
 
         private static GComponent WaitForBox(string name)

@@ -1,4 +1,4 @@
-// Stand-in for Behavior Designer's Task, Action, Conditional and TaskStatus (replacement for Behavior Designer).
+// Stand-in for Behavior Designer's Task, Action, Conditional, TaskStatus and the Sequence/Selector composites (replacement for Behavior Designer).
 using System.Collections.Generic;
 using UnityEngine;
 
