@@ -260,9 +260,6 @@ namespace Game
                 var weq = new WebRequestEvent();
                 weq.OnSuccess = (int SerialId, byte[] bytes) =>
                 {
-                // A successful launch report also stores "SDKFirstOpen". Once it is stored,
-                // RequsetSDKFirstOpen sends nothing on later launches.
-                ClientApp.Setting.SetBool("SDKFirstOpen", true);
             };
                 weq.OnFailure = (int SerialId, string errorMsg) =>
                 {
@@ -492,12 +489,10 @@ namespace Game
                 objlist.Add(actiontname);
 
                 string param = string.Empty;
-                // A comma is appended only after indices below Length - 2. For example, a single
-                // argument is sent unchanged, and ("a","b","c") becomes "a,bc".
                 for (int i = 0; i < args.Length; i++)
                 {
                     param += args[i];
-                    if(i<args.Length - 2)
+                    if(i<args.Length - 1)
                     {
                         param += ",";
                     }

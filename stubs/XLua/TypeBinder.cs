@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using LuaAPI = XLua.LuaDLL.Lua;
 
@@ -15,6 +16,8 @@ namespace XLua
         const BindingFlags StaticFlags = BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy;
         static readonly Dictionary<Type, TypeBinder> s_Binders = new Dictionary<Type, TypeBinder>();
         static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
+        static readonly Dictionary<string, List<MethodInfo>> s_Extensions = new Dictionary<string, List<MethodInfo>>();
+        static int s_ExtensionAssemblyCount;
         static readonly string[][] s_OperatorNames =
         {
             new[] { "__add", "op_Addition" }, new[] { "__sub", "op_Subtraction" }, new[] { "__mul", "op_Multiply" },
@@ -101,6 +104,62 @@ namespace XLua
             }
         }
 
+        /// <summary>Public extension methods (of the loaded non-framework assemblies) named name that accept type as "this".</summary>
+        static MethodBase[] FindExtensionMethods(Type type, string name)
+        {
+            lock (s_Extensions)
+            {
+                Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
+                if (assemblies.Length != s_ExtensionAssemblyCount)
+                {
+                    s_ExtensionAssemblyCount = assemblies.Length;
+                    s_Extensions.Clear();
+                    foreach (Assembly asm in assemblies)
+                    {
+                        string an = asm.GetName().Name;
+                        if (asm.IsDynamic || an.StartsWith("System") || an.StartsWith("Microsoft") || an == "mscorlib" || an == "netstandard")
+                        {
+                            continue;
+                        }
+                        Type[] types;
+                        try
+                        {
+                            types = asm.GetExportedTypes();
+                        }
+                        catch (Exception)
+                        {
+                            continue;
+                        }
+                        foreach (Type t in types)
+                        {
+                            if (!t.IsSealed || !t.IsAbstract || t.IsGenericTypeDefinition || !t.IsDefined(typeof(ExtensionAttribute), false))
+                            {
+                                continue;
+                            }
+                            foreach (MethodInfo mi in t.GetMethods(BindingFlags.Public | BindingFlags.Static))
+                            {
+                                if (mi.IsDefined(typeof(ExtensionAttribute), false) && !mi.IsGenericMethodDefinition)
+                                {
+                                    List<MethodInfo> list;
+                                    if (!s_Extensions.TryGetValue(mi.Name, out list))
+                                    {
+                                        s_Extensions[mi.Name] = list = new List<MethodInfo>();
+                                    }
+                                    list.Add(mi);
+                                }
+                            }
+                        }
+                    }
+                }
+                List<MethodInfo> named;
+                if (!s_Extensions.TryGetValue(name, out named))
+                {
+                    return new MethodBase[0];
+                }
+                return named.FindAll(mi => mi.GetParameters()[0].ParameterType.IsAssignableFrom(type)).ToArray();
+            }
+        }
+
         static ObjectTranslator Translator(IntPtr L)
         {
             return ObjectTranslatorPool.Instance.Find(L);
@@ -118,19 +177,25 @@ namespace XLua
             }
             BindingFlags flags = isStatic ? StaticFlags : InstanceFlags;
             MethodBase[] methods = Array.FindAll(m_Type.GetMethods(flags), x => x.Name == name && !x.IsGenericMethodDefinition);
-            if (methods.Length > 0)
+            MethodBase[] extensions = isStatic ? new MethodBase[0] : FindExtensionMethods(m_Type, name);
+            if (methods.Length > 0 && isStatic)
             {
-                m = isStatic ? (LuaDLL.lua_CSFunction)(L => Invoke(L, Translator(L), methods, 1, null, name))
-                    : L =>
+                m = (LuaDLL.lua_CSFunction)(L => Invoke(L, Translator(L), methods, 1, null, name));
+            }
+            else if (methods.Length > 0 || extensions.Length > 0)
+            {
+                // Instance methods first, then extension methods (self becomes their first argument).
+                m = (LuaDLL.lua_CSFunction)(L =>
+                {
+                    ObjectTranslator tr = Translator(L);
+                    object self = tr.FastGetCSObj(L, 1);
+                    if (self == null)
                     {
-                        ObjectTranslator tr = Translator(L);
-                        object self = tr.FastGetCSObj(L, 1);
-                        if (self == null)
-                        {
-                            return LuaAPI.luaL_error(L, "invalid self for " + m_Type.FullName + "." + name + " (call it with ':')");
-                        }
-                        return Invoke(L, tr, methods, 2, self, name);
-                    };
+                        return LuaAPI.luaL_error(L, "invalid self for " + m_Type.FullName + "." + name + " (call it with ':')");
+                    }
+                    int n = methods.Length > 0 ? Invoke(L, tr, methods, 2, self, name, extensions.Length == 0) : -1;
+                    return n >= 0 ? n : Invoke(L, tr, extensions, 1, null, name, true);
+                });
             }
             else
             {
@@ -465,7 +530,8 @@ namespace XLua
 
         // --- calls with overload choice ---
 
-        internal static int Invoke(IntPtr L, ObjectTranslator tr, MethodBase[] methods, int argStart, object target, string name)
+        /// <summary>Calls the best-fitting overload; with no fit raises an error, or returns -1 when raise is false.</summary>
+        internal static int Invoke(IntPtr L, ObjectTranslator tr, MethodBase[] methods, int argStart, object target, string name, bool raise = true)
         {
             int nargs = Math.Max(0, LuaAPI.lua_gettop(L) - argStart + 1);
             MethodBase best = null;
@@ -484,7 +550,7 @@ namespace XLua
             }
             if (best == null)
             {
-                return LuaAPI.luaL_error(L, "invalid arguments to " + name);
+                return raise ? LuaAPI.luaL_error(L, "invalid arguments to " + name) : -1;
             }
             object result;
             try

@@ -208,9 +208,8 @@ namespace Game.Runtime
         private void OnDestroy()
         {
             #region 解决编辑器下FairyGUI报错的问题
-            // Removes and disposes every FairyGUI child when this object goes away; the count
-            // comes from Stage but the removal is from GRoot.
-            GRoot.inst.RemoveChildren(0, Stage.inst.numChildren, true);
+            // Removes and disposes every FairyGUI child of GRoot when this object goes away.
+            GRoot.inst.RemoveChildren(0, GRoot.inst.numChildren, true);
             #endregion
         }
         public static void Quit(){

@@ -138,6 +138,7 @@ namespace Game.Runtime
                 materialPropertys[i] = new MaterialPropertyToShader(childrenSkinMesh[i]);
             }
             IsError = false;
+            IsComplete = false;
             // When no colour is given, the task fails straight away and no timer is started. The
             // material wrappers have already been created at this point.
             if(string.IsNullOrEmpty(HexColor.Value))
@@ -240,6 +241,7 @@ namespace Game.Runtime
             IsError = false;
             effectList.Clear();
             waitShowEntityIDList.Clear();
+            HistoryEntityIDList.Clear();
 
             // Check is used before Subscribe so that restarting the task does not register the
             // same handler twice.
@@ -345,8 +347,7 @@ namespace Game.Runtime
                     for (int i = 0; i < entitys.Length; i++)
                     {
                         Entity entity = entitys[i] as Entity;
-                        // HistoryEntityIDList is not cleared in OnStart, only in OnReset. A unit
-                        // hit in an earlier run stays excluded until the task is reset.
+                        // A unit already hit in this run is skipped.
                         if (HistoryEntityIDList.Contains(entity.Id))
                             continue;
                         float dis = Vector3.Distance(entity.transform.position, pos);

@@ -45,10 +45,9 @@ namespace Game.Runtime
 		    ShowEntitySuccessEventArgs ne = e as ShowEntitySuccessEventArgs;
 		    if (ne == null)
 		    	return;
-            // Events for any entity reach here; the ID is recorded before being checked against
-            // the waiting list, so other tasks' entities may also appear.
-            returnEntityIDList.Value.Add(ne.Entity.Id);
-            this.RemoveWaitShowEntityIDListID(ne.Entity.Id);
+            // Events for any entity reach here; only the ids this task waits for are recorded.
+            if (this.RemoveWaitShowEntityIDListID(ne.Entity.Id))
+                returnEntityIDList.Value.Add(ne.Entity.Id);
 	    }
         
         void OnShowEntityFailure(object sender, GameFramework.Event.GameEventArgs e)

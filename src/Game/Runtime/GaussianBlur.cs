@@ -14,6 +14,15 @@ namespace Game.Runtime
 
         private RenderTexture m_Blurred;
 
+        private void Awake()
+        {
+            // UILogic adds this at run time, where no shader has been assigned.
+            if (shader == null)
+            {
+                shader = Shader.Find("Hidden/GaussianBlur");
+            }
+        }
+
         public void Refresh()
         {
             if (m_Blurred != null)

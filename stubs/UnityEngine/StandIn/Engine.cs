@@ -58,6 +58,7 @@ namespace UnityEngine.StandIn
             {
                 s_FixedAccumulator = 0f;
             }
+            SendMouseEvents();
             Broadcast("Update");
             foreach (Component c in Lifecycle.Builtins.ToArray())
             {
@@ -99,6 +100,35 @@ namespace UnityEngine.StandIn
                 {
                     break;
                 }
+            }
+        }
+
+        private static GameObject s_MouseTarget;
+
+        // OnMouseDown / OnMouseDrag (each later frame the left button is held) / OnMouseUp to the object whose collider
+        // a left press hits on a ray from the main camera through the mouse position; casts only when a behaviour
+        // has one of these messages, so other code's fed hits are not taken.
+        private static void SendMouseEvents()
+        {
+            if (Input.GetMouseButtonDown(0))
+            {
+                s_MouseTarget = null;
+                Camera cam = Camera.main;
+                bool wanted = Lifecycle.Behaviours.Exists(mb => Messages.Find(mb.GetType(), "OnMouseDown", 0) != null || Messages.Find(mb.GetType(), "OnMouseDrag", 0) != null || Messages.Find(mb.GetType(), "OnMouseUp", 0) != null);
+                if (wanted && cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out RaycastHit hit) && hit.collider != null)
+                {
+                    s_MouseTarget = hit.collider.gameObject;
+                    s_MouseTarget.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+                }
+            }
+            else if (s_MouseTarget != null && Input.GetMouseButton(0))
+            {
+                s_MouseTarget.SendMessage("OnMouseDrag", SendMessageOptions.DontRequireReceiver);
+            }
+            else if (s_MouseTarget != null)
+            {
+                s_MouseTarget.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
+                s_MouseTarget = null;
             }
         }
 
@@ -203,6 +233,7 @@ namespace UnityEngine.StandIn
             Application.ClearEvents();
             Time.Reset();
             s_FixedAccumulator = 0f;
+            s_MouseTarget = null;
             PlayerPrefs.ClearCache();
             QuitRequested = false;
             s_ShutDown = false;
