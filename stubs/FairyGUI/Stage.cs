@@ -34,7 +34,7 @@ namespace FairyGUI
         readonly List<DragInfo> _drags = new List<DragInfo>();
         Vector2 _lastTouchPosition;
         bool _driverAdded;
-        int _screenWidth, _screenHeight, _createdFrame;
+        int _screenWidth, _screenHeight;
 
         /// <summary>The stage; made again (with fresh tweens) when the engine's objects were destroyed.</summary>
         public static Stage inst
@@ -54,19 +54,29 @@ namespace FairyGUI
 
         /// <summary>
         /// The stage if it exists and is alive, without making one (for disposal paths). A stage made
-        /// while an engine reset was tearing objects down is left out of the new engine state; the
-        /// frame counter going back below its creation frame tells that.
+        /// while an engine reset was tearing objects down is left out of the new engine state; its
+        /// (DontDestroyOnLoad) scene is then no longer valid.
         /// </summary>
         internal static Stage alive
         {
-            get { return _inst != null && _inst.gameObject != null && Time.frameCount >= _inst._createdFrame ? _inst : null; }
+            get { return _inst != null && _inst.gameObject != null && _inst.gameObject.scene.IsValid() ? _inst : null; }
         }
 
         /// <summary>Whether the last touch is over a UI object; tests may also set it.</summary>
         public static bool isTouchOnUI
         {
-            get { return _isTouchOnUI; }
-            set { _isTouchOnUI = value; }
+            get { DropDead(); return _isTouchOnUI; }
+            set { DropDead(); _isTouchOnUI = value; }
+        }
+
+        /// <summary>Forgets a stage the engine reset destroyed, with its touch state.</summary>
+        static void DropDead()
+        {
+            if (_inst != null && alive == null)
+            {
+                _inst = null;
+                _isTouchOnUI = false;
+            }
         }
 
         Stage()
@@ -76,7 +86,6 @@ namespace FairyGUI
             EnsureDriver();
             _screenWidth = Screen.width;
             _screenHeight = Screen.height;
-            _createdFrame = Time.frameCount;
         }
 
         internal void EnsureDriver()

@@ -734,9 +734,10 @@ namespace XLua
                 value = dict;
                 return true;
             }
-            if (type.IsValueType && !type.IsPrimitive && !type.IsEnum)
+            if ((type.IsValueType && !type.IsPrimitive && !type.IsEnum)
+                || (type.IsClass && !type.IsAbstract && type != typeof(string) && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null))
             {
-                // A struct from a table with fields of the same names (e.g. {x=1, y=2, z=3}).
+                // A struct or class from a table with fields of the same names (e.g. {x=1, y=2, z=3}).
                 object boxed = Activator.CreateInstance(type);
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
                 {

@@ -52,8 +52,16 @@ namespace Game.Tests
             return (EntityLogic)ClientApp.Entity.GetEntity(id).Logic;
         }
 
+        private static void Steps(int frames)
+        {
+            for (int i = 0; i < frames; i++)
+            {
+                Engine.Step();
+            }
+        }
+
         [Fact]
-        public void LuaEntityIsPooledAndRestoredOnHide()
+        public void LuaEntityRunsItsHooksAndIsPooledAndRestoredOnHide()
         {
             Start();
             int id = ShowHero("a");
@@ -104,11 +112,13 @@ namespace Game.Tests
             int first = ClientApp.Entity.ShowEmptyEntity(Fire, "Monster");
             int second = ClientApp.Entity.ShowEmptyEntity(Fire, "Monster");
             int missing = ClientApp.Entity.ShowEmptyEntity("Assets/Game/BuildResources/Effects/None.prefab", "Effect");
+            int canceled = ClientApp.Entity.ShowEmptyEntity(Fire, "Monster");
+            ClientApp.Entity.SafeHideEntity(canceled);
             int failed = 0;
             ClientApp.Event.Subscribe(ShowEntityFailureEventArgs.EventId, (s, e) => failed = ((ShowEntityFailureEventArgs)e).EntityId);
             Assert.True(StepUntil(() => ClientApp.Entity.GetGroupEntitys("Monster").Length == 2 && failed != 0));
             Assert.Equal(missing, failed);
-            Assert.False(ClientApp.Entity.IsLoadingEntity(missing));
+            Assert.False(ClientApp.Entity.IsLoadingEntity(missing) || ClientApp.Entity.HasEntity(canceled));
 
             ClientApp.Entity.HideGroupEntitys("Monster");
             Assert.Empty(ClientApp.Entity.GetGroupEntitys("Monster"));
@@ -143,19 +153,11 @@ namespace Game.Tests
             Assert.False(hero.activeSelf);
         }
 
-        private static void Steps(int frames)
-        {
-            for (int i = 0; i < frames; i++)
-            {
-                Engine.Step();
-            }
-        }
-
         [Fact]
         public void FedClickReachesLuaOnClick()
         {
             Start();
-            int id = ShowHero("a");
+            ShowHero("a");
             GameObject camera = new GameObject("Camera");
             camera.AddComponent<Camera>();
             camera.tag = "MainCamera";

@@ -162,6 +162,8 @@ namespace Game.Tests
         public void DesignScaleLeavesA2340x1080ScreenAlone()
         {
             Resolution saved = Screen.currentResolution;
+            int width = Screen.width, height = Screen.height;
+            bool fullScreen = Screen.fullScreen;
             Screen.currentResolution = new Resolution { width = 2340, height = 1080, refreshRate = 60 };
             Screen.SetResolution(2340, 1080, true);
             try
@@ -176,7 +178,7 @@ namespace Game.Tests
             finally
             {
                 Screen.currentResolution = saved;
-                Screen.SetResolution(saved.width, saved.height, false);
+                Screen.SetResolution(width, height, fullScreen);
             }
         }
     }

@@ -28,7 +28,7 @@ namespace Game.Tests
         public override void Dispose()
         {
             // The escape stacks are static: close what is open so the next test starts empty.
-            foreach (UIForm form in ClientApp.UI.GetAllLoadedUIForms())
+            foreach (UIForm form in ClientApp.UI != null ? ClientApp.UI.GetAllLoadedUIForms() : new UIForm[0])
             {
                 ClientApp.UI.CloseUIForm(form.SerialId);
             }
@@ -99,9 +99,7 @@ namespace Game.Tests
         {
             Write("Assets/Game/BuildResources/Effects/Fire.prefab", "UnityEngine.Animator\n");
             Form("Hero", "function OnInit()\n self:SetAutoInjectionVariable(true)\n"
-                + " local i = CS.Game.Runtime.Injection()\n i.VariableName = 'icon'\n i.ComponentName = 'top.icon'\n"
-                + " local w = CS.Game.Runtime.UIInjection()\n w.WindowName = 'win'\n w.ComponentName = 'Main'\n w.injections = { i }\n"
-                + " self:InjectionVariable({ w })\n self:GetOrCreateWindow('Main')\n _G.seen = { win = win, icon = icon, title = mx_title, level = mx_level }\nend\n"
+                + " self:InjectionVariable({ { WindowName = 'win', ComponentName = 'Main', injections = { { VariableName = 'icon', ComponentName = 'top.icon' } } } })\n self:GetOrCreateWindow('Main')\n _G.seen = { win = win, icon = icon, title = mx_title, level = mx_level }\nend\n"
                 + "function OnAttachEntity(graph, entity) log('attached', graph.name, entity.gameObject.name) end\n",
                 "<component name=\"top\"><loader name=\"icon\"/><text name=\"mx_level\"/></component><text name=\"mx_title\"/><graph name=\"ef_Fire\"/>");
             Open("Hero", "UI");

@@ -104,6 +104,7 @@ namespace UnityEngine.StandIn
         }
 
         private static GameObject s_MouseTarget;
+        private static readonly string[] s_MouseMessages = { "OnMouseDown", "OnMouseDrag", "OnMouseUp" };
 
         // OnMouseDown / OnMouseDrag (each later frame the left button is held) / OnMouseUp to the object whose collider
         // a left press hits on a ray from the main camera through the mouse position; casts only when a behaviour
@@ -114,7 +115,7 @@ namespace UnityEngine.StandIn
             {
                 s_MouseTarget = null;
                 Camera cam = Camera.main;
-                bool wanted = Lifecycle.Behaviours.Exists(mb => Messages.Find(mb.GetType(), "OnMouseDown", 0) != null || Messages.Find(mb.GetType(), "OnMouseDrag", 0) != null || Messages.Find(mb.GetType(), "OnMouseUp", 0) != null);
+                bool wanted = Lifecycle.Behaviours.Exists(mb => Array.Exists(s_MouseMessages, m => Messages.Find(mb.GetType(), m, 0) != null));
                 if (wanted && cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out RaycastHit hit) && hit.collider != null)
                 {
                     s_MouseTarget = hit.collider.gameObject;
