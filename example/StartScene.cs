@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using Game.Runtime;
+using GameFramework.Resource;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityGameFramework.Runtime;
@@ -20,10 +21,11 @@ namespace Example
         };
 
         /// <summary>
-        /// Sets the host's settings for assetRoot (the folder holding Assets/) and builds the scene's
+        /// Sets the host's settings for assetRoot (the folder holding Assets/) and the resource modes, and builds the scene's
         /// objects; the engine loop (Engine.Step / Engine.Run) then starts the game.
         /// </summary>
-        public static GameObject Build(string assetRoot, string entrance = "Game.Runtime.ProcedureLaunch", bool editorResourceMode = true)
+        public static GameObject Build(string assetRoot, string entrance = "Game.Runtime.ProcedureLaunch", bool editorResourceMode = true,
+            ResourceMode resourceMode = ResourceMode.Package)
         {
             Engine.AssetRoot = Path.GetFullPath(assetRoot);
             Application.platform = RuntimePlatform.WindowsEditor;
@@ -38,7 +40,7 @@ namespace Example
             ProcedureComponent procedure = root.AddComponent<ProcedureComponent>();
             procedure.AvailableProcedureTypeNames = Procedures;
             procedure.EntranceProcedureTypeName = entrance;
-            root.AddComponent<ResourceComponent>();
+            root.AddComponent<ResourceComponent>().ResourceMode = resourceMode;
             root.AddComponent<EntityComponent>();
             root.AddComponent<UIComponent>();
             root.AddComponent<SoundComponent>();

@@ -109,10 +109,8 @@ namespace Game.Tests
         private void Start(string diskSpaceMb)
         {
             UnityEngine.Application.version = "1.2.3";
-            GameObject root = StartScene.Build(StartScene.FindExampleRoot(), editorResourceMode: false);
-            ResourceComponent resource = root.GetComponent<ResourceComponent>();
-            resource.ResourceMode = ResourceMode.Updatable;
-            resource.ReadWritePath = Path.Combine(m_Temp, "rw");
+            GameObject root = StartScene.Build(StartScene.FindExampleRoot(), editorResourceMode: false, resourceMode: ResourceMode.Updatable);
+            root.GetComponent<ResourceComponent>().ReadWritePath = Path.Combine(m_Temp, "rw");
             Engine.Step();
             SetDiskSpace(diskSpaceMb);
         }
