@@ -71,10 +71,10 @@ namespace FairyGUI
                 list.Remove(callback);
         }
 
-        public void AddEventListener(string strType, EventCallback0 callback) { Add(strType, callback); }
         public void AddEventListener(string strType, EventCallback1 callback) { Add(strType, callback); }
-        public void RemoveEventListener(string strType, EventCallback0 callback) { Remove(strType, callback); }
+        public void AddEventListener(string strType, EventCallback0 callback) { Add(strType, callback); }
         public void RemoveEventListener(string strType, EventCallback1 callback) { Remove(strType, callback); }
+        public void RemoveEventListener(string strType, EventCallback0 callback) { Remove(strType, callback); }
 
         public void RemoveEventListeners()
         {
@@ -177,18 +177,19 @@ namespace FairyGUI
         public EventDispatcher owner { get { return _owner; } }
         public bool isEmpty { get { return !_owner.hasEventListeners(_type); } }
 
-        public void Add(EventCallback0 callback) { _owner.AddEventListener(_type, callback); }
+        // EventCallback1 first, as in FairyGUI: a Lua function fits both, and the first declared is taken.
         public void Add(EventCallback1 callback) { _owner.AddEventListener(_type, callback); }
-        public void Remove(EventCallback0 callback) { _owner.RemoveEventListener(_type, callback); }
+        public void Add(EventCallback0 callback) { _owner.AddEventListener(_type, callback); }
         public void Remove(EventCallback1 callback) { _owner.RemoveEventListener(_type, callback); }
+        public void Remove(EventCallback0 callback) { _owner.RemoveEventListener(_type, callback); }
 
-        public void Set(EventCallback0 callback)
+        public void Set(EventCallback1 callback)
         {
             Clear();
             Add(callback);
         }
 
-        public void Set(EventCallback1 callback)
+        public void Set(EventCallback0 callback)
         {
             Clear();
             Add(callback);

@@ -320,6 +320,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TreesOfAPausedGroupWaitUntilItIsResumed()
+        {
+            Start("Act", T("{'name':'gameObject','type':'SharedGameObject'},{'name':'Id','type':'SharedInt','value':-1}", "{'task':'Sequence','children':["
+                + "{'task':'PlayColor','fields':{'HexColor':'#FFFFFF','DeleyTime':0.25}},{'task':'GetEntityID','fields':{'targetGameObject':{'var':'gameObject'},'returnID':{'var':'Id'}}}]}"));
+            int unit = ClientApp.Entity.ShowEntity(Unit, "Unit", new EntityLuaData("unit"));
+            Assert.True(StepUntil(() => ClientApp.Entity.HasEntity(unit)));
+            Behavior bt = ((Game.Runtime.EntityLogic)ClientApp.Entity.GetEntity(unit).Logic).GetOrAddBehavior(0, AssetUtility.GetBehaviorPath("Act"));
+            bt.EnableBehavior();
+            Engine.Step();
+            ClientApp.Entity.PauseGroupEntitys("Unit", true);
+            StepUntil(() => false, 60);
+            Assert.Equal(-1, Var(bt, "Id"));
+            ClientApp.Entity.PauseGroupEntitys("Unit", false);
+            Assert.True(StepUntil(() => !Running(bt)));
+            Assert.Equal(unit, Var(bt, "Id"));
+        }
+
+        [Fact]
         public void BehaviorAssetPoolRestoresVariables()
         {
             string key = AssetUtility.GetBehaviorPath("Pool");

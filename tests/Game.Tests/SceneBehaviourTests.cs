@@ -22,6 +22,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FpsComponentFromAPrefabDrawsTheRateOnlyOutsideDebugBuilds()
+        {
+            Engine.AssetRoot = Root;
+            Write("Assets/Resources/fps.prefab", "Game.Runtime.FpsComponent m_ShowFps=true\n");
+            bool debug = Debug.isDebugBuild;
+            try
+            {
+                Debug.isDebugBuild = false;
+                GameObject fps = Object.Instantiate(Resources.Load<GameObject>("fps"));
+                GameTest.StepUntil(() => false, 40);
+                Assert.Equal(new[] { "<color=#ffffffff><b>FPS: 60.00</b></color>" }, Engine.GuiTexts);
+                Object.DestroyImmediate(fps);
+                Debug.isDebugBuild = true;
+                Object.Instantiate(Resources.Load<GameObject>("fps"));
+                GameTest.StepUntil(() => false, 2);
+                Assert.Empty(Engine.GuiTexts);
+            }
+            finally
+            {
+                Debug.isDebugBuild = debug;
+            }
+        }
+
+        [Fact]
         public void GyroMoveClampsTheTiltAndMovesAFifthOfTheWayEachFrame()
         {
             GameObject go = new GameObject("gyro");

@@ -169,6 +169,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LuaClickHandlerGetsTheContextWithItsSender()
+        {
+            Form("Confirm", "function OnOpen() self:InjectionVariable({}) _G.ok = self:GetOrCreateWindow('Main'):GetChild('ok')\n"
+                + " ok.onClick:Add(function(context) log('click', context.sender.name) end) end\n", "<button name=\"ok\"/>");
+            Open("Confirm", "UI");
+            Lua<GObject>("ok").onClick.Call();
+            Assert.Equal("click ok", Events());
+        }
+
+        [Fact]
+        public void DebugPanelOpenedThroughUINativeIsShown()
+        {
+            Write("Assets/Resources/debug.prefab", "Game.Runtime.UIAssets PackagePath=UI/Loading\nGame.Runtime.DebugUILogic\n");
+            ClientApp.UINative.OpenUIForm("debug");
+            Engine.Step();
+            Assert.True(ClientApp.UINative.GetComponentInChildren<DebugUILogic>().MainWin.visible);
+        }
+
+        [Fact]
         public void DragDeliversItsDataToTheOnDropListenerAndTweenMoveCallsBack()
         {
             GComponent target = new GComponent();

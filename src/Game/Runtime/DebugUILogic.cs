@@ -12,16 +12,14 @@ namespace Game.Runtime
             base.Awake();
         }
 
-        /// <summary>
-        /// These overrides do not call the base, so the base Start and Update never run for this
-        /// UI.
-        /// </summary>
         protected override void Start()
         {
+            base.Start();
         }
 
         protected override void Update()
         {
+            base.Update();
         }
         #endregion
 

@@ -200,6 +200,17 @@ namespace Game.Runtime
 
         public void PauseBehavior(bool IsPause)
         {
+            foreach (var item in btDic)
+            {
+                if (IsPause)
+                {
+                    item.Value.bt.DisableBehavior();
+                }
+                else
+                {
+                    item.Value.bt.EnableBehavior();
+                }
+            }
         }
 
         public void SetCustomData(string key, System.Object data)

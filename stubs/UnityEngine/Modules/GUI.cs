@@ -1,4 +1,6 @@
 // Stand-in for UnityEngine's immediate-mode GUI (replacement for the Unity engine): nothing is drawn.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public class GUISkin : Object
@@ -20,6 +22,9 @@ namespace UnityEngine
     public static class GUI
     {
         public static GUISkin skin { get; set; }
+
+        // the texts of the buttons and labels of the last frame's OnGUI (the host reads them as Engine.GuiTexts)
+        internal static readonly List<string> s_Texts = new List<string>();
     }
 
     public static class GUILayout
@@ -27,11 +32,13 @@ namespace UnityEngine
         // No pointer reaches the immediate-mode GUI, so a button is never clicked.
         public static bool Button(string text, params GUILayoutOption[] options)
         {
+            GUI.s_Texts.Add(text);
             return false;
         }
 
         public static void Label(string text, params GUILayoutOption[] options)
         {
+            GUI.s_Texts.Add(text);
         }
 
         public static GUILayoutOption Width(float width)

@@ -71,7 +71,7 @@ namespace UnityEngine.StandIn
             return asset;
         }
 
-        // one component per line: full type name, then field=value pairs (value may be "quoted")
+        // one component per line: full type name, then field=value pairs (public or [SerializeField] fields; value may be "quoted")
         private static GameObject LoadPrefab(string file, string name)
         {
             GameObject go = new GameObject(name, true);
@@ -157,6 +157,12 @@ namespace UnityEngine.StandIn
             try
             {
                 FieldInfo f = target.GetType().GetField(member, flags);
+                // like Unity's serializer: non-public fields marked [SerializeField] too, declared on the type or a base
+                for (Type t = target.GetType(); f == null && t != null; t = t.BaseType)
+                {
+                    f = t.GetField(member, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                    f = f != null && f.IsDefined(typeof(SerializeField), false) ? f : null;
+                }
                 if (f != null)
                 {
                     f.SetValue(target, Parse(text, f.FieldType));
@@ -168,7 +174,7 @@ namespace UnityEngine.StandIn
                     p.SetValue(target, Parse(text, p.PropertyType));
                     return;
                 }
-                Debug.LogError(file + "(" + lineNo + "): " + target.GetType().FullName + " has no public field '" + member + "'");
+                Debug.LogError(file + "(" + lineNo + "): " + target.GetType().FullName + " has no public or [SerializeField] field '" + member + "'");
             }
             catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException || e is ArgumentException)
             {

@@ -36,8 +36,14 @@ namespace UnityEngine.StandIn
             LayerMask.SetName(layer, name);
         }
 
+        // the texts drawn by OnGUI (GUILayout buttons and labels) in the last frame
+        public static IReadOnlyList<string> GuiTexts
+        {
+            get { return GUI.s_Texts; }
+        }
+
         // One frame: Start of new behaviours, FixedUpdate, Update, built-in components, coroutines, Invoke timers,
-        // LateUpdate, camera image effects, end-of-frame coroutines, pending Destroy. Time advances at the frame's start.
+        // LateUpdate, camera image effects, OnGUI, end-of-frame coroutines, pending Destroy. Time advances at the frame's start.
         public static void Step(float deltaTime = 1f / 60f)
         {
             s_MainThread = Environment.CurrentManagedThreadId;
@@ -71,6 +77,8 @@ namespace UnityEngine.StandIn
             Invokes.Tick();
             Broadcast("LateUpdate");
             RenderPass.RenderAll();
+            GUI.s_Texts.Clear();
+            Broadcast("OnGUI");
             Coroutines.Tick(true);
             Lifecycle.ProcessPendingDestroy();
             InputFeed.EndFrame();
@@ -221,7 +229,7 @@ namespace UnityEngine.StandIn
 
         // Destroys every object (OnDisable/OnDestroy run) and clears the engine's statics: time, scenes (a fresh start
         // scene), PlayerPrefs cache, quit flag, fed input and physics, Android calls, opened URLs, loaded-asset cache,
-        // log and scene event handlers, layer names, Shader/QualitySettings/RenderTexture.active/GUI.skin values.
+        // log and scene event handlers, layer names, Shader/QualitySettings/RenderTexture.active/GUI.skin values, GUI texts.
         // Host settings (AssetRoot, RealTime, Application/SystemInfo/Screen/Debug.isDebugBuild values) stay.
         public static void Reset()
         {
@@ -250,6 +258,7 @@ namespace UnityEngine.StandIn
             QualitySettings.shadowCascades = 4;
             RenderTexture.active = null;
             GUI.skin = null;
+            GUI.s_Texts.Clear();
         }
     }
 }
