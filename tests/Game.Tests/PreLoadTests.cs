@@ -48,6 +48,41 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PreLoadListWithAMissingAssetADuplicateAndATrailingNewlineStillReachesLua()
+        {
+            const string tree = "Assets/Game/BuildResources/behavior/Idle.asset";
+            Write(Main, MainScript);
+            Write(tree, "{\"type\":\"BehaviorDesigner.Runtime.ExternalBehaviorTree\",\"root\":{\"task\":\"Sequence\",\"children\":[]}}");
+            Write("Assets/Game/BuildResources/PreLoadList.txt", Main + "\nAssets/Game/BuildResources/missing.prefab\n" + tree + "\n" + tree + "\n");
+            StartScene.Build(Root);
+            Assert.True(StepUntil(InLua));
+            Assert.NotNull(ClientApp.Lua.GetScripts("main"));
+            Assert.NotNull(ClientApp.PreLoad.GetAsset(tree));
+        }
+
+        [Fact]
+        public void PreLoadCompletesAnEmptyListAndLoadsAnAssetAgain()
+        {
+            const string tree = "Assets/Game/BuildResources/behavior/Idle.asset";
+            Write(Main, MainScript);
+            Write(tree, "{\"type\":\"BehaviorDesigner.Runtime.ExternalBehaviorTree\",\"root\":{\"task\":\"Sequence\",\"children\":[]}}");
+            Write("Assets/Game/BuildResources/PreLoadList.txt", Main);
+            StartScene.Build(Root);
+            Assert.True(StepUntil(InLua));
+            int completed = 0;
+            ClientApp.Event.Subscribe(PreLoadAllCompleteEventArgs.EventId, (s, e) => completed++);
+            ClientApp.PreLoad.StartPreLoad();
+            Assert.True(StepUntil(() => completed == 1, 5));
+            for (int i = 1; i <= 2; i++)
+            {
+                ClientApp.PreLoad.AddPreLoad(tree);
+                ClientApp.PreLoad.StartPreLoad();
+                Assert.True(StepUntil(() => completed == 1 + i, 5));
+            }
+            Assert.NotNull(ClientApp.PreLoad.GetAsset(tree));
+        }
+
+        [Fact]
         public void PackageModeReachesLua()
         {
             Write(Main, MainScript);

@@ -63,6 +63,11 @@ namespace Game.Runtime
         {
             if (State != 0)
                 return;
+            if (loadFileList.Count == 0)
+            {
+                m_EventComponent.Fire(this, ReferencePool.Acquire<PreLoadAllCompleteEventArgs>().Fill());
+                return;
+            }
             State = 1;
             LoadProgressCount = 0;
             MaxLoadProgressCount = loadFileList.Count;
@@ -78,7 +83,7 @@ namespace Game.Runtime
             if (loadFileList.Contains(assetName))
             {
                 loadFileList.Remove(assetName);
-                PreAssets.Add(assetName, asset);
+                PreAssets[assetName] = asset;
                 LoadProgressCount++;
                 UpdateProgress(assetName, asset);
             }
@@ -86,7 +91,7 @@ namespace Game.Runtime
 
         private void OnPreLoadError(string assetName, LoadResourceStatus status, string errorMessage, object userData)
         {
-            
+            OnPreLoadComplete(assetName, null, 0f, userData);
         }
 
         public object GetAsset(string assetName)

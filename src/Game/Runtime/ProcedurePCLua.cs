@@ -34,7 +34,7 @@ namespace Game.Runtime
                                 if (File.Exists(localScriptPath + "prefileList.bytes"))
                                 {
                                         string txt = File.ReadAllText(Directory.GetCurrentDirectory() + "/LuaScripts/" + "prefileList.bytes");
-                                        string[] texts = txt.Split('\n');
+                                        string[] texts = txt.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
                                         for (int i = 0; i < texts.Length; i++)
                                         {
                                                 byte[] bytes = File.ReadAllBytes(Directory.GetCurrentDirectory() + "/LuaScripts/" + texts[i]);

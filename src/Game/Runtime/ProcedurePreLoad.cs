@@ -35,7 +35,7 @@ namespace Game.Runtime
             LoadAssetCallbacks loadAssetCallbacks = new LoadAssetCallbacks((assetName, asset, duration, userData) =>
             {
                 TextAsset textAsset = asset as TextAsset;
-                string[] texts = textAsset.text.Split('\n');
+                string[] texts = textAsset.text.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
                 for (int i = 0; i < texts.Length; i++)
                 {
                     ClientApp.PreLoad.AddPreLoad(texts[i]);
