@@ -14,8 +14,11 @@ public class ActiveRePlayAnim : MonoBehaviour
     void Start()
     {
         _animator = GetComponent<Animator>();
-        // Needs a clip already playing on layer 0 at Start; with none, indexing throws.
-        first_animationName = _animator.GetCurrentAnimatorClipInfo(0)[0].clip.name;
+        // With no clip playing on layer 0 at Start, no name is stored and OnDisable finds no state
+        // to reset to.
+        AnimatorClipInfo[] clipInfo = _animator.GetCurrentAnimatorClipInfo(0);
+        if (clipInfo.Length > 0)
+            first_animationName = clipInfo[0].clip.name;
 
     }
 

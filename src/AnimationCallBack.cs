@@ -24,9 +24,10 @@ public class AnimationCallBack : MonoBehaviour {
                 // argument.
                 evt.time = 0;
                 evt.functionName = "OnAnimStart";
-                // Replaces every event already on the clip with this one; clips are shared assets,
-                // so other users of the same clip are affected too.
-                clips[i].events = new AnimationEvent[] { evt };
+                // Added beside the clip's own events, and only once: clips are shared assets, so
+                // another object using the same clip may have added it already.
+                if (!System.Array.Exists(clips[i].events, e => e.functionName == evt.functionName && e.stringParameter == evt.stringParameter))
+                    clips[i].AddEvent(evt);
             }
         }
     }

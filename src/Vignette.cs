@@ -13,7 +13,10 @@ public class Vignette : MonoBehaviour
     void OnRenderImage(RenderTexture src, RenderTexture dest)
     {
         if (!mat)
+        {
+            Graphics.Blit(src, dest);
             return;
+        }
         // Both values are pushed every frame, so inspector edits show immediately.
         mat.SetFloat("_VRadius", _VRadius);
         mat.SetFloat("_VSoft", _VSoft);

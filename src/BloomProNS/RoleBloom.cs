@@ -91,6 +91,36 @@ namespace Game.Runtime
             ProcessGlobalLOD();
         }
 
+        /// <summary>
+        /// Gives back the mask texture and command buffer and destroys the materials made here.
+        /// </summary>
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+
+            if (renderTexture != null)
+            {
+                RenderTexture.ReleaseTemporary(renderTexture);
+                renderTexture = null;
+            }
+
+            if (commandBuffer != null)
+            {
+                commandBuffer.Release();
+                commandBuffer = null;
+            }
+
+            if (outlineMaterial != null)
+            {
+                DestroyImmediate(outlineMaterial);
+            }
+
+            if (blurMat != null)
+            {
+                DestroyImmediate(blurMat);
+            }
+        }
+
         public override void OnQualityChange(object sender, GameFramework.Event.GameEventArgs e)
         {
             base.OnQualityChange(sender, e);
@@ -175,7 +205,7 @@ namespace Game.Runtime
 
                 if (commandBuffer != null)
                 {
-                    commandBuffer.Clear();
+                    commandBuffer.Release();
                     commandBuffer = null;
                 }
 

@@ -46,6 +46,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnimationCallBackAddsTheStartEventOnceBesideTheClipsOwnEvents()
+        {
+            AnimationClip clip = new AnimationClip { name = "attack" };
+            clip.AddEvent(new AnimationEvent { functionName = "AnimeCallBack", stringParameter = "hit", time = 0.5f });
+            RuntimeAnimatorController controller = new RuntimeAnimatorController { animationClips = new[] { clip } };
+            List<string> started = new List<string>();
+            foreach (string name in new[] { "hero", "monster" })
+            {
+                GameObject go = new GameObject(name);
+                go.SetActive(false);
+                go.AddComponent<Animator>().runtimeAnimatorController = controller;
+                go.AddComponent<AnimationCallBack>().animStartCallback = (obj, anim) => started.Add(obj.name + " " + anim);
+                go.SetActive(true);
+            }
+            Engine.Step();
+            Assert.Equal(new[] { "hero attack", "monster attack" }, started);
+            Assert.Equal(new[] { "AnimeCallBack", "OnAnimStart" }, System.Array.ConvertAll(clip.events, e => e.functionName));
+        }
+
+        [Fact]
         public void GyroMoveClampsTheTiltAndMovesAFifthOfTheWayEachFrame()
         {
             GameObject go = new GameObject("gyro");

@@ -127,6 +127,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RoleBloomGivesItsMaskBackWhenItsCameraIsDestroyed()
+        {
+            Start();
+            GameObject role = new GameObject("Role");
+            new GameObject("Body").AddComponent<SkinnedMeshRenderer>().transform.SetParent(role.transform, false);
+            GameObject camera = new GameObject("RoleCamera");
+            camera.SetActive(false);
+            // The role camera draws into its own texture, so the blur's temporaries differ in size from the mask.
+            camera.AddComponent<Camera>().targetTexture = new RenderTexture(256, 256, 24);
+            RoleBloom bloom = camera.AddComponent<RoleBloom>();
+            bloom.blurShader = Shader.Find("Hidden/Blur");
+            bloom.outlineShader = Shader.Find("Hidden/Outline");
+            bloom._targetObject = role;
+            // A temporary of the mask's size waits in the pool, so the bloom takes it as its mask.
+            RenderTexture mask = RenderTexture.GetTemporary(Screen.width >> 1, Screen.height >> 1, 0);
+            RenderTexture.ReleaseTemporary(mask);
+            camera.SetActive(true);
+            Engine.Step();
+            Assert.NotSame(mask, RenderTexture.GetTemporary(Screen.width >> 1, Screen.height >> 1, 0));
+            UnityEngine.Object.Destroy(camera);
+            Engine.Step();
+            Assert.Same(mask, RenderTexture.GetTemporary(Screen.width >> 1, Screen.height >> 1, 0));
+        }
+
+        [Fact]
         public void ScreenshotIsWrittenUnderDataPathOrPersistentDataPath()
         {
             StartScene.Build(Root);

@@ -44,6 +44,12 @@ public class PostEffectBase : MonoBehaviour
             return m;
         return null;
     }
+
+    void OnDestroy()
+    {
+        if (_material != null)
+            DestroyImmediate(_material);
+    }
 }
 namespace Game.Runtime {
     public class SceneLoadEvent

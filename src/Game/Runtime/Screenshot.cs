@@ -33,6 +33,7 @@ namespace Game.Runtime
             GameObject.Destroy(rt);            
             // 最后将这些纹理数据，成一个png图片文件
             byte[] bytes = screenShot.EncodeToPNG();
+            GameObject.Destroy(screenShot);
             string filename = "/Screenshot.png";
             // On iOS and Android the file goes to persistentDataPath, the app's writable folder.
             if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
