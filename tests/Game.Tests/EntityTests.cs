@@ -106,6 +106,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EffectStillLoadingIsHiddenWithItsEntity()
+        {
+            Start();
+            int id = ShowHero("a");
+            int holder = ClientApp.Entity.ShowEmptyEntity(Fire, "Monster");
+            Assert.True(StepUntil(() => ClientApp.Entity.HasEntity(holder)));
+            int effect = Logic(id).AttachEntity(Fire, "Effect", "Hand");
+            int other = ((DefaultEntityLogic)ClientApp.Entity.GetEntity(holder).Logic).AttachEntity(Fire, "Effect", "Hand");
+            ClientApp.Entity.HideEntity(id);
+            ClientApp.Entity.HideEntity(holder);
+            Assert.True(StepUntil(() => !ClientApp.Entity.IsLoadingEntity(effect) && !ClientApp.Entity.IsLoadingEntity(other)));
+            Steps(2);
+            Assert.False(ClientApp.Entity.HasEntity(effect));
+            Assert.False(ClientApp.Entity.HasEntity(other));
+        }
+
+        [Fact]
         public void HideGroupEntitysHidesTheGroupAndAMissingAssetFails()
         {
             Start();

@@ -42,6 +42,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EnumWrapsPutTheirValuesAndCastOnTheClassTable()
+        {
+            LuaTable G = StartLuaMain(@"fill = CS.FairyGUI.FillType.__CastFrom('ScaleFree') == CS.FairyGUI.FillType.ScaleFree
+                vert = CS.FairyGUI.VertAlignType.__CastFrom(2) == CS.FairyGUI.VertAlignType.Bottom").Env.Global;
+            Assert.True(G.Get<bool>("fill"));
+            Assert.True(G.Get<bool>("vert"));
+        }
+
+        [Fact]
         public void LuaFunctionsBecomeDelegatesAndTablesBecomeBridgedInterfaces()
         {
             LuaTable G = StartLuaMain("function OnUpdate(a, b) sum = a + b end listener = { OnTweenStart = function(self, t) started = 1 end }").Env.Global;

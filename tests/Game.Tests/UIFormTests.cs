@@ -138,6 +138,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ReopenedFormShowsItsCachedWindowAgain()
+        {
+            Form("Shop", "function OnOpen() self:InjectionVariable({}) _G.win = self:GetOrCreateWindow('Main') end\n");
+            int shop = Open("Shop", "UI");
+            GObject win = Lua<GObject>("win");
+            ClientApp.UI.CloseUIForm(shop);
+            Assert.False(win.visible);
+            Open("Shop", "UI");
+            Assert.Same(win, Lua<GObject>("win"));
+            Assert.True(win.visible);
+        }
+
+        [Fact]
         public void BackUIReopensThePreviousFormWithItsData()
         {
             Form("Shop", Hooks + "function OnEvent(e) if e == 'next' then self:ChangeUI('Bag', 'UI', CS.Game.Runtime.UILuaData('Bag', 'b')) end end\n");

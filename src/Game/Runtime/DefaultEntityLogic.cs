@@ -49,6 +49,11 @@ namespace Game.Runtime
 			// Unsubscribing before hide matches the subscribe in OnShow, so pooled reuse never
 			// registers the handler twice.
 			ClientApp.Event.Unsubscribe(ShowEntitySuccessEventArgs.EventId, OnShowEntitySuccess);
+			for (int index = 0; index < WaitEntitysID.Count; index++)
+			{
+				ClientApp.Entity.SafeHideEntity(WaitEntitysID[index]);
+			}
+			WaitEntitysID.Clear();
 			if (Entity.EntityGroup != null)
 			{
 				EntityGroupHelperBase entityGroupHelper = Entity.EntityGroup.Helper as EntityGroupHelperBase;

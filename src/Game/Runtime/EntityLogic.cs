@@ -299,6 +299,11 @@ namespace Game.Runtime
             }
             gameObject.name = Path.GetFileNameWithoutExtension(Entity.EntityAssetName) + "[" + Entity.Id + "](hide)";
             ClientApp.Event.Unsubscribe(ShowEntitySuccessEventArgs.EventId, OnShowEntitySuccess);
+            for (int index = 0; index < WaitEntitysID.Count; index++)
+            {
+                ClientApp.Entity.SafeHideEntity(WaitEntitysID[index]);
+            }
+            WaitEntitysID.Clear();
 
 
 
@@ -526,6 +531,8 @@ namespace Game.Runtime
             luaOnShow = null;
             luaOnUpdate = null;
             luaOnClick = null;
+            luaLateUpdate = null;
+            luaOnEvent = null;
         }
 
         private void OnDestroy()

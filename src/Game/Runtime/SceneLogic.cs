@@ -320,6 +320,8 @@ namespace Game.Runtime
             luaOnInActive = null;
             luaOnUpdate = null;
             luaOnQuit = null;
+            luaOnRayHit = null;
+            luaOnInit = null;
 
             GC.Collect();
         }

@@ -385,8 +385,8 @@ namespace Game.Runtime
                 if (res.video != null)
                 {
                     VideoPlayer videoPlayer = res.video.GetComponent<VideoPlayer>();
-                    // The render texture is released and detached before the player object is
-                    // destroyed.
+                    // The render texture is released, destroyed and detached before the player
+                    // object is destroyed.
                     if (videoPlayer.isPlaying)
                     {
                         videoPlayer.Stop();
@@ -394,6 +394,7 @@ namespace Game.Runtime
                     if (videoPlayer.targetTexture != null)
                     {
                         videoPlayer.targetTexture.Release();
+                        GameObject.Destroy(videoPlayer.targetTexture);
                         videoPlayer.targetTexture = null;
                     }
 
@@ -602,8 +603,8 @@ namespace Game.Runtime
         }
 
         /// <summary>
-        /// Each window is created once per name and cached. Later calls only re-parent it and fire
-        /// the event again.
+        /// Each window is created once per name and cached. Later calls show it again (a close hid
+        /// it), re-parent it and fire the event again.
         /// </summary>
         public GObject GetOrCreateWindow(string windowName, GComponent parent = null, bool IsClearParentChilds = false)
         {
@@ -611,6 +612,7 @@ namespace Game.Runtime
             if (m_WindowMap.ContainsKey(windowName))
             {
                 go = m_WindowMap[windowName];
+                go.visible = true;
             }
             else
             {
@@ -1010,6 +1012,12 @@ namespace Game.Runtime
             luaOnRefocus = null;
             luaOnResume = null;
             luaOnReveal = null;
+            luaOnEscape = null;
+            luaOnEvent = null;
+            luaLateUpdate = null;
+            luaFixedUpdate = null;
+            luaOnAttachEntity = null;
+            luaOnAttachLoadingModel = null;
             m_Assets = null;
         }
 

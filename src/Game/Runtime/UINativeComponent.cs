@@ -52,6 +52,7 @@ namespace Game.Runtime
             if (UIGroup.ContainsKey(id))
             {
                 Destroy(UIGroup[id]);
+                UIGroup.Remove(id);
             }
         }
 

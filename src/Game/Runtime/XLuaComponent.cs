@@ -87,6 +87,10 @@ namespace Game.Runtime
         private void OnDestroy()
         {
             Application.logMessageReceived -= OnLogMessageReceived;
+            if (m_EventComponent != null)
+            {
+                m_EventComponent.Unsubscribe(LuaEventArgs.EventId, OnLuaEvent);
+            }
             eventPool.Clear();
             System.GC.Collect();
             lua.Dispose();
