@@ -122,6 +122,10 @@ namespace Game.Tests
                     "{'task':'Launcher','fields':{'Type':'Child','Parameters':[{'name':'TargetID','value':{'var':'Target'}}]}}"),
                 "Child", T("{'name':'TargetID','type':'SharedInt','value':-1}",
                     "{'task':'Sequence','children':[{'task':'HideEntity','fields':{'entityID':{'var':'TargetID'}}},{'task':'LauncherBase','fields':{'IsLauncher':true}}]}"),
+                "Mark", T("{'name':'Unit','type':'SharedGameObject'}",
+                    "{'task':'Launcher','fields':{'Type':'OnUnit','Parameters':[{'name':'Self','value':{'var':'Unit'}}]}}"),
+                "OnUnit", T("{'name':'Self','type':'SharedGameObject'}",
+                    "{'task':'PlayTargetEffect','fields':{'selfGameObject':{'var':'Self'},'effectData':{'AssetName':'" + Fx + "','GroupName':'Effect'}}}"),
                 "HideSelf", T("", "{'task':'HideEntity','fields':{'HideSelf':true,'DestroyTree':true}}"),
                 "Hurt", T("{'name':'T','type':'SharedInt'},{'name':'R','type':'ShareSkillResultList'}",
                     "{'task':'SkillRetultAction','fields':{'tagertEntityID':{'var':'T'},'SkillResultList':{'var':'R'}}}"));
@@ -149,18 +153,33 @@ namespace Game.Tests
             Assert.True(StepUntil(() => Count("Effect") == 0));
             Assert.True(ClientApp.Entity.HasEntity(ids[1]));
 
+            Go(ids[1]).transform.position = new Vector3(3, 0, 0);
+            Run(hero, "Mark", "Unit", Go(ids[1]));
+            Assert.True(StepUntil(() => ClientApp.Entity.GetEntityGroup("Effect").GetAllEntities().OfType<UnityGameFramework.Runtime.Entity>()
+                .Any(e => e.EntityAssetName == Fx && e.transform.position == new Vector3(3, 0, 0))));
+
             GameObject self = Go(ids[1]);
             Run(ids[1], "HideSelf");
             Assert.True(StepUntil(() => !ClientApp.Entity.HasEntity(ids[1])));
             Engine.Step();
             Assert.Null(self.GetComponent<Behavior>());
+
+            List<EntityData> Two() => new List<EntityData> { new EntityData(Fx, "Unit", "unit"), new EntityData(Fx, "Unit", "unit") };
+            spawn.SetVariableValue("List", Two());
+            spawn.EnableBehavior();
+            Engine.Step();
+            spawn.DisableBehavior();
+            spawn.SetVariableValue("List", Two());
+            Frames(spawn);
+            Assert.False(Running(spawn));
+            Assert.Equal(2, ids.Count);
         }
 
         [Fact]
         public void Turns()
         {
-            Start("Round", T("{'name':'Ids','type':'SharedIntList'},{'name':'Current','type':'SharedInt','value':-1},{'name':'Bout','type':'SharedInt'}",
-                    "{'task':'Round','fields':{'RoundEntityIDList':{'var':'Ids'},'returnEntityID':{'var':'Current'},'retrunBout':{'var':'Bout'},'MaxBount':2}}"),
+            Start("Round", T("{'name':'Ids','type':'SharedIntList'},{'name':'Current','type':'SharedInt','value':-1},{'name':'Bout','type':'SharedInt'},{'name':'Delay','type':'SharedFloat'}",
+                    "{'task':'Round','fields':{'RoundEntityIDList':{'var':'Ids'},'returnEntityID':{'var':'Current'},'retrunBout':{'var':'Bout'},'MaxBount':2,'DeleyNextRound':{'var':'Delay'}}}"),
                 "Pick", T("{'name':'Values','type':'SharedIntList','value':[5,6,7]},{'name':'Idx','type':'SharedInt'},{'name':'G','type':'SharedInt'},"
                     + "{'name':'Groups','type':'SharedIntList','value':[1,2,3]},{'name':'GIdx','type':'SharedInt','value':2}," + Vars(i => "{'name':'R" + i + "','type':'SharedInt'}"),
                     "{'task':'Sequence','children':[" + Vars(i => "{'task':'SelectIntListValue','fields':{'ValueList':{'var':'Values'},'SelectIndex':{'var':'Idx'},"
@@ -184,12 +203,27 @@ namespace Game.Tests
             Assert.Equal(new[] { "start0", "start1", "bout1", "start0", "start1", "bout2" }, events);
             Assert.Equal(2, Var(round, "Bout"));
 
+            BehaviorTree delayed = Run(a, "Round", "Ids", new SharedIntList { Value = new List<int> { a, b } }, "Delay", 0.25f);
+            Engine.Step();
+            delayed.SendEvent<object>("RoundCompelte", null);
+            delayed.DisableBehavior();
+            StepUntil(() => false, 30);
+            Assert.Equal(0, Var(delayed, "Bout"));
+            Assert.Equal(a, Var(delayed, "Current"));
+
+            BehaviorTree none = Run(b, "Round");
+            Assert.True(StepUntil(() => !Running(none), 3));
+
             BehaviorTree pick = Run(b, "Pick");
             Assert.True(StepUntil(() => !Running(pick), 3));
             Assert.Equal(new object[] { 5, 6, 7, 5 }, Enumerable.Range(1, 4).Select(i => Var(pick, "R" + i)));
             Assert.Equal(0, Var(pick, "Idx"));
             Assert.Equal(3, Var(pick, "G"));
             Assert.Equal(0, Var(pick, "GIdx"));
+
+            BehaviorTree shrunk = Run(b, "Pick", "Values", new SharedIntList { Value = new List<int> { 5, 6 } }, "Idx", 2);
+            Assert.True(StepUntil(() => !Running(shrunk), 3));
+            Assert.Equal(new object[] { 5, 6, 5, 6 }, Enumerable.Range(1, 4).Select(i => Var(shrunk, "R" + i)));
         }
 
         [Fact]
@@ -230,6 +264,7 @@ namespace Game.Tests
         {
             string fx = "'effectData':{'AssetName':'" + Fx + "','GroupName':'Effect'}";
             Start("Fan", T("", "{'task':'PlayFannedEffect','fields':{'Count':3,'ViewAngle':1,'distance':10,'MoveSpeed':20,'IsAcross':true,'targetGroups':['Unit']," + fx + "}}"),
+                "Ahead", T("", "{'task':'PlayFannedEffect','fields':{'distance':10,'MoveSpeed':20,'targetGroups':['Unit']," + fx + "}}"),
                 "Color", T("", "{'task':'PlayColor','fields':{'HexColor':'#FF0000','DeleyTime':0.25,'Value':1}}"),
                 "Target", T("{'name':'T','type':'SharedInt'}", "{'task':'PlayTargetEffect','fields':{'TagetEntityID':{'var':'T'},'ChildName':'Head'," + fx + "}}"),
                 "Follow", T("{'name':'T','type':'SharedInt'}", "{'task':'PlayFollowEffect','fields':{'TagetEntityID':{'var':'T'},'HitChild':'Head','Duration':20," + fx + "}}"));
@@ -262,6 +297,40 @@ namespace Game.Tests
             Assert.InRange(Frames(follow), 15, 22);
             Assert.Equal(3, damage);
             Assert.Equal(0, Count("Effect"));
+
+            Frames(Run(hero, "Ahead"));
+            Assert.Equal(4, damage);
+        }
+
+        [Fact]
+        public void EffectsEndWithTheirTreeAndIgnoreOtherShows()
+        {
+            string fx = "'effectData':{'AssetName':'" + Fx + "','GroupName':'Effect'}";
+            string vars = "{'name':'T','type':'SharedInt'},{'name':'Done','type':'SharedInt','value':-1}";
+            string done = ",{'task':'GetEntityID','fields':{'returnID':{'var':'Done'}}}]}";
+            Start("Target", T(vars, "{'task':'PlayTargetEffect','fields':{'TagetEntityID':{'var':'T'}," + fx + "}}"),
+                "Follow", T(vars, "{'task':'Sequence','children':[{'task':'PlayFollowEffect','fields':{'TagetEntityID':{'var':'T'},'Duration':20," + fx + "}}" + done),
+                "Fan", T(vars, "{'task':'Sequence','children':[{'task':'PlayFannedEffect','fields':{'Count':3,'ViewAngle':1,'distance':10,'MoveSpeed':20,'targetGroups':['Unit']," + fx + "}}" + done));
+            int hero = Show(0, 0, "Hero"), target = Show(0, 5);
+            int damage = 0;
+            Go(target).AddComponent<BehaviorTree>().RegisterEvent("Damage", () => damage++);
+
+            BehaviorTree play = Run(hero, "Target", "T", target);
+            Engine.Step();
+            play.DisableBehavior();
+            StepUntil(() => false, 10);
+            Assert.Equal(0, Count("Effect"));
+
+            foreach (string tree in new[] { "Follow", "Fan" })
+            {
+                BehaviorTree bt = Run(hero, tree, "T", target);
+                Engine.Step();
+                ClientApp.Entity.ShowEmptyEntity(Res + "Units/missing.prefab", "Unit");
+                Frames(bt);
+                Assert.Equal(hero, Var(bt, "Done"));
+            }
+            Assert.Equal(2, damage);
+            Assert.Equal(0, Count("Effect"));
         }
 
         [Fact]
@@ -282,8 +351,8 @@ namespace Game.Tests
         [Fact]
         public void SubTreesAndEvents()
         {
-            Start("Parent", T("{'name':'List','type':'SharedBehaviorDataList'},{'name':'Target','type':'SharedInt','value':42},{'name':'Done','type':'SharedInt','value':-1}",
-                    "{'task':'Sequence','children':[{'task':'SelectBehavior','fields':{'BehaviorList':{'var':'List'},'waitForCompletion':true,'synchronizeVariables':true}},"
+            Start("Parent", T("{'name':'List','type':'SharedBehaviorDataList'},{'name':'Target','type':'SharedInt','value':42},{'name':'Done','type':'SharedInt','value':-1},{'name':'Index','type':'SharedInt'}",
+                    "{'task':'Sequence','children':[{'task':'SelectBehavior','fields':{'BehaviorList':{'var':'List'},'SelectIndex':{'var':'Index'},'waitForCompletion':true,'synchronizeVariables':true}},"
                     + "{'task':'GetEntityID','fields':{'returnID':{'var':'Done'}}}]}"),
                 "Wait", T("{'name':'Target','type':'SharedInt'}", "{'task':'PlayColor','fields':{'HexColor':'#FFFFFF','DeleyTime':0.25}}"),
                 "Send", T("{'name':'T','type':'SharedInt'},{'name':'X','type':'SharedInt','value':7},{'name':'Y','type':'SharedString','value':'up'}",
@@ -301,6 +370,12 @@ namespace Game.Tests
             Assert.True(StepUntil(() => !Running(parent)));
             Assert.False(Running(child));
             Assert.Equal(hero, Var(parent, "Done"));
+
+            object wait = ClientApp.PreLoad.GetAsset(AssetUtility.GetBehaviorPath("Wait"));
+            parent.SetVariableBehaviorDataList("List", new[] { new BehaviorData(wait, "Wait", 2), new BehaviorData(wait, "Again", 2) });
+            parent.SetVariableValue("Index", 1);
+            Frames(parent);
+            Assert.Equal(new[] { "Wait", "Again" }, Go(hero).GetComponents<Behavior>().Where(t => t != parent).Select(t => t.BehaviorName));
 
             List<string> hits = new List<string>();
             foreach (int group in new[] { 2, 3 })

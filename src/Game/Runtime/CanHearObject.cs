@@ -72,7 +72,7 @@ namespace Game.Runtime
         /// </summary>
         public override TaskStatus OnUpdate()
         {
-            if (returnObjects == null)
+            if (returnObjects == null || returnObjects.Value == null || (IsGroup.Value && targetGroups.Value == null))
             {
                 return TaskStatus.Failure;
             }
@@ -143,9 +143,15 @@ namespace Game.Runtime
         {
             base.OnReset();
             hearingRadius = 50;
-            // The shared lists are cleared in place rather than replaced.
-            targetGroups.Value.Clear();
-            returnObjects.Value.Clear();
+            // The shared lists are cleared in place rather than replaced, where they are assigned.
+            if (targetGroups != null && targetGroups.Value != null)
+            {
+                targetGroups.Value.Clear();
+            }
+            if (returnObjects != null && returnObjects.Value != null)
+            {
+                returnObjects.Value.Clear();
+            }
         }
     }
 }

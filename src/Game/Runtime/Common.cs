@@ -324,8 +324,12 @@ namespace Game.Runtime
             {
                 return;
             }
-            // Any show failure sets this flag, even one for an entity this task never asked for.
-            // OnUpdate then returns Failure.
+            // Only a failure of an effect this task asked for sets this flag. OnUpdate then returns
+            // Failure.
+            if (!waitShowEntityIDList.Contains(args.EntityId))
+            {
+                return;
+            }
             IsError = true;
         }
 
@@ -367,10 +371,11 @@ namespace Game.Runtime
             var firstAngle = ViewAngle.Value * 2;
             // Spreads Count effects evenly across twice ViewAngle, rounded down to whole degrees:
             // Count 5 and ViewAngle 90 give a step of floor(180 / 4) = 45. With Count 1 the
-            // divisor is zero and only the first effect is fired, so the step is never used.
+            // divisor is zero and only the first effect is fired, so the step is never used and
+            // that effect flies straight ahead.
             var angleStep = Mathf.Floor(firstAngle / (Count.Value - 1));
 
-            float startAngleStep = 0;
+            float startAngleStep = Count.Value > 1 ? 0 : ViewAngle.Value;
             for (int i=0;i< effectList.Count; i++)
             {
                 var entity = effectList[i];
@@ -576,6 +581,10 @@ namespace Game.Runtime
             {
                 return;
             }
+            if (waitShowEntityID != args.EntityId)
+            {
+                return;
+            }
             Debug.LogError(args.ErrorMessage);
             IsError = true;
         }
@@ -705,6 +714,7 @@ namespace Game.Runtime
         public override void OnEnd()
         {
             base.OnEnd();
+            Owner.UnregisterEvent<List<BaseSkillResult>>("DamageResult", OnDamage);
         }
         public override void OnStart()
         {

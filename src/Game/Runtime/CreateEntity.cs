@@ -115,8 +115,10 @@ namespace Game.Runtime
         public override void OnEnd()
         {
             base.OnEnd();
-            // The input list is emptied on end, so the next run needs it filled again.
+            // The input list is emptied on end, so the next run needs it filled again; ids still
+            // awaited by an aborted run are dropped.
             EntityList.Value.Clear();
+            waitShowEntityIDList.Clear();
             if (ClientApp.Event.Check(ShowEntitySuccessEventArgs.EventId, OnShowEntitySuccess)) 
             {
                 ClientApp.Event.Unsubscribe(ShowEntitySuccessEventArgs.EventId, OnShowEntitySuccess);

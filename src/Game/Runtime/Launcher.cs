@@ -109,7 +109,6 @@ namespace Game.Runtime
             // behaviour.
             tree.ExternalBehavior = ClientApp.PreLoad.GetAsset(AssetUtility.GetBehaviorPath(this.Type.Value)) as ExternalBehavior; 
             tree.Group = 1;
-            tree.EnableBehavior();
             List<SharedVariable> vars = tree.GetAllVariables();
             for (int i=0; i < Parameters.Length; i++)
             {
@@ -121,6 +120,7 @@ namespace Game.Runtime
                     tree.SetVariableValue(param.Value.name, param.Value.value);
                 }
             }
+            tree.EnableBehavior();
             IsComplete = true;
         }
         

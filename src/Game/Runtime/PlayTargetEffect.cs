@@ -98,16 +98,24 @@ namespace Game.Runtime
         public override void OnBehaviorComplete()
         {
             base.OnBehaviorComplete();
-            // An effect still being loaded when the tree ends is hidden here once it exists, so it
-            // does not stay in the scene without an owner.
+            // An effect still being loaded when the tree ends is cancelled (or hidden once shown), so
+            // it does not stay in the scene without an owner; the handlers are removed too.
             if (waitShowEntityID != -1)
             {
-                if (ClientApp.Entity.HasEntity(waitShowEntityID))
+                if (ClientApp.Entity.HasEntity(waitShowEntityID) || ClientApp.Entity.IsLoadingEntity(waitShowEntityID))
                 {
                     ClientApp.Entity.HideEntity(waitShowEntityID);
                 }
                 waitShowEntityID = -1;
 
+            }
+            if (ClientApp.Event.Check(UnityGameFramework.Runtime.ShowEntitySuccessEventArgs.EventId, OnShowEntitySuccess))
+            {
+                ClientApp.Event.Unsubscribe(UnityGameFramework.Runtime.ShowEntitySuccessEventArgs.EventId, OnShowEntitySuccess);
+            }
+            if (ClientApp.Event.Check(UnityGameFramework.Runtime.ShowEntityFailureEventArgs.EventId, OnShowEntityFailure))
+            {
+                ClientApp.Event.Unsubscribe(UnityGameFramework.Runtime.ShowEntityFailureEventArgs.EventId, OnShowEntityFailure);
             }
         }
         public override void OnStart()
@@ -193,8 +201,11 @@ namespace Game.Runtime
             {
                 return;
             }
-            // Any show failure sets the error, even one for another caller's entity, because the
-            // event is not matched against waitShowEntityID.
+            // Only a failure of this task's own effect sets the error.
+            if (waitShowEntityID != ne.EntityId)
+            {
+                return;
+            }
             Debug.LogError(ne.ErrorMessage);
             IsError = true;
 

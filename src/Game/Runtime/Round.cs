@@ -28,6 +28,8 @@ namespace Game.Runtime
 
         bool isCompelte;
 
+        int nextRoundTimer;
+
         public override void OnAwake()
         {
             base.OnAwake();
@@ -83,7 +85,7 @@ namespace Game.Runtime
             }
             else
             {
-                ClientApp.Timer.Add((int)(DeleyNextRound.Value * 1000), 0, id =>
+                nextRoundTimer = ClientApp.Timer.Add((int)(DeleyNextRound.Value * 1000), 0, id =>
                 {
                     returnEntityID.Value = -1;
                     if (isCompelte) return false;
@@ -108,7 +110,7 @@ namespace Game.Runtime
                 index = 0;
                 // The bout limit is only checked after a full pass, so the first pass always runs
                 // even if MaxBount is 0.
-                if (retrunBout.Value >= MaxBount.Value)
+                if (retrunBout.Value >= MaxBount.Value || entityIDList.Count == 0)
                 {
                     isCompelte = true;
                     return;
@@ -119,7 +121,7 @@ namespace Game.Runtime
             Owner.SendEvent<object>("RoundStart", index);
             index++;
             // Units that no longer exist are skipped by recursion; the index still advances so a
-            // pass ends, though an empty list reaches entityIDList[0] and throws.
+            // pass ends. An empty list ends the rounds above.
             if (!ClientApp.Entity.HasEntity(entityId))
             {
                 NextTarget();
@@ -141,6 +143,7 @@ namespace Game.Runtime
             index = 0;
             entityIDList.Clear();
             isCompelte = false;
+            ClientApp.Timer.Delete(nextRoundTimer);
             Owner.UnregisterEvent<object>("RoundCompelte", RoundCompelte);
         }
 
@@ -150,6 +153,7 @@ namespace Game.Runtime
             index = 0;
             entityIDList.Clear();
             isCompelte = false;
+            ClientApp.Timer.Delete(nextRoundTimer);
             Owner.UnregisterEvent<object>("RoundCompelte", RoundCompelte);
         }
 

@@ -32,8 +32,8 @@ namespace Game.Runtime
         public override void OnStart()
         {
             base.OnStart();
-            // With an unknown target ID nothing is set up, and the target field keeps whatever it
-            // held before.
+            // With an unknown target ID nothing is set up, and the update fails.
+            target = null;
             if (!ClientApp.Entity.HasEntity(TargetEntityID.Value))
             {
                 return;

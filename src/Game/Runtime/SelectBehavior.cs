@@ -27,6 +27,10 @@ namespace Game.Runtime
         public override void OnEnd()
         {
             base.OnEnd();
+            if (behavior != null)
+            {
+                behavior.OnBehaviorEnd -= BehaviorEnded;
+            }
         }
 
         public override void OnReset()
@@ -41,6 +45,7 @@ namespace Game.Runtime
             // SelectIndex must be inside BehaviorList or this throws; it is not checked.
             Current = BehaviorList.Value[SelectIndex.Value];
 
+            behavior = null;
             Behavior[] behaviorTrees = gameObject.GetComponents<Behavior>();
             for (int i = 0; i < behaviorTrees.Length; i++)
             {
@@ -74,8 +79,7 @@ namespace Game.Runtime
                 }
             }
 
-            // The end handler is added on each start when waiting, so a reused tree may gather
-            // several copies of it.
+            // The end handler is added on each start when waiting and removed when the task ends.
             if (waitForCompletion.Value)
             {
                 behaviorComplete = false;

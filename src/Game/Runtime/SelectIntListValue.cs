@@ -77,10 +77,12 @@ namespace Game.Runtime
 		{
 			if (ValueList.Value.Count == 0)
 				return TaskStatus.Failure;
-			// Without looping, an index past the end fails; with looping it reaches the list index
-			// below unwrapped.
+			// Without looping, an index past the end fails; with looping it starts again from the
+			// first element.
 			if (SelectIndex.Value >= ValueList.Value.Count&&!IsLoop.Value)
 				return TaskStatus.Failure;
+			if (SelectIndex.Value >= ValueList.Value.Count)
+				SelectIndex.Value = 0;
 
 			int Index = SelectIndex.Value;
 			if (AutoIncrementing.Value)

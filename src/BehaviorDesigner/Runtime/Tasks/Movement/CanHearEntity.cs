@@ -115,6 +115,10 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
         /// </summary>
         public override TaskStatus OnUpdate()
         {
+            if (returnEntityIDList.Value == null || targetGroups.Value == null)
+            {
+                return TaskStatus.Failure;
+            }
             // The list is cleared in place instead of replaced, so other tasks sharing this list
             // see the new contents.
             returnEntityIDList.Value.Clear();
@@ -151,7 +155,10 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
         }
         public override void OnReset()
         {
-            returnEntityIDList.Value.Clear();
+            if (returnEntityIDList.Value != null)
+            {
+                returnEntityIDList.Value.Clear();
+            }
             fieldOfViewAngle = 90;
             viewDistance = 1000;
             offset = Vector3.zero;
