@@ -135,7 +135,7 @@ namespace Game.Runtime
 		/// </summary>
 		public static int GetEffectTimes(this UnityGameFramework.Runtime.Entity entity)
 		{
-			ParticleSystem[] particleSystems = ((Component)((Component)entity).transform).GetComponentsInChildren<ParticleSystem>();
+			ParticleSystem[] particleSystems = entity.transform.GetComponentsInChildren<ParticleSystem>();
 			float time = 0;
 			foreach (var particle in particleSystems)
 			{

@@ -88,7 +88,7 @@ namespace Game.Runtime {
                         for (int j = 0; j < cameraArr.Length; j++)
                         {
                             //查找相机赋值 
-                            if (((Camera)cameraArr[j]).tag.CompareTo("MainCamera") == 0)
+                            if (cameraArr[j].tag.CompareTo("MainCamera") == 0)
                             {
                                 cameraArr[j].gameObject.SetActive(false);
                             }
@@ -121,7 +121,7 @@ namespace Game.Runtime {
                         for (int j = 0; j < cameraArr.Length; j++)
                         {
                             //查找相机赋值 
-                            if (((Camera)cameraArr[j]).tag.CompareTo("MainCamera") == 0)
+                            if (cameraArr[j].tag.CompareTo("MainCamera") == 0)
                             {
                                 cameraArr[j].gameObject.SetActive(true);
                                 // If several MainCamera-tagged cameras exist, the last one found
