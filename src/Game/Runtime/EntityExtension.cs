@@ -59,9 +59,9 @@ namespace Game.Runtime
 		/// <summary>
 		/// Returns the first Behavior on the entity's GameObject whose Group matches, or null.
 		/// </summary>
-		public static Behavior GetEntityBehaviour(this EntityComponent entity,int eneityID,int group)
+		public static Behavior GetEntityBehaviour(this EntityComponent entity,int entityId,int group)
         {
-			IEntity ent= entity.GetEntity(eneityID);
+			IEntity ent= entity.GetEntity(entityId);
 			if (ent == null)
 				return null;
 			GameObject ob = ent.Handle as GameObject;

@@ -140,9 +140,9 @@ namespace Game.Runtime
             InitRotation = transform.rotation;
         }
 
-        public int CreateTimer(int deley, int cycle,System.Func<int,bool> handler)
+        public int CreateTimer(int delay, int cycle,System.Func<int,bool> handler)
         {
-            var id = ClientApp.Timer.Add(deley, cycle, handler);
+            var id = ClientApp.Timer.Add(delay, cycle, handler);
             timerList.Add(id);
             return id;
         }

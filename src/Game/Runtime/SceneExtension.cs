@@ -169,10 +169,10 @@ namespace Game.Runtime {
             var sceneRootObj = sceneObj.GetRootGameObjects();
             for (int i = 0; i < sceneRootObj.Length; i++)
             {
-                var sceneLogis = sceneRootObj[i].GetComponent<SceneLogic>();
-                if (sceneLogis != null)
+                var sceneLogic = sceneRootObj[i].GetComponent<SceneLogic>();
+                if (sceneLogic != null)
                 {
-                    sceneLogis.OnQuit(UserData);
+                    sceneLogic.OnQuit(UserData);
                 }
             }
             // Entities are hidden through the entity manager before unload. Ones it does not track
@@ -226,20 +226,20 @@ namespace Game.Runtime {
             {
                 if (sceneRootObj[i].name.CompareTo("[SceneLogic]") == 0)
                 {
-                    var sceneLogis = sceneRootObj[i].GetComponent<SceneLogic>();
-                    if (sceneLogis != null)
+                    var sceneLogic = sceneRootObj[i].GetComponent<SceneLogic>();
+                    if (sceneLogic != null)
                     {
-                        sceneLogis.OnQuit(null);
+                        sceneLogic.OnQuit(null);
                         // Immediate destruction is required; a deferred Destroy would let
                         // GetOrAddComponent return the old component.
-                        UnityEngine.Object.DestroyImmediate(sceneLogis);
-                        sceneLogis = sceneRootObj[i].GetOrAddComponent<SceneLogic>();
-                        sceneLogis.OnInit(luaData);
+                        UnityEngine.Object.DestroyImmediate(sceneLogic);
+                        sceneLogic = sceneRootObj[i].GetOrAddComponent<SceneLogic>();
+                        sceneLogic.OnInit(luaData);
                         // OnInit runs now and OnEnter runs later from a timer callback that
                         // returns false, so they never run in the same call.
                         ClientApp.Timer.Add(100, 0, (id) =>
                         { 
-                            sceneLogis.OnEnter(luaData);
+                            sceneLogic.OnEnter(luaData);
                             return  false;
                         });
                         break;

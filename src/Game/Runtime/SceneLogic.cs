@@ -72,9 +72,9 @@ namespace Game.Runtime
         /// <summary>
         /// Valid only between OnEnter and OnQuit; timerHelper is null outside that window.
         /// </summary>
-        public int CreateTimer(int deley, int cycle, Func<int, bool> handler)
+        public int CreateTimer(int delay, int cycle, Func<int, bool> handler)
         {
-            return timerHelper.add(deley, cycle, handler);
+            return timerHelper.add(delay, cycle, handler);
         }
 
         public void DeleteTimer(int id)

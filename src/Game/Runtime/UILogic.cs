@@ -39,15 +39,15 @@ namespace Game.Runtime
         /// <summary>
         /// 生成一个定时器
         /// </summary>
-        /// <param name="deley"> 延后时间</param>
+        /// <param name="delay"> 延后时间</param>
         /// <param name="cycle">循环次数</param>        
         /// <param name="handler"></param>
         /// <returns></returns>
-        public int CreateTimer(int deley, int cycle, Func<int, bool> handler)
+        public int CreateTimer(int delay, int cycle, Func<int, bool> handler)
         {
             // The id is recorded so that OnClose deletes every timer still registered for this
             // form.
-            int id = ClientApp.Timer.AddUnscaled(deley, cycle, handler);
+            int id = ClientApp.Timer.AddUnscaled(delay, cycle, handler);
             timerList.Add(id);
             return id;
         }
@@ -746,11 +746,11 @@ namespace Game.Runtime
         }
 
         /// <summary>
-        /// Unlike Close(), this overload passes UseData through to the form's close handling.
+        /// Unlike Close(), this overload passes userData through to the form's close handling.
         /// </summary>
-        public void Close(object UseData)
+        public void Close(object userData)
         {
-            ClientApp.UI.CloseUIForm(UIForm.SerialId, UseData);
+            ClientApp.UI.CloseUIForm(UIForm.SerialId, userData);
         }
 
         public void FireEvent(string eventName, object args)
@@ -809,10 +809,10 @@ namespace Game.Runtime
             {
                 // The entity is detached from its wrapper before it is hidden, so the graph no
                 // longer references its object.
-                GoWrapper warp = pair.Key.displayObject as GoWrapper;
-                if (warp != null && warp.wrapTarget != null)
+                GoWrapper wrapper = pair.Key.displayObject as GoWrapper;
+                if (wrapper != null && wrapper.wrapTarget != null)
                 {
-                    warp.wrapTarget = null;
+                    wrapper.wrapTarget = null;
                 }
 
                 ClientApp.Entity.SafeHideEntity(pair.Value);
