@@ -120,11 +120,11 @@ namespace Game.Runtime
             materialProperty = new MaterialPropertyToShader(renderer);
 
             // Includes inactive children, so their layers are also restored on hide.
-            foreach (var m_Transform in gameObject.GetComponentsInChildren<Transform>(true))
+            foreach (var childTransform in gameObject.GetComponentsInChildren<Transform>(true))
             {
-                if (!m_OriginalLayerDic.ContainsKey(m_Transform))
+                if (!m_OriginalLayerDic.ContainsKey(childTransform))
                 {
-                    m_OriginalLayerDic.Add(m_Transform, m_Transform.gameObject.layer);
+                    m_OriginalLayerDic.Add(childTransform, childTransform.gameObject.layer);
                 }
             }
 
@@ -188,9 +188,9 @@ namespace Game.Runtime
             }
 
             var data = new BehaviorData();
-            var ae = ClientApp.BehaviorAsset.GetAsset(AssetName);
-            ae.transform.SetParent(transform);
-            BehaviorTree bt = ae.GetComponent<BehaviorTree>();
+            var treeObject = ClientApp.BehaviorAsset.GetAsset(AssetName);
+            treeObject.transform.SetParent(transform);
+            BehaviorTree bt = treeObject.GetComponent<BehaviorTree>();
             bt.SetVariableValue("gameObject", gameObject);
             data.bt = bt;
             data.AssetName = AssetName;

@@ -38,10 +38,10 @@ namespace Game.Runtime
 
             // UserData may be a SceneLoadEvent for plain callbacks or a SceneLuaData for scripted
             // scenes; each cast yields null for the other type.
-            SceneLoadEvent sceneLuaData = args.UserData as SceneLoadEvent;
-            if (sceneLuaData != null && sceneLuaData.Success != null)
+            SceneLoadEvent loadEvent = args.UserData as SceneLoadEvent;
+            if (loadEvent != null && loadEvent.Success != null)
             {
-                sceneLuaData.Success(args.SceneAssetName, args.Duration, sceneLuaData.userData);
+                loadEvent.Success(args.SceneAssetName, args.Duration, loadEvent.userData);
             }
 
             SceneLuaData data = args.UserData as SceneLuaData;
@@ -69,12 +69,12 @@ namespace Game.Runtime
         {
             LoadSceneUpdateEventArgs args = e as LoadSceneUpdateEventArgs;
             // Loads started without a SceneLoadEvent report no progress.
-            SceneLoadEvent sceneLuaData = args.UserData as SceneLoadEvent;
-            if (sceneLuaData == null) return;
-            if (sceneLuaData.Update != null)
+            SceneLoadEvent loadEvent = args.UserData as SceneLoadEvent;
+            if (loadEvent == null) return;
+            if (loadEvent.Update != null)
             {
                 // 转发回调
-                sceneLuaData.Update(args.SceneAssetName, args.Progress, sceneLuaData.userData);
+                loadEvent.Update(args.SceneAssetName, args.Progress, loadEvent.userData);
             }
         }
 
@@ -86,12 +86,12 @@ namespace Game.Runtime
             LoadSceneFailureEventArgs args = e as LoadSceneFailureEventArgs;
             // Failures are forwarded only when a SceneLoadEvent with a Failure callback was
             // supplied; otherwise they are silently dropped.
-            SceneLoadEvent sceneLuaData = args.UserData as SceneLoadEvent;
-            if (sceneLuaData == null) return;
-            if (sceneLuaData.Failure != null)
+            SceneLoadEvent loadEvent = args.UserData as SceneLoadEvent;
+            if (loadEvent == null) return;
+            if (loadEvent.Failure != null)
             {
                 // 转发回调
-                sceneLuaData.Failure(args.SceneAssetName, args.ErrorMessage, sceneLuaData.userData);
+                loadEvent.Failure(args.SceneAssetName, args.ErrorMessage, loadEvent.userData);
             }
         }
     }

@@ -187,19 +187,19 @@ namespace Game.Runtime
         {
             IUIGroup group = ui.GetUIGroup(groupName);
             IUIForm[] forms = group.GetAllUIForms();
-            bool flag = false;
+            bool shouldClose = false;
             for (int i = 0; i < forms.Length; i++)
             {
-                flag = true;
+                shouldClose = true;
                 for (int j = 0; j < args.Length; j++)
                 {
                     if (args[j].ToString() == Path.GetFileNameWithoutExtension(forms[i].UIFormAssetName))
                     {
-                        flag = false;
+                        shouldClose = false;
                         break;
                     }
                 }
-                if (flag)
+                if (shouldClose)
                 {
                     ui.SafeCloseUIForm(forms[i].SerialId);
                 }

@@ -494,15 +494,15 @@ namespace Game.Runtime
             // therefore do not share variables.
             scriptEnv = luaenv.NewTable();
 
-            LuaTable key = luaenv.NewTable();
+            LuaTable meta = luaenv.NewTable();
 
-            key.Set<string, LuaTable>("__index", luaenv.Global);
+            meta.Set<string, LuaTable>("__index", luaenv.Global);
 
-            scriptEnv.SetMetaTable(key);
+            scriptEnv.SetMetaTable(meta);
 
             // Disposing only drops this C# handle. The metatable remains referenced from scriptEnv
             // inside Lua.
-            key.Dispose();
+            meta.Dispose();
 
             // The script reaches this form through the name self.
             scriptEnv.Set<string, UILogic>("self", this);
@@ -593,11 +593,11 @@ namespace Game.Runtime
             // Walks the whole component tree depth-first.
             if (go.asCom != null)
             {
-                GObject[] ps = go.asCom.GetChildren();
+                GObject[] children = go.asCom.GetChildren();
 
-                for (int index = 0; index < ps.Length; index++)
+                for (int index = 0; index < children.Length; index++)
                 {
-                    ScanAutoInjectionVariable(ps[index]);
+                    ScanAutoInjectionVariable(children[index]);
                 }
             }
         }
