@@ -18,7 +18,6 @@ namespace Game.Runtime
         protected virtual void Awake()
         {
             m_Assets = gameObject.GetComponent<UIAssets>();
-            string name = this.UIName;
             MainWin = m_Assets.Package.CreateObject("Main");
             MainWin.visible = false;
             GRoot.inst.AddChild(MainWin);
