@@ -93,7 +93,7 @@ namespace Game.Runtime
 
         bool IsComplete = false;
         GameObject selfGameobject;
-        MaterialPropertyToShader[] materialPropertys;
+        MaterialPropertyToShader[] materialProperties;
 
         bool IsError = false;
 
@@ -117,12 +117,12 @@ namespace Game.Runtime
         {
             if (selfGameobject == null)
                 return;
-            for (var i = 0; i < materialPropertys.Length; i++)
+            for (var i = 0; i < materialProperties.Length; i++)
             {
-                if (materialPropertys[i] != null && materialPropertys[i].HasProperty("_Value"))
+                if (materialProperties[i] != null && materialProperties[i].HasProperty("_Value"))
                 {
-                    materialPropertys[i].SetFloat("_Value", 0);
-                    materialPropertys[i].Clear();
+                    materialProperties[i].SetFloat("_Value", 0);
+                    materialProperties[i].Clear();
                 }
             }
         }
@@ -132,10 +132,10 @@ namespace Game.Runtime
             base.OnStart();
             Renderer[] childrenSkinMesh = selfGameobject.transform.GetComponentsInChildren<Renderer>();
             int len = childrenSkinMesh.Length;
-            materialPropertys = new MaterialPropertyToShader[len];
+            materialProperties = new MaterialPropertyToShader[len];
             for (int i = 0; i < len; i++)
             {
-                materialPropertys[i] = new MaterialPropertyToShader(childrenSkinMesh[i]);
+                materialProperties[i] = new MaterialPropertyToShader(childrenSkinMesh[i]);
             }
             IsError = false;
             IsComplete = false;
@@ -148,21 +148,21 @@ namespace Game.Runtime
             }
             Color color = ColorUtility.HexToColor(HexColor.Value);
 
-            for(var i=0;i<materialPropertys.Length; i++)
+            for(var i=0;i<materialProperties.Length; i++)
             {
                 // Some shaders name the hit colour property _hitcolor and others _Hitcolor, so
                 // both names are set. Materials that have neither property are left unchanged.
-                if (materialPropertys[i].HasProperty("_Value"))
+                if (materialProperties[i].HasProperty("_Value"))
                 {
-                    materialPropertys[i].SetFloat("_Value", Value.Value);
+                    materialProperties[i].SetFloat("_Value", Value.Value);
                 }
-                if (materialPropertys[i].HasProperty("_hitcolor"))
+                if (materialProperties[i].HasProperty("_hitcolor"))
                 {
-                    materialPropertys[i].SetColor("_hitcolor", color);
+                    materialProperties[i].SetColor("_hitcolor", color);
                 }
-                if (materialPropertys[i].HasProperty("_Hitcolor"))
+                if (materialProperties[i].HasProperty("_Hitcolor"))
                 {
-                    materialPropertys[i].SetColor("_Hitcolor", color);
+                    materialProperties[i].SetColor("_Hitcolor", color);
                 }
             }
 
@@ -347,10 +347,10 @@ namespace Game.Runtime
                 if (ClientApp.Entity.HasEntityGroup(groupName))
                 {
                     var group = ClientApp.Entity.GetEntityGroup(groupName);
-                    var entitys = group.GetAllEntities();
-                    for (int i = 0; i < entitys.Length; i++)
+                    var entities = group.GetAllEntities();
+                    for (int i = 0; i < entities.Length; i++)
                     {
-                        Entity entity = entitys[i] as Entity;
+                        Entity entity = entities[i] as Entity;
                         // A unit already hit in this run is skipped.
                         if (HistoryEntityIDList.Contains(entity.Id))
                             continue;

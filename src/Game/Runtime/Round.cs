@@ -26,7 +26,7 @@ namespace Game.Runtime
 
         List<int> entityIDList = new List<int>();
 
-        bool isCompelte;
+        bool isComplete;
 
         int nextRoundTimer;
 
@@ -40,9 +40,9 @@ namespace Game.Runtime
         {
             base.OnStart();
             index = 0;
-            isCompelte = false;
+            isComplete = false;
             entityIDList.Clear();
-            Owner.RegisterEvent<object>("RoundCompelte", RoundCompelte);
+            Owner.RegisterEvent<object>("RoundCompelte", RoundComplete);
             if (IsGroup.Value)
             {
                 for (int i = 0; i < RoundEntityGroups.Value.Count; i++)
@@ -74,7 +74,7 @@ namespace Game.Runtime
             NextTarget();
         }
 
-        private void RoundCompelte(object o)
+        private void RoundComplete(object o)
         {
             // With a delay, the current unit is still returned until the timer runs, then the next
             // one is picked unless the bouts have already ended.
@@ -88,7 +88,7 @@ namespace Game.Runtime
                 nextRoundTimer = ClientApp.Timer.Add((int)(DeleyNextRound.Value * 1000), 0, id =>
                 {
                     returnEntityID.Value = -1;
-                    if (isCompelte) return false;
+                    if (isComplete) return false;
                     NextTarget();
                     return false;
                 });
@@ -112,7 +112,7 @@ namespace Game.Runtime
                 // even if MaxBount is 0.
                 if (retrunBout.Value >= MaxBount.Value || entityIDList.Count == 0)
                 {
-                    isCompelte = true;
+                    isComplete = true;
                     return;
                 }
             }
@@ -134,7 +134,7 @@ namespace Game.Runtime
 
         public override void OnBehaviorComplete()
         {
-            Owner.UnregisterEvent<object>("RoundCompelte", RoundCompelte);
+            Owner.UnregisterEvent<object>("RoundCompelte", RoundComplete);
         }
 
         public override void OnReset()
@@ -142,9 +142,9 @@ namespace Game.Runtime
             base.OnReset();
             index = 0;
             entityIDList.Clear();
-            isCompelte = false;
+            isComplete = false;
             ClientApp.Timer.Delete(nextRoundTimer);
-            Owner.UnregisterEvent<object>("RoundCompelte", RoundCompelte);
+            Owner.UnregisterEvent<object>("RoundCompelte", RoundComplete);
         }
 
         public override void OnEnd()
@@ -152,14 +152,14 @@ namespace Game.Runtime
             base.OnEnd();
             index = 0;
             entityIDList.Clear();
-            isCompelte = false;
+            isComplete = false;
             ClientApp.Timer.Delete(nextRoundTimer);
-            Owner.UnregisterEvent<object>("RoundCompelte", RoundCompelte);
+            Owner.UnregisterEvent<object>("RoundCompelte", RoundComplete);
         }
 
         public override TaskStatus OnUpdate()
         {
-            if (isCompelte)
+            if (isComplete)
             {
                 return TaskStatus.Success;
             }

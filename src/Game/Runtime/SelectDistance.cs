@@ -48,9 +48,9 @@ namespace Game.Runtime
             int targetTargetID = -1;
             for (int i = 0; i < TagetIDList.Value.Count; i++)
             {
-                int tagetID = TagetIDList.Value[i];
+                int targetID = TagetIDList.Value[i];
 
-                UnityGameFramework.Runtime.Entity entity = ClientApp.Entity.GetEntity(tagetID);
+                UnityGameFramework.Runtime.Entity entity = ClientApp.Entity.GetEntity(targetID);
 
                 if (entity != null)
                 {
@@ -61,7 +61,7 @@ namespace Game.Runtime
                         if (target_dis == -1)
                         {
                             target_dis = dis;
-                            targetTargetID = tagetID;
+                            targetTargetID = targetID;
                         }
                         else
                         {
@@ -71,7 +71,7 @@ namespace Game.Runtime
                                 if (dis > target_dis)
                                 {
                                     target_dis = dis;
-                                    targetTargetID = tagetID;
+                                    targetTargetID = targetID;
                                 }
                             }
                             else
@@ -79,7 +79,7 @@ namespace Game.Runtime
                                 if (dis < target_dis)
                                 {
                                     target_dis = dis;
-                                    targetTargetID = tagetID;
+                                    targetTargetID = targetID;
                                 }
                             }
                         }
