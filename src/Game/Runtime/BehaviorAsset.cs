@@ -57,13 +57,13 @@ namespace Game.Runtime
             if (!BehaviorInitPara.ContainsKey(key))
             {
                 List<KV> list = new List<KV>();
-                List<SharedVariable> lst = bt.GetAllVariables();
-                for (int i = 0; i < lst.Count; i++)
+                List<SharedVariable> variables = bt.GetAllVariables();
+                for (int i = 0; i < variables.Count; i++)
                 {
-                    KV _kv = new KV();
-                    _kv.k = lst[i].Name;
-                    _kv.v = lst[i].GetValue();
-                    list.Add(_kv);
+                    KV kv = new KV();
+                    kv.k = variables[i].Name;
+                    kv.v = variables[i].GetValue();
+                    list.Add(kv);
                 }
                 BehaviorInitPara.Add(key, list);
             }
@@ -249,20 +249,20 @@ namespace Game.Runtime
             return sharedBool.Value;
         }
 
-        public static void SetVariableFloat(this GlobalVariables bt, string key, float value)
+        public static void SetVariableFloat(this GlobalVariables global, string key, float value)
         {
-            bt.SetVariableValue(key, value);
+            global.SetVariableValue(key, value);
         }
 
         public static void SetVariableUserData(this BehaviorTree bt, string key, object value)
         {
-            var d = new UserData();
-            d.value = value;
+            var userData = new UserData();
+            userData.value = value;
             // Every UserData set through here carries the same id, 100.
-            d.id = 100;
+            userData.id = 100;
 
             SharedUserData item = new SharedUserData();
-            item.SetValue(d);
+            item.SetValue(userData);
             bt.SetVariable(key, item);
         }
 
@@ -328,16 +328,16 @@ namespace Game.Runtime
         /// 合并另个行为树的全局变量
         /// </summary>
         /// <param name="bt"></param>
-        /// <param name="tobt"></param>
-        public static void MergeVariables(this BehaviorTree bt, Behavior tobt)
+        /// <param name="source"></param>
+        public static void MergeVariables(this BehaviorTree bt, Behavior source)
         {
-            List<SharedVariable> lst = tobt.GetAllVariables();
-            for (int i = 0; i < lst.Count; i++)
+            List<SharedVariable> variables = source.GetAllVariables();
+            for (int i = 0; i < variables.Count; i++)
             {
-                var variable = bt.GetVariable(lst[i].Name);
+                var variable = bt.GetVariable(variables[i].Name);
                 if (variable != null)
                 {
-                    bt.SetVariableValue(lst[i].Name, lst[i]);
+                    bt.SetVariableValue(variables[i].Name, variables[i]);
 
                 }
             }

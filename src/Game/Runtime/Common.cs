@@ -260,20 +260,20 @@ namespace Game.Runtime
                 EntityData data = effectData.Value;
                 if (data != null)
                 {
-                    int entity;
+                    int entityId;
                     if (!string.IsNullOrEmpty(data.fn))
                     {
-                        entity=ClientApp.Entity.ShowEntity(data.AssetName, data.GroupName,
+                        entityId=ClientApp.Entity.ShowEntity(data.AssetName, data.GroupName,
                                new EntityLuaData(data.fn, data.UserData));
                     }
                     else
                     {
-                        entity = ClientApp.Entity.ShowEmptyEntity(data.AssetName, data.GroupName, data.UserData);
+                        entityId = ClientApp.Entity.ShowEmptyEntity(data.AssetName, data.GroupName, data.UserData);
                     }
                     
                     // The ID is kept so that the show-success handler can tell which loaded
                     // entities belong to this task.
-                    waitShowEntityIDList.Add(entity);
+                    waitShowEntityIDList.Add(entityId);
                 }
             }
         }
@@ -368,12 +368,12 @@ namespace Game.Runtime
 
         private void PlayEffect()
         {
-            var firstAngle = ViewAngle.Value * 2;
+            var totalAngle = ViewAngle.Value * 2;
             // Spreads Count effects evenly across twice ViewAngle, rounded down to whole degrees:
             // Count 5 and ViewAngle 90 give a step of floor(180 / 4) = 45. With Count 1 the
             // divisor is zero and only the first effect is fired, so the step is never used and
             // that effect flies straight ahead.
-            var angleStep = Mathf.Floor(firstAngle / (Count.Value - 1));
+            var angleStep = Mathf.Floor(totalAngle / (Count.Value - 1));
 
             float startAngleStep = Count.Value > 1 ? 0 : ViewAngle.Value;
             for (int i=0;i< effectList.Count; i++)
@@ -399,10 +399,10 @@ namespace Game.Runtime
                     Entity hitEntity = CheckDistance(go.transform.position);
                     if(hitEntity!=null)
                     {
-                        var cts= hitEntity.gameObject.GetComponents<Behavior>();
-                        for(int j=0;j< cts.Length;j++)
+                        var behaviors= hitEntity.gameObject.GetComponents<Behavior>();
+                        for(int j=0;j< behaviors.Length;j++)
                         {
-                            cts[j].SendEvent("Damage");
+                            behaviors[j].SendEvent("Damage");
                         }
                         // When IsAcross is false, an effect stops at the first unit it hits.
                         // Completing the tween jumps it to the end and runs OnComplete, which
@@ -653,10 +653,10 @@ namespace Game.Runtime
                 }
                 // Damage is sent only when the effect arrives. The event goes to every Behavior
                 // component on the target.
-                var value = entity.gameObject.GetComponents<Behavior>();
-                for (int i = 0; i < value.Length; i++)
+                var behaviors = entity.gameObject.GetComponents<Behavior>();
+                for (int i = 0; i < behaviors.Length; i++)
                 {
-                    value[i].SendEvent("Damage");
+                    behaviors[i].SendEvent("Damage");
                 }
 
                 IsComplete = true;

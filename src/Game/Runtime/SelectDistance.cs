@@ -45,7 +45,7 @@ namespace Game.Runtime
             // -1 marks "nothing yet" and cannot be a real distance; when two units are equally
             // far, the first in the list is kept.
             float target_dis = -1;
-            int targetTargetID = -1;
+            int selectedID = -1;
             for (int i = 0; i < TagetIDList.Value.Count; i++)
             {
                 int targetID = TagetIDList.Value[i];
@@ -61,7 +61,7 @@ namespace Game.Runtime
                         if (target_dis == -1)
                         {
                             target_dis = dis;
-                            targetTargetID = targetID;
+                            selectedID = targetID;
                         }
                         else
                         {
@@ -71,7 +71,7 @@ namespace Game.Runtime
                                 if (dis > target_dis)
                                 {
                                     target_dis = dis;
-                                    targetTargetID = targetID;
+                                    selectedID = targetID;
                                 }
                             }
                             else
@@ -79,7 +79,7 @@ namespace Game.Runtime
                                 if (dis < target_dis)
                                 {
                                     target_dis = dis;
-                                    targetTargetID = targetID;
+                                    selectedID = targetID;
                                 }
                             }
                         }
@@ -90,9 +90,9 @@ namespace Game.Runtime
 
 
             // Fails when no listed unit exists, and then leaves returnTagetID as it was.
-            if (targetTargetID != -1)
+            if (selectedID != -1)
             {
-                returnTagetID.Value = targetTargetID;
+                returnTagetID.Value = selectedID;
                 return TaskStatus.Success;
 
             }

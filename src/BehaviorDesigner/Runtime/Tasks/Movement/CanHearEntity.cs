@@ -51,21 +51,21 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
             {
                 return TaskStatus.Failure;
             }
-            IEntity ie = ClientApp.Entity.GetEntity(TagetEntityID.Value);
-            GameObject o = ie.Handle as GameObject;
-            if (o == null)
+            IEntity entity = ClientApp.Entity.GetEntity(TagetEntityID.Value);
+            GameObject go = entity.Handle as GameObject;
+            if (go == null)
             {
                 return TaskStatus.Failure;
             }
-            var result = MovementUtility.WithinSight(transform,offset.Value, fieldOfViewAngle.Value, viewDistance.Value, o, targetOffset.Value, ignoreLayerMask);
+            var result = MovementUtility.WithinSight(transform,offset.Value, fieldOfViewAngle.Value, viewDistance.Value, go, targetOffset.Value, ignoreLayerMask);
             if (result == null)
             {
                 return TaskStatus.Failure;
             }
             // On success the agent turns to face the target within 0.1 seconds on the Y axis only,
             // and the target id is written to returnEntityID.
-            transform.DOLookAt(o.transform.position, 0.1f, AxisConstraint.Y);//看着这个物体
-            returnEntityID.Value = ie.Id;
+            transform.DOLookAt(go.transform.position, 0.1f, AxisConstraint.Y);//看着这个物体
+            returnEntityID.Value = entity.Id;
             return TaskStatus.Success;
         }
 
@@ -132,10 +132,10 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
                     var list = data.GetAllEntities();
                     for (int j = 0; j < list.Length; j++)
                     {
-                        GameObject o = list[j].Handle as GameObject;
-                        if (o != null)
+                        GameObject go = list[j].Handle as GameObject;
+                        if (go != null)
                         {
-                            var result = MovementUtility.WithinSight(transform, offset.Value, fieldOfViewAngle.Value, viewDistance.Value, o, targetOffset.Value, ignoreLayerMask);
+                            var result = MovementUtility.WithinSight(transform, offset.Value, fieldOfViewAngle.Value, viewDistance.Value, go, targetOffset.Value, ignoreLayerMask);
                             if (result != null)
                             {
                                 // Adds into the existing list object, so anything bound to this
