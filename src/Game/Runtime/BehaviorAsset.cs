@@ -211,7 +211,7 @@ namespace Game.Runtime
             // The stored value is unboxed straight to int, so a missing variable or a variable of
             // another type throws.
             int value = (int)bt.GetVariable(key).GetValue();
-            return (int)value;
+            return value;
         }
         public static void SetVariableInt(this GlobalVariables global, string key, int value)
         {
