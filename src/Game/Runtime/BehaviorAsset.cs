@@ -210,8 +210,7 @@ namespace Game.Runtime
         {
             // The stored value is unboxed straight to int, so a missing variable or a variable of
             // another type throws.
-            int value = (int)bt.GetVariable(key).GetValue();
-            return value;
+            return (int)bt.GetVariable(key).GetValue();
         }
         public static void SetVariableInt(this GlobalVariables global, string key, int value)
         {
@@ -289,8 +288,7 @@ namespace Game.Runtime
         {
             // The stored value is unboxed straight to Vector3, so a missing variable or a variable
             // of another type throws.
-            var v3 = (Vector3)bt.GetVariable(key).GetValue();
-            return v3;
+            return (Vector3)bt.GetVariable(key).GetValue();
         }
 
         //技能结果

@@ -226,8 +226,7 @@ namespace Game.Runtime
             Ray ray = new Ray();
             ray.origin = t.position;
             ray.direction = direction;
-            Vector3 pos = ray.GetPoint(dis);
-            return pos;
+            return ray.GetPoint(dis);
         }
 
         public override void OnAwake()
@@ -522,8 +521,7 @@ namespace Game.Runtime
             Ray ray = new Ray();
             ray.origin = t.position;
             ray.direction = direction;
-            Vector3 pos = ray.GetPoint(dis);
-            return pos;
+            return ray.GetPoint(dis);
         }
 
         public override void OnAwake()
