@@ -14,7 +14,7 @@ namespace Game.Runtime
 		public object Behavior;
 		public string BehaviorName = string.Empty;
 		/// <summary>
-		/// Group appears to match Behavior.Group as used by GetEntityBehaviour.
+		/// Becomes the tree's Behavior.Group (SelectBehavior), by which GetEntityBehaviour finds it.
 		/// </summary>
 		public int Group;
 		public BehaviorData(object Behavior,string BehaviorName)
