@@ -93,7 +93,7 @@ namespace Game.Runtime
 
         bool IsComplete = false;
         GameObject selfGameobject;
-        MaterialPropertyToShader[] materialPropertys;
+        MaterialPropertyToShader[] materialProperties;
 
         bool IsError = false;
 
@@ -117,12 +117,12 @@ namespace Game.Runtime
         {
             if (selfGameobject == null)
                 return;
-            for (var i = 0; i < materialPropertys.Length; i++)
+            for (var i = 0; i < materialProperties.Length; i++)
             {
-                if (materialPropertys[i] != null && materialPropertys[i].HasProperty("_Value"))
+                if (materialProperties[i] != null && materialProperties[i].HasProperty("_Value"))
                 {
-                    materialPropertys[i].SetFloat("_Value", 0);
-                    materialPropertys[i].Clear();
+                    materialProperties[i].SetFloat("_Value", 0);
+                    materialProperties[i].Clear();
                 }
             }
         }
@@ -132,10 +132,10 @@ namespace Game.Runtime
             base.OnStart();
             Renderer[] childrenSkinMesh = selfGameobject.transform.GetComponentsInChildren<Renderer>();
             int len = childrenSkinMesh.Length;
-            materialPropertys = new MaterialPropertyToShader[len];
+            materialProperties = new MaterialPropertyToShader[len];
             for (int i = 0; i < len; i++)
             {
-                materialPropertys[i] = new MaterialPropertyToShader(childrenSkinMesh[i]);
+                materialProperties[i] = new MaterialPropertyToShader(childrenSkinMesh[i]);
             }
             IsError = false;
             IsComplete = false;
@@ -148,21 +148,21 @@ namespace Game.Runtime
             }
             Color color = ColorUtility.HexToColor(HexColor.Value);
 
-            for(var i=0;i<materialPropertys.Length; i++)
+            for(var i=0;i<materialProperties.Length; i++)
             {
                 // Some shaders name the hit colour property _hitcolor and others _Hitcolor, so
                 // both names are set. Materials that have neither property are left unchanged.
-                if (materialPropertys[i].HasProperty("_Value"))
+                if (materialProperties[i].HasProperty("_Value"))
                 {
-                    materialPropertys[i].SetFloat("_Value", Value.Value);
+                    materialProperties[i].SetFloat("_Value", Value.Value);
                 }
-                if (materialPropertys[i].HasProperty("_hitcolor"))
+                if (materialProperties[i].HasProperty("_hitcolor"))
                 {
-                    materialPropertys[i].SetColor("_hitcolor", color);
+                    materialProperties[i].SetColor("_hitcolor", color);
                 }
-                if (materialPropertys[i].HasProperty("_Hitcolor"))
+                if (materialProperties[i].HasProperty("_Hitcolor"))
                 {
-                    materialPropertys[i].SetColor("_Hitcolor", color);
+                    materialProperties[i].SetColor("_Hitcolor", color);
                 }
             }
 
@@ -226,8 +226,7 @@ namespace Game.Runtime
             Ray ray = new Ray();
             ray.origin = t.position;
             ray.direction = direction;
-            Vector3 pos = ray.GetPoint(dis);
-            return pos;
+            return ray.GetPoint(dis);
         }
 
         public override void OnAwake()
@@ -260,20 +259,20 @@ namespace Game.Runtime
                 EntityData data = effectData.Value;
                 if (data != null)
                 {
-                    int entity;
+                    int entityId;
                     if (!string.IsNullOrEmpty(data.fn))
                     {
-                        entity=ClientApp.Entity.ShowEntity(data.AssetName, data.GroupName,
+                        entityId=ClientApp.Entity.ShowEntity(data.AssetName, data.GroupName,
                                new EntityLuaData(data.fn, data.UserData));
                     }
                     else
                     {
-                        entity = ClientApp.Entity.ShowEmptyEntity(data.AssetName, data.GroupName, data.UserData);
+                        entityId = ClientApp.Entity.ShowEmptyEntity(data.AssetName, data.GroupName, data.UserData);
                     }
                     
                     // The ID is kept so that the show-success handler can tell which loaded
                     // entities belong to this task.
-                    waitShowEntityIDList.Add(entity);
+                    waitShowEntityIDList.Add(entityId);
                 }
             }
         }
@@ -347,10 +346,10 @@ namespace Game.Runtime
                 if (ClientApp.Entity.HasEntityGroup(groupName))
                 {
                     var group = ClientApp.Entity.GetEntityGroup(groupName);
-                    var entitys = group.GetAllEntities();
-                    for (int i = 0; i < entitys.Length; i++)
+                    var entities = group.GetAllEntities();
+                    for (int i = 0; i < entities.Length; i++)
                     {
-                        Entity entity = entitys[i] as Entity;
+                        Entity entity = entities[i] as Entity;
                         // A unit already hit in this run is skipped.
                         if (HistoryEntityIDList.Contains(entity.Id))
                             continue;
@@ -368,12 +367,12 @@ namespace Game.Runtime
 
         private void PlayEffect()
         {
-            var firstAngle = ViewAngle.Value * 2;
+            var totalAngle = ViewAngle.Value * 2;
             // Spreads Count effects evenly across twice ViewAngle, rounded down to whole degrees:
             // Count 5 and ViewAngle 90 give a step of floor(180 / 4) = 45. With Count 1 the
             // divisor is zero and only the first effect is fired, so the step is never used and
             // that effect flies straight ahead.
-            var angleStep = Mathf.Floor(firstAngle / (Count.Value - 1));
+            var angleStep = Mathf.Floor(totalAngle / (Count.Value - 1));
 
             float startAngleStep = Count.Value > 1 ? 0 : ViewAngle.Value;
             for (int i=0;i< effectList.Count; i++)
@@ -399,10 +398,10 @@ namespace Game.Runtime
                     Entity hitEntity = CheckDistance(go.transform.position);
                     if(hitEntity!=null)
                     {
-                        var cts= hitEntity.gameObject.GetComponents<Behavior>();
-                        for(int j=0;j< cts.Length;j++)
+                        var behaviors= hitEntity.gameObject.GetComponents<Behavior>();
+                        for(int j=0;j< behaviors.Length;j++)
                         {
-                            cts[j].SendEvent("Damage");
+                            behaviors[j].SendEvent("Damage");
                         }
                         // When IsAcross is false, an effect stops at the first unit it hits.
                         // Completing the tween jumps it to the end and runs OnComplete, which
@@ -522,8 +521,7 @@ namespace Game.Runtime
             Ray ray = new Ray();
             ray.origin = t.position;
             ray.direction = direction;
-            Vector3 pos = ray.GetPoint(dis);
-            return pos;
+            return ray.GetPoint(dis);
         }
 
         public override void OnAwake()
@@ -653,10 +651,10 @@ namespace Game.Runtime
                 }
                 // Damage is sent only when the effect arrives. The event goes to every Behavior
                 // component on the target.
-                var value = entity.gameObject.GetComponents<Behavior>();
-                for (int i = 0; i < value.Length; i++)
+                var behaviors = entity.gameObject.GetComponents<Behavior>();
+                for (int i = 0; i < behaviors.Length; i++)
                 {
-                    value[i].SendEvent("Damage");
+                    behaviors[i].SendEvent("Damage");
                 }
 
                 IsComplete = true;
