@@ -44,7 +44,7 @@ namespace Game
             /// Frame counter used only by Update to fire the "startInit" event once, on the second
             /// frame.
             /// </summary>
-            private int _SdkInit;
+            private int _frameCount;
             /// <summary>
             /// When false, every kit call returns at once and Initialized invokes its callback
             /// directly.
@@ -178,7 +178,7 @@ namespace Game
             /// One-time install report to the log server. It is skipped once the "SDKFirstOpen"
             /// setting exists, and only runs on Android and iOS.
             /// </summary>
-            private void RequsetSDKFirstOpen()
+            private void RequestSDKFirstOpen()
             {
                 if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer)
                 {
@@ -218,7 +218,7 @@ namespace Game
                     {
                         // The retry goes back through the counter check, so failures end after the
                         // remaining attempts are used up.
-                        RequsetSDKFirstOpen();
+                        RequestSDKFirstOpen();
                     };
                     ClientApp.WebRequest.AddWebRequest(_sdkanchorUrl, wf, weq);
                     // The counter is decremented after queuing, so the first call uses one of the
@@ -234,7 +234,7 @@ namespace Game
             /// <summary>
             /// Launch report sent on every start, up to SDKOpencount attempts in total.
             /// </summary>
-            private void RequsetSDKOpen()
+            private void RequestSDKOpen()
             {
                 if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer)
                 {
@@ -263,7 +263,7 @@ namespace Game
             };
                 weq.OnFailure = (int SerialId, string errorMsg) =>
                 {
-                    RequsetSDKOpen();
+                    RequestSDKOpen();
                 };
                 ClientApp.WebRequest.AddWebRequest(_sdkanchorUrl, wf, weq);
                 SDKOpencount--;
@@ -273,7 +273,7 @@ namespace Game
             /// One-time install report to the login server. It is skipped once the "FirstOpen"
             /// setting exists.
             /// </summary>
-            private void RequsetFirstOpen()
+            private void RequestFirstOpen()
             {
                 if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer)
                 {
@@ -297,7 +297,7 @@ namespace Game
                     };
                     weq.OnFailure = (int SerialId, string errorMsg) =>
                     {
-                        RequsetFirstOpen();
+                        RequestFirstOpen();
                     };
                     ClientApp.WebRequest.AddWebRequest(_anchorUrl, wf, weq);
                     FirstOpencount--;
@@ -307,7 +307,7 @@ namespace Game
             /// Launch report to the login server. Nothing is stored on success, so it is sent again
             /// on every start.
             /// </summary>
-            private void RequsetOpen()
+            private void RequestOpen()
             {
                 if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer)
                 {
@@ -328,7 +328,7 @@ namespace Game
                 };
                 weq.OnFailure = (int SerialId, string errorMsg) =>
                 {
-                    RequsetOpen();
+                    RequestOpen();
                 };
 
                 ClientApp.WebRequest.AddWebRequest(_anchorUrl, wf, weq);
@@ -458,13 +458,13 @@ namespace Game
                 if (!m_IsOpenSDK) { return; }
                 // The counter advances on every call, even when para is given. A given para
                 // replaces the order number in the text.
-                int need = sdkEventOrder += 1;
+                int order = sdkEventOrder += 1;
 
 
 
                 // For example, eventname "startlogo" with no para and counter 1 gives
                 // "startlogo,1".
-                string paraStr = eventname + "," + (para!=null?para:need.ToString());
+                string paraStr = eventname + "," + (para!=null?para:order.ToString());
                 Debug.LogWarning("调用sdk:dataTracking方法：" + paraStr);
                 if (Application.platform == RuntimePlatform.Android)
                 {
@@ -479,14 +479,14 @@ namespace Game
             }
 
             //java端用java封装doPlatformAction开放一门到c#调用接口，
-            public void CallPlatformAction(string callback, string actiontname,params object[] args)
+            public void CallPlatformAction(string callback, string actionName,params object[] args)
             {
                 if (!m_IsOpenSDK) { return; }
-                Debug.LogWarning("调用sdk:doPlatformAction方法：" + actiontname + ",参数：" + args);
+                Debug.LogWarning("调用sdk:doPlatformAction方法：" + actionName + ",参数：" + args);
                 objlist.Clear();
                 objlist.Add("SDK");
                 objlist.Add(callback);
-                objlist.Add(actiontname);
+                objlist.Add(actionName);
 
                 string param = string.Empty;
                 for (int i = 0; i < args.Length; i++)
@@ -1136,10 +1136,10 @@ namespace Game
 
             // These reports run after every reply, success or not, so they carry whatever ids are
             // set at this moment.
-            RequsetFirstOpen();
-                RequsetOpen();
-                RequsetSDKFirstOpen();
-                RequsetSDKOpen();
+            RequestFirstOpen();
+                RequestOpen();
+                RequestSDKFirstOpen();
+                RequestSDKOpen();
             }
 
             private void SDK_GetOS(string result)
@@ -1197,10 +1197,10 @@ namespace Game
                     return;
                 }
                 Debug.LogWarning("通用方法回调：" + result);
-                XLua.LuaFunction lua_SDK_CommentCallBack = ClientApp.Lua.Env.Global.GetInPath<XLua.LuaFunction>("SDK_PlatformCallback");
-                if (lua_SDK_CommentCallBack != null)
+                XLua.LuaFunction lua_SDK_PlatformCallback = ClientApp.Lua.Env.Global.GetInPath<XLua.LuaFunction>("SDK_PlatformCallback");
+                if (lua_SDK_PlatformCallback != null)
                 {
-                    lua_SDK_CommentCallBack.Call(result);
+                    lua_SDK_PlatformCallback.Call(result);
                 }
             }
             /// <summary>
@@ -1209,7 +1209,7 @@ namespace Game
             /// </summary>
             private void Update()
             {
-                if ((++_SdkInit) == 2)
+                if ((++_frameCount) == 2)
                 {
                     CallDataTracking("startInit", null);
 
