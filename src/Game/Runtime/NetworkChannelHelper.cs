@@ -98,11 +98,11 @@ namespace Game.Runtime
             byte[] arr = new byte[source.Length];
             source.Read(arr, 0, (int)source.Length);
 
-            byte[] b = CryptUtility.AESDecrypt(arr, CryptUtility.NetMsgPassWord);
-            string Jsondata = Encoding.UTF8.GetString(b);
+            byte[] decrypted = CryptUtility.AESDecrypt(arr, CryptUtility.NetMsgPassWord);
+            string jsonData = Encoding.UTF8.GetString(decrypted);
             
             JsonPacket jsonPacket = ReferencePool.Acquire<JsonPacket>();
-            jsonPacket.JsonData = Jsondata;
+            jsonPacket.JsonData = jsonData;
             
             return jsonPacket;
         }
