@@ -21,12 +21,12 @@ namespace Game.Runtime
 		{
             base.OnEnter(procedureOwner);
 
-            ClientApp.Resource.InitResources(OnInitCompleteEventArgs);
+            ClientApp.Resource.InitResources(OnInitResourcesComplete);
             ClientApp.Version = UnityEngine.Application.version.Replace(".", "_");
             LoadingUILogic.Instance.SetVer("ver." + ClientApp.Version);
         }
 
-        private void OnInitCompleteEventArgs()
+        private void OnInitResourcesComplete()
         {
             IsDone = true;
         }

@@ -265,12 +265,12 @@ namespace Game.Runtime
 
         private void RefreshProgress()
         {
-            long currentLenghth = 0;
+            long currentLength = 0;
             for (int i = 0; i < m_UpdateLengthData.Count; i++)
             {
-                currentLenghth += m_UpdateLengthData[i].Length;
+                currentLength += m_UpdateLengthData[i].Length;
             }
-            LoadingUILogic.Instance.SetProgress("更新中", currentLenghth, m_UpdateTotalZipLength);
+            LoadingUILogic.Instance.SetProgress("更新中", currentLength, m_UpdateTotalZipLength);
         }
 
         private void OnResourceUpdateStart(object sender, GameEventArgs e)
@@ -377,30 +377,30 @@ namespace Game.Runtime
 
             int current = updateTotalZipLength;
             double mb = current / 1024.0 / 1024.0;
-            string temp = string.Empty;
-            temp = current + "B";
+            string sizeText = string.Empty;
+            sizeText = current + "B";
             if (current > 1024)
             {
                 current = current / 1024;
-                temp = current + "KB";
+                sizeText = current + "KB";
             }
             if (current > 1024)
             {
                 current = current / 1024;
-                temp = current + "MB";
+                sizeText = current + "MB";
             }
             string msg = string.Empty;
             if (Convert.ToDouble(ClientApp.SDK.DiskSpace) < mb)
             {
-                msg = "存儲空間不足。資源下載需要[color=#3b9f2e]" + temp + "[/color]以上的空間\n您確定要繼續下載嗎？";
+                msg = "存儲空間不足。資源下載需要[color=#3b9f2e]" + sizeText + "[/color]以上的空間\n您確定要繼續下載嗎？";
             }
             else if (Application.internetReachability == NetworkReachability.ReachableViaCarrierDataNetwork)
             {
-                msg = "您需要更新資源嗎？ \n[color=#3b9f2e](非wifi 環境中)[/color]\n您需要更新資源:" + temp;
+                msg = "您需要更新資源嗎？ \n[color=#3b9f2e](非wifi 環境中)[/color]\n您需要更新資源:" + sizeText;
             }
             else
             {
-                msg = "需要更新資源: " + temp;
+                msg = "需要更新資源: " + sizeText;
             }
             LoadingUILogic.Instance.YesNOBox(msg, (ok) =>
             {

@@ -121,9 +121,9 @@ namespace Game.Runtime
 
         public byte[] GetScripts(string fn)
         {
-            string str = fn.Replace('.', '/');
-            fn = str;
-            string luaScriptsPath = AssetUtility.GetLuaScriptsPath(str);
+            string scriptName = fn.Replace('.', '/');
+            fn = scriptName;
+            string luaScriptsPath = AssetUtility.GetLuaScriptsPath(scriptName);
             if(m_Scripts.ContainsKey(luaScriptsPath))
             {
                 return m_Scripts[luaScriptsPath];
