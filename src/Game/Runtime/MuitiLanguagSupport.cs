@@ -33,8 +33,7 @@ namespace Game.Runtime
 
         public static StringInfos[] GetData(string xml)
         {
-            StringInfos[] info = XMLUtility.UnSerialize<StringInfos[]>(xml);
-            return info;
+            return XMLUtility.UnSerialize<StringInfos[]>(xml);
         }
     }
 
