@@ -685,7 +685,7 @@ namespace Game
                 Debug.LogWarning("是否绑定google检测回调：" + result);
                 string ret = GetCallBackData(result, "ret");
                 string nickname = GetCallBackData(result, "nickname");
-                _IsBindGoogle = int.Parse(ret) == 1;
+                _IsBindGoogle = int.Parse(ret) == SDK_SUCCESS;
                 _GoogleNick = nickname;
             }
 
@@ -700,7 +700,7 @@ namespace Game
                 Debug.LogWarning("是否绑定facebook检测回调：" + result);
                 string ret = GetCallBackData(result, "ret");
                 string nickname = GetCallBackData(result, "nickname");
-                _IsBindFacebook = int.Parse(ret) == 1;
+                _IsBindFacebook = int.Parse(ret) == SDK_SUCCESS;
                 _FacebookNick = nickname;
             }
 
@@ -715,7 +715,7 @@ namespace Game
                 Debug.LogWarning("是否绑定gamecenter检测回调：" + result);
                 string ret = GetCallBackData(result, "ret");
                 string nickname = GetCallBackData(result, "nickname");
-                _isBindGameCenter = int.Parse(ret) == 1;
+                _isBindGameCenter = int.Parse(ret) == SDK_SUCCESS;
                 _GameCenterNick = nickname;
             }
 
@@ -736,7 +736,7 @@ namespace Game
                 string ret = GetCallBackData(result, "ret");
                 string nickname = GetCallBackData(result, "nickname");
                 _GoogleNick = nickname;
-                _IsBindGoogle = int.Parse(ret) == 1;
+                _IsBindGoogle = int.Parse(ret) == SDK_SUCCESS;
                 // All bind and unbind replies share one Lua handler, SDK_OperateAcctionCallBack,
                 // which takes no arguments. Lua must read the properties to see the new state.
                 XLua.LuaFunction lua_SDK_BindaccountCallBack = ClientApp.Lua.Env.Global.GetInPath<XLua.LuaFunction>("SDK_OperateAcctionCallBack");
@@ -759,7 +759,7 @@ namespace Game
                 string ret = GetCallBackData(result, "ret");
                 string nickname = GetCallBackData(result, "nickname");
                 _FacebookNick = nickname;
-                _IsBindFacebook = int.Parse(ret) == 1;
+                _IsBindFacebook = int.Parse(ret) == SDK_SUCCESS;
                 XLua.LuaFunction lua_SDK_BindaccountCallBack = ClientApp.Lua.Env.Global.GetInPath<XLua.LuaFunction>("SDK_OperateAcctionCallBack");
                 if (lua_SDK_BindaccountCallBack != null)
                 {
@@ -780,7 +780,7 @@ namespace Game
                 string ret = GetCallBackData(result, "ret");
                 string nickname = GetCallBackData(result, "nickname");
                 _GameCenterNick = nickname;
-                _isBindGameCenter = int.Parse(ret) == 1;
+                _isBindGameCenter = int.Parse(ret) == SDK_SUCCESS;
                 XLua.LuaFunction lua_SDK_BindaccountCallBack = ClientApp.Lua.Env.Global.GetInPath<XLua.LuaFunction>("SDK_OperateAcctionCallBack");
                 if (lua_SDK_BindaccountCallBack != null)
                 {
@@ -799,7 +799,7 @@ namespace Game
                 string ret = GetCallBackData(result, "ret");
                 // The cached binding is cleared only when ret is 1. Lua is notified in either
                 // case.
-                if (int.Parse(ret) == 1)
+                if (int.Parse(ret) == SDK_SUCCESS)
                 {
                     _GoogleNick = string.Empty;
                     _IsBindGoogle = false;
@@ -819,7 +819,7 @@ namespace Game
                 }
                 Debug.LogWarning("解绑Facebook检测回调：" + result);
                 string ret = GetCallBackData(result, "ret");
-                if (int.Parse(ret) == 1)
+                if (int.Parse(ret) == SDK_SUCCESS)
                 {
                     _FacebookNick = string.Empty;
                     _IsBindFacebook = false;
@@ -840,7 +840,7 @@ namespace Game
                 }
                 Debug.LogWarning("解绑Gamecenter检测回调：" + result);
                 string ret = GetCallBackData(result, "ret");
-                if (int.Parse(ret) == 1)
+                if (int.Parse(ret) == SDK_SUCCESS)
                 {
                     _GameCenterNick = string.Empty;
                     _isBindGameCenter = false;
@@ -863,7 +863,7 @@ namespace Game
                 string value= GetCallBackData(result, "value");
                 // The count is replaced only when ret is 1. On other replies the previous value
                 // stays.
-                if (int.Parse(ret) == 1)
+                if (int.Parse(ret) == SDK_SUCCESS)
                 {
                     _ShareCount = int.Parse(value);
 
@@ -878,7 +878,7 @@ namespace Game
                 }
                 Debug.LogWarning("分享回调：" + result);
                 string ret = GetCallBackData(result, "ret");
-                if (int.Parse(ret) == 1)
+                if (int.Parse(ret) == SDK_SUCCESS)
                 {
                     // Local increment of the share count. Lua is told the new total only on
                     // success.
@@ -982,7 +982,7 @@ namespace Game
             private void SDK_GetSdkDataAgent(string result)
             {
                 string[] sArray = result.Split(',');
-                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 1)
+                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_SUCCESS)
                 {
                     //请求成功，继续解析数据
                     if (sArray[2].Equals("value"))
@@ -990,7 +990,7 @@ namespace Game
                         _Agent = sArray[3];
                     }
                 }
-                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 0)
+                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_FAIL)
                 {
                     //请求失败
                 }
@@ -999,7 +999,7 @@ namespace Game
             private void SDK_GetSdkDataChannel(string result)
             {
                 string[] sArray = result.Split(',');
-                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 1)
+                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_SUCCESS)
                 {
                     //请求成功，继续解析数据
                     if (sArray[2].Equals("value"))
@@ -1007,7 +1007,7 @@ namespace Game
                         _Channel = sArray[3];
                     }
                 }
-                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 0)
+                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_FAIL)
                 {
                     //请求失败
                 }
@@ -1017,7 +1017,7 @@ namespace Game
             {
                 //"ret,1,value,"+ mac地址：如果没有获取到，返回“无”
                 string[] sArray = result.Split(',');
-                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 1)
+                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_SUCCESS)
                 {
                     //请求成功，继续解析数据
                     if (sArray[2].Equals("value"))
@@ -1025,7 +1025,7 @@ namespace Game
                         _Mac = sArray[3];
                     }
                 }
-                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 0)
+                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_FAIL)
                 {
                     //请求失败
                 }
@@ -1035,7 +1035,7 @@ namespace Game
             {
 
                 string[] sArray = result.Split(',');
-                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 1)
+                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_SUCCESS)
                 {
                     //请求成功，继续解析数据
                     if (sArray[2].Equals("value"))
@@ -1043,7 +1043,7 @@ namespace Game
                         _Idfa = sArray[3];
                     }
                 }
-                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 0)
+                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_FAIL)
                 {
                     //请求失败
                 }
@@ -1053,7 +1053,7 @@ namespace Game
             {
 
                 string[] sArray = result.Split(',');
-                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 1)
+                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_SUCCESS)
                 {
                     //请求成功，继续解析数据
                     if (sArray[2].Equals("value"))
@@ -1061,7 +1061,7 @@ namespace Game
                         _Imei = sArray[3];
                     }
                 }
-                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 0)
+                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_FAIL)
                 {
                     //请求失败
                 }
@@ -1071,7 +1071,7 @@ namespace Game
             {
 
                 string[] sArray = result.Split(',');
-                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 1)
+                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_SUCCESS)
                 {
                     //请求成功，继续解析数据
                     if (sArray[2].Equals("value"))
@@ -1079,7 +1079,7 @@ namespace Game
                         _AndroidID = sArray[3];
                     }
                 }
-                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 0)
+                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_FAIL)
                 {
                     //请求失败
                 }
@@ -1088,7 +1088,7 @@ namespace Game
             {
 
                 string[] sArray = result.Split(',');
-                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 1)
+                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_SUCCESS)
                 {
                     //请求成功，继续解析数据
                     if (sArray[2].Equals("value"))
@@ -1096,7 +1096,7 @@ namespace Game
                         _NpcDev = sArray[3];
                     }
                 }
-                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 0)
+                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_FAIL)
                 {
                     //请求失败
                 }
@@ -1113,7 +1113,7 @@ namespace Game
                 Debug.Log("SDK_GetUniqueId: " + result);
                 //ret,1,value,xx
                 string[] sArray = result.Split(',');
-                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 1)
+                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_SUCCESS)
                 {
                     if (sArray[2].Equals("value"))
                     {
@@ -1146,7 +1146,7 @@ namespace Game
             {
 
                 string[] sArray = result.Split(',');
-                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 1)
+                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_SUCCESS)
                 {
                     //请求成功，继续解析数据
                     if (sArray[2].Equals("value"))
@@ -1164,7 +1164,7 @@ namespace Game
             {
 
                 string[] sArray = result.Split(',');
-                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 1)
+                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_SUCCESS)
                 {
                     //请求成功，继续解析数据
                     if (sArray[2].Equals("value"))
@@ -1172,7 +1172,7 @@ namespace Game
                         _DiskSpace =sArray[3];
                     }
                 }
-                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 0)
+                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_FAIL)
                 {
                     //请求失败
                 }
