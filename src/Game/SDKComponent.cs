@@ -44,7 +44,7 @@ namespace Game
             /// Frame counter used only by Update to fire the "startInit" event once, on the second
             /// frame.
             /// </summary>
-            private int _SdkInit;
+            private int _frameCount;
             /// <summary>
             /// When false, every kit call returns at once and Initialized invokes its callback
             /// directly.
@@ -178,7 +178,7 @@ namespace Game
             /// One-time install report to the log server. It is skipped once the "SDKFirstOpen"
             /// setting exists, and only runs on Android and iOS.
             /// </summary>
-            private void RequsetSDKFirstOpen()
+            private void RequestSDKFirstOpen()
             {
                 if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer)
                 {
@@ -218,7 +218,7 @@ namespace Game
                     {
                         // The retry goes back through the counter check, so failures end after the
                         // remaining attempts are used up.
-                        RequsetSDKFirstOpen();
+                        RequestSDKFirstOpen();
                     };
                     ClientApp.WebRequest.AddWebRequest(_sdkanchorUrl, wf, weq);
                     // The counter is decremented after queuing, so the first call uses one of the
@@ -234,7 +234,7 @@ namespace Game
             /// <summary>
             /// Launch report sent on every start, up to SDKOpencount attempts in total.
             /// </summary>
-            private void RequsetSDKOpen()
+            private void RequestSDKOpen()
             {
                 if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer)
                 {
@@ -263,7 +263,7 @@ namespace Game
             };
                 weq.OnFailure = (int SerialId, string errorMsg) =>
                 {
-                    RequsetSDKOpen();
+                    RequestSDKOpen();
                 };
                 ClientApp.WebRequest.AddWebRequest(_sdkanchorUrl, wf, weq);
                 SDKOpencount--;
@@ -273,7 +273,7 @@ namespace Game
             /// One-time install report to the login server. It is skipped once the "FirstOpen"
             /// setting exists.
             /// </summary>
-            private void RequsetFirstOpen()
+            private void RequestFirstOpen()
             {
                 if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer)
                 {
@@ -297,7 +297,7 @@ namespace Game
                     };
                     weq.OnFailure = (int SerialId, string errorMsg) =>
                     {
-                        RequsetFirstOpen();
+                        RequestFirstOpen();
                     };
                     ClientApp.WebRequest.AddWebRequest(_anchorUrl, wf, weq);
                     FirstOpencount--;
@@ -307,7 +307,7 @@ namespace Game
             /// Launch report to the login server. Nothing is stored on success, so it is sent again
             /// on every start.
             /// </summary>
-            private void RequsetOpen()
+            private void RequestOpen()
             {
                 if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer)
                 {
@@ -328,7 +328,7 @@ namespace Game
                 };
                 weq.OnFailure = (int SerialId, string errorMsg) =>
                 {
-                    RequsetOpen();
+                    RequestOpen();
                 };
 
                 ClientApp.WebRequest.AddWebRequest(_anchorUrl, wf, weq);
@@ -458,13 +458,13 @@ namespace Game
                 if (!m_IsOpenSDK) { return; }
                 // The counter advances on every call, even when para is given. A given para
                 // replaces the order number in the text.
-                int need = sdkEventOrder += 1;
+                int order = sdkEventOrder += 1;
 
 
 
                 // For example, eventname "startlogo" with no para and counter 1 gives
                 // "startlogo,1".
-                string paraStr = eventname + "," + (para!=null?para:need.ToString());
+                string paraStr = eventname + "," + (para!=null?para:order.ToString());
                 Debug.LogWarning("调用sdk:dataTracking方法：" + paraStr);
                 if (Application.platform == RuntimePlatform.Android)
                 {
@@ -479,14 +479,14 @@ namespace Game
             }
 
             //java端用java封装doPlatformAction开放一门到c#调用接口，
-            public void CallPlatformAction(string callback, string actiontname,params object[] args)
+            public void CallPlatformAction(string callback, string actionName,params object[] args)
             {
                 if (!m_IsOpenSDK) { return; }
-                Debug.LogWarning("调用sdk:doPlatformAction方法：" + actiontname + ",参数：" + args);
+                Debug.LogWarning("调用sdk:doPlatformAction方法：" + actionName + ",参数：" + args);
                 objlist.Clear();
                 objlist.Add("SDK");
                 objlist.Add(callback);
-                objlist.Add(actiontname);
+                objlist.Add(actionName);
 
                 string param = string.Empty;
                 for (int i = 0; i < args.Length; i++)
@@ -685,7 +685,7 @@ namespace Game
                 Debug.LogWarning("是否绑定google检测回调：" + result);
                 string ret = GetCallBackData(result, "ret");
                 string nickname = GetCallBackData(result, "nickname");
-                _IsBindGoogle = int.Parse(ret) == 1;
+                _IsBindGoogle = int.Parse(ret) == SDK_SUCCESS;
                 _GoogleNick = nickname;
             }
 
@@ -700,7 +700,7 @@ namespace Game
                 Debug.LogWarning("是否绑定facebook检测回调：" + result);
                 string ret = GetCallBackData(result, "ret");
                 string nickname = GetCallBackData(result, "nickname");
-                _IsBindFacebook = int.Parse(ret) == 1;
+                _IsBindFacebook = int.Parse(ret) == SDK_SUCCESS;
                 _FacebookNick = nickname;
             }
 
@@ -715,7 +715,7 @@ namespace Game
                 Debug.LogWarning("是否绑定gamecenter检测回调：" + result);
                 string ret = GetCallBackData(result, "ret");
                 string nickname = GetCallBackData(result, "nickname");
-                _isBindGameCenter = int.Parse(ret) == 1;
+                _isBindGameCenter = int.Parse(ret) == SDK_SUCCESS;
                 _GameCenterNick = nickname;
             }
 
@@ -736,7 +736,7 @@ namespace Game
                 string ret = GetCallBackData(result, "ret");
                 string nickname = GetCallBackData(result, "nickname");
                 _GoogleNick = nickname;
-                _IsBindGoogle = int.Parse(ret) == 1;
+                _IsBindGoogle = int.Parse(ret) == SDK_SUCCESS;
                 // All bind and unbind replies share one Lua handler, SDK_OperateAcctionCallBack,
                 // which takes no arguments. Lua must read the properties to see the new state.
                 XLua.LuaFunction lua_SDK_BindaccountCallBack = ClientApp.Lua.Env.Global.GetInPath<XLua.LuaFunction>("SDK_OperateAcctionCallBack");
@@ -759,7 +759,7 @@ namespace Game
                 string ret = GetCallBackData(result, "ret");
                 string nickname = GetCallBackData(result, "nickname");
                 _FacebookNick = nickname;
-                _IsBindFacebook = int.Parse(ret) == 1;
+                _IsBindFacebook = int.Parse(ret) == SDK_SUCCESS;
                 XLua.LuaFunction lua_SDK_BindaccountCallBack = ClientApp.Lua.Env.Global.GetInPath<XLua.LuaFunction>("SDK_OperateAcctionCallBack");
                 if (lua_SDK_BindaccountCallBack != null)
                 {
@@ -780,7 +780,7 @@ namespace Game
                 string ret = GetCallBackData(result, "ret");
                 string nickname = GetCallBackData(result, "nickname");
                 _GameCenterNick = nickname;
-                _isBindGameCenter = int.Parse(ret) == 1;
+                _isBindGameCenter = int.Parse(ret) == SDK_SUCCESS;
                 XLua.LuaFunction lua_SDK_BindaccountCallBack = ClientApp.Lua.Env.Global.GetInPath<XLua.LuaFunction>("SDK_OperateAcctionCallBack");
                 if (lua_SDK_BindaccountCallBack != null)
                 {
@@ -799,7 +799,7 @@ namespace Game
                 string ret = GetCallBackData(result, "ret");
                 // The cached binding is cleared only when ret is 1. Lua is notified in either
                 // case.
-                if (int.Parse(ret) == 1)
+                if (int.Parse(ret) == SDK_SUCCESS)
                 {
                     _GoogleNick = string.Empty;
                     _IsBindGoogle = false;
@@ -819,7 +819,7 @@ namespace Game
                 }
                 Debug.LogWarning("解绑Facebook检测回调：" + result);
                 string ret = GetCallBackData(result, "ret");
-                if (int.Parse(ret) == 1)
+                if (int.Parse(ret) == SDK_SUCCESS)
                 {
                     _FacebookNick = string.Empty;
                     _IsBindFacebook = false;
@@ -840,7 +840,7 @@ namespace Game
                 }
                 Debug.LogWarning("解绑Gamecenter检测回调：" + result);
                 string ret = GetCallBackData(result, "ret");
-                if (int.Parse(ret) == 1)
+                if (int.Parse(ret) == SDK_SUCCESS)
                 {
                     _GameCenterNick = string.Empty;
                     _isBindGameCenter = false;
@@ -863,7 +863,7 @@ namespace Game
                 string value= GetCallBackData(result, "value");
                 // The count is replaced only when ret is 1. On other replies the previous value
                 // stays.
-                if (int.Parse(ret) == 1)
+                if (int.Parse(ret) == SDK_SUCCESS)
                 {
                     _ShareCount = int.Parse(value);
 
@@ -878,7 +878,7 @@ namespace Game
                 }
                 Debug.LogWarning("分享回调：" + result);
                 string ret = GetCallBackData(result, "ret");
-                if (int.Parse(ret) == 1)
+                if (int.Parse(ret) == SDK_SUCCESS)
                 {
                     // Local increment of the share count. Lua is told the new total only on
                     // success.
@@ -982,7 +982,7 @@ namespace Game
             private void SDK_GetSdkDataAgent(string result)
             {
                 string[] sArray = result.Split(',');
-                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 1)
+                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_SUCCESS)
                 {
                     //请求成功，继续解析数据
                     if (sArray[2].Equals("value"))
@@ -990,7 +990,7 @@ namespace Game
                         _Agent = sArray[3];
                     }
                 }
-                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 0)
+                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_FAIL)
                 {
                     //请求失败
                 }
@@ -999,7 +999,7 @@ namespace Game
             private void SDK_GetSdkDataChannel(string result)
             {
                 string[] sArray = result.Split(',');
-                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 1)
+                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_SUCCESS)
                 {
                     //请求成功，继续解析数据
                     if (sArray[2].Equals("value"))
@@ -1007,7 +1007,7 @@ namespace Game
                         _Channel = sArray[3];
                     }
                 }
-                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 0)
+                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_FAIL)
                 {
                     //请求失败
                 }
@@ -1017,7 +1017,7 @@ namespace Game
             {
                 //"ret,1,value,"+ mac地址：如果没有获取到，返回“无”
                 string[] sArray = result.Split(',');
-                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 1)
+                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_SUCCESS)
                 {
                     //请求成功，继续解析数据
                     if (sArray[2].Equals("value"))
@@ -1025,7 +1025,7 @@ namespace Game
                         _Mac = sArray[3];
                     }
                 }
-                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 0)
+                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_FAIL)
                 {
                     //请求失败
                 }
@@ -1035,7 +1035,7 @@ namespace Game
             {
 
                 string[] sArray = result.Split(',');
-                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 1)
+                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_SUCCESS)
                 {
                     //请求成功，继续解析数据
                     if (sArray[2].Equals("value"))
@@ -1043,7 +1043,7 @@ namespace Game
                         _Idfa = sArray[3];
                     }
                 }
-                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 0)
+                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_FAIL)
                 {
                     //请求失败
                 }
@@ -1053,7 +1053,7 @@ namespace Game
             {
 
                 string[] sArray = result.Split(',');
-                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 1)
+                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_SUCCESS)
                 {
                     //请求成功，继续解析数据
                     if (sArray[2].Equals("value"))
@@ -1061,7 +1061,7 @@ namespace Game
                         _Imei = sArray[3];
                     }
                 }
-                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 0)
+                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_FAIL)
                 {
                     //请求失败
                 }
@@ -1071,7 +1071,7 @@ namespace Game
             {
 
                 string[] sArray = result.Split(',');
-                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 1)
+                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_SUCCESS)
                 {
                     //请求成功，继续解析数据
                     if (sArray[2].Equals("value"))
@@ -1079,7 +1079,7 @@ namespace Game
                         _AndroidID = sArray[3];
                     }
                 }
-                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 0)
+                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_FAIL)
                 {
                     //请求失败
                 }
@@ -1088,7 +1088,7 @@ namespace Game
             {
 
                 string[] sArray = result.Split(',');
-                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 1)
+                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_SUCCESS)
                 {
                     //请求成功，继续解析数据
                     if (sArray[2].Equals("value"))
@@ -1096,7 +1096,7 @@ namespace Game
                         _NpcDev = sArray[3];
                     }
                 }
-                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 0)
+                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_FAIL)
                 {
                     //请求失败
                 }
@@ -1113,7 +1113,7 @@ namespace Game
                 Debug.Log("SDK_GetUniqueId: " + result);
                 //ret,1,value,xx
                 string[] sArray = result.Split(',');
-                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 1)
+                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_SUCCESS)
                 {
                     if (sArray[2].Equals("value"))
                     {
@@ -1136,17 +1136,17 @@ namespace Game
 
             // These reports run after every reply, success or not, so they carry whatever ids are
             // set at this moment.
-            RequsetFirstOpen();
-                RequsetOpen();
-                RequsetSDKFirstOpen();
-                RequsetSDKOpen();
+            RequestFirstOpen();
+                RequestOpen();
+                RequestSDKFirstOpen();
+                RequestSDKOpen();
             }
 
             private void SDK_GetOS(string result)
             {
 
                 string[] sArray = result.Split(',');
-                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 1)
+                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_SUCCESS)
                 {
                     //请求成功，继续解析数据
                     if (sArray[2].Equals("value"))
@@ -1164,7 +1164,7 @@ namespace Game
             {
 
                 string[] sArray = result.Split(',');
-                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 1)
+                if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_SUCCESS)
                 {
                     //请求成功，继续解析数据
                     if (sArray[2].Equals("value"))
@@ -1172,7 +1172,7 @@ namespace Game
                         _DiskSpace =sArray[3];
                     }
                 }
-                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == 0)
+                else if (sArray[0].Equals("ret") && int.Parse(sArray[1]) == SDK_FAIL)
                 {
                     //请求失败
                 }
@@ -1197,10 +1197,10 @@ namespace Game
                     return;
                 }
                 Debug.LogWarning("通用方法回调：" + result);
-                XLua.LuaFunction lua_SDK_CommentCallBack = ClientApp.Lua.Env.Global.GetInPath<XLua.LuaFunction>("SDK_PlatformCallback");
-                if (lua_SDK_CommentCallBack != null)
+                XLua.LuaFunction lua_SDK_PlatformCallback = ClientApp.Lua.Env.Global.GetInPath<XLua.LuaFunction>("SDK_PlatformCallback");
+                if (lua_SDK_PlatformCallback != null)
                 {
-                    lua_SDK_CommentCallBack.Call(result);
+                    lua_SDK_PlatformCallback.Call(result);
                 }
             }
             /// <summary>
@@ -1209,7 +1209,7 @@ namespace Game
             /// </summary>
             private void Update()
             {
-                if ((++_SdkInit) == 2)
+                if ((++_frameCount) == 2)
                 {
                     CallDataTracking("startInit", null);
 
