@@ -22,23 +22,23 @@ namespace XLua.CSObjectWrap
 			
 			// Index -3 is the method table left on the stack by BeginObjectRegister; -2 holds
 			// getters and -1 setters, so registrations must target the right slot.
-			Utils.RegisterFunc(L, -3, "GetBehaviorSource", _m_GetBehaviorSource);
-			Utils.RegisterFunc(L, -3, "SetBehaviorSource", _m_SetBehaviorSource);
-			Utils.RegisterFunc(L, -3, "GetObject", _m_GetObject);
-			Utils.RegisterFunc(L, -3, "GetOwnerName", _m_GetOwnerName);
-			Utils.RegisterFunc(L, -3, "Init", _m_Init);
-			Utils.RegisterFunc(L, -3, "GetVariable", _m_GetVariable);
-			Utils.RegisterFunc(L, -3, "SetVariable", _m_SetVariable);
-			Utils.RegisterFunc(L, -3, "SetVariableValue", _m_SetVariableValue);
-			Utils.RegisterFunc(L, -3, "FindTaskWithName", _m_FindTaskWithName);
-			Utils.RegisterFunc(L, -3, "FindTasksWithName", _m_FindTasksWithName);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetBehaviorSource", _m_GetBehaviorSource);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetBehaviorSource", _m_SetBehaviorSource);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetObject", _m_GetObject);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetOwnerName", _m_GetOwnerName);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "Init", _m_Init);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetVariable", _m_GetVariable);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetVariable", _m_SetVariable);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetVariableValue", _m_SetVariableValue);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "FindTaskWithName", _m_FindTaskWithName);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "FindTasksWithName", _m_FindTasksWithName);
 			
 			// "BehaviorSource" appears both as a getter here and as a setter below, so Lua reads
 			// and assignments of the field go to different callbacks under the same key.
-			Utils.RegisterFunc(L, -2, "BehaviorSource", _g_get_BehaviorSource);
-			Utils.RegisterFunc(L, -2, "Initialized", _g_get_Initialized);
+			Utils.RegisterFunc(L, Utils.GETTER_IDX, "BehaviorSource", _g_get_BehaviorSource);
+			Utils.RegisterFunc(L, Utils.GETTER_IDX, "Initialized", _g_get_Initialized);
 			
-			Utils.RegisterFunc(L, -1, "BehaviorSource", _s_set_BehaviorSource);
+			Utils.RegisterFunc(L, Utils.SETTER_IDX, "BehaviorSource", _s_set_BehaviorSource);
 			
 			Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
 

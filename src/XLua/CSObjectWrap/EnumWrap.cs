@@ -27,28 +27,28 @@ namespace XLua.CSObjectWrap
 		    Utils.BeginClassRegister(typeof(FairyGUI.TransitionActionType), L, null, 18, 0, 0);
 			// The index -4 points at the class table that BeginClassRegister left on the stack;
 			// moving these calls outside the Begin/End pair would point them at the wrong slot.
-			Utils.RegisterObject(L, translator, -4, "XY", FairyGUI.TransitionActionType.XY);
-			Utils.RegisterObject(L, translator, -4, "Size", FairyGUI.TransitionActionType.Size);
-			Utils.RegisterObject(L, translator, -4, "Scale", FairyGUI.TransitionActionType.Scale);
-			Utils.RegisterObject(L, translator, -4, "Pivot", FairyGUI.TransitionActionType.Pivot);
-			Utils.RegisterObject(L, translator, -4, "Alpha", FairyGUI.TransitionActionType.Alpha);
-			Utils.RegisterObject(L, translator, -4, "Rotation", FairyGUI.TransitionActionType.Rotation);
-			Utils.RegisterObject(L, translator, -4, "Color", FairyGUI.TransitionActionType.Color);
-			Utils.RegisterObject(L, translator, -4, "Animation", FairyGUI.TransitionActionType.Animation);
-			Utils.RegisterObject(L, translator, -4, "Visible", FairyGUI.TransitionActionType.Visible);
-			Utils.RegisterObject(L, translator, -4, "Sound", FairyGUI.TransitionActionType.Sound);
-			Utils.RegisterObject(L, translator, -4, "Transition", FairyGUI.TransitionActionType.Transition);
-			Utils.RegisterObject(L, translator, -4, "Shake", FairyGUI.TransitionActionType.Shake);
-			Utils.RegisterObject(L, translator, -4, "ColorFilter", FairyGUI.TransitionActionType.ColorFilter);
-			Utils.RegisterObject(L, translator, -4, "Skew", FairyGUI.TransitionActionType.Skew);
-			Utils.RegisterObject(L, translator, -4, "Text", FairyGUI.TransitionActionType.Text);
-			Utils.RegisterObject(L, translator, -4, "Icon", FairyGUI.TransitionActionType.Icon);
-			Utils.RegisterObject(L, translator, -4, "Unknown", FairyGUI.TransitionActionType.Unknown);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "XY", FairyGUI.TransitionActionType.XY);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Size", FairyGUI.TransitionActionType.Size);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Scale", FairyGUI.TransitionActionType.Scale);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Pivot", FairyGUI.TransitionActionType.Pivot);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Alpha", FairyGUI.TransitionActionType.Alpha);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Rotation", FairyGUI.TransitionActionType.Rotation);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Color", FairyGUI.TransitionActionType.Color);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Animation", FairyGUI.TransitionActionType.Animation);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Visible", FairyGUI.TransitionActionType.Visible);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Sound", FairyGUI.TransitionActionType.Sound);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Transition", FairyGUI.TransitionActionType.Transition);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Shake", FairyGUI.TransitionActionType.Shake);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "ColorFilter", FairyGUI.TransitionActionType.ColorFilter);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Skew", FairyGUI.TransitionActionType.Skew);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Text", FairyGUI.TransitionActionType.Text);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Icon", FairyGUI.TransitionActionType.Icon);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Unknown", FairyGUI.TransitionActionType.Unknown);
 			
 			
 			// __CastFrom lets a script turn a number or a member name into the enum value, using
 			// the same names registered above.
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             
 			Utils.EndClassRegister(typeof(FairyGUI.TransitionActionType), L, translator);
         }
@@ -184,12 +184,12 @@ namespace XLua.CSObjectWrap
 		    // Three names plus __CastFrom are registered, so the size hint of 4 covers them
 		    // exactly.
 		    Utils.BeginClassRegister(typeof(FairyGUI.GroupLayoutType), L, null, 4, 0, 0);
-			Utils.RegisterObject(L, translator, -4, "None", FairyGUI.GroupLayoutType.None);
-			Utils.RegisterObject(L, translator, -4, "Horizontal", FairyGUI.GroupLayoutType.Horizontal);
-			Utils.RegisterObject(L, translator, -4, "Vertical", FairyGUI.GroupLayoutType.Vertical);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "None", FairyGUI.GroupLayoutType.None);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Horizontal", FairyGUI.GroupLayoutType.Horizontal);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Vertical", FairyGUI.GroupLayoutType.Vertical);
 			
 			
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             
 			Utils.EndClassRegister(typeof(FairyGUI.GroupLayoutType), L, translator);
         }
@@ -246,12 +246,12 @@ namespace XLua.CSObjectWrap
 			Utils.BeginObjectRegister(typeof(FairyGUI.ChildrenRenderOrder), L, translator, 0, 0, 0, 0);
 			Utils.EndObjectRegister(typeof(FairyGUI.ChildrenRenderOrder), L, translator, null, null, null, null, null);
 		    Utils.BeginClassRegister(typeof(FairyGUI.ChildrenRenderOrder), L, null, 4, 0, 0);
-			Utils.RegisterObject(L, translator, -4, "Ascent", FairyGUI.ChildrenRenderOrder.Ascent);
-			Utils.RegisterObject(L, translator, -4, "Descent", FairyGUI.ChildrenRenderOrder.Descent);
-			Utils.RegisterObject(L, translator, -4, "Arch", FairyGUI.ChildrenRenderOrder.Arch);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Ascent", FairyGUI.ChildrenRenderOrder.Ascent);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Descent", FairyGUI.ChildrenRenderOrder.Descent);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Arch", FairyGUI.ChildrenRenderOrder.Arch);
 			
 			
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             
 			Utils.EndClassRegister(typeof(FairyGUI.ChildrenRenderOrder), L, translator);
         }
@@ -309,12 +309,12 @@ namespace XLua.CSObjectWrap
 			Utils.BeginObjectRegister(typeof(FairyGUI.PopupDirection), L, translator, 0, 0, 0, 0);
 			Utils.EndObjectRegister(typeof(FairyGUI.PopupDirection), L, translator, null, null, null, null, null);
 		    Utils.BeginClassRegister(typeof(FairyGUI.PopupDirection), L, null, 4, 0, 0);
-			Utils.RegisterObject(L, translator, -4, "Auto", FairyGUI.PopupDirection.Auto);
-			Utils.RegisterObject(L, translator, -4, "Up", FairyGUI.PopupDirection.Up);
-			Utils.RegisterObject(L, translator, -4, "Down", FairyGUI.PopupDirection.Down);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Auto", FairyGUI.PopupDirection.Auto);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Up", FairyGUI.PopupDirection.Up);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Down", FairyGUI.PopupDirection.Down);
 			
 			
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             
 			Utils.EndClassRegister(typeof(FairyGUI.PopupDirection), L, translator);
         }
@@ -373,13 +373,13 @@ namespace XLua.CSObjectWrap
 			Utils.BeginObjectRegister(typeof(FairyGUI.FitScreen), L, translator, 0, 0, 0, 0);
 			Utils.EndObjectRegister(typeof(FairyGUI.FitScreen), L, translator, null, null, null, null, null);
 		    Utils.BeginClassRegister(typeof(FairyGUI.FitScreen), L, null, 5, 0, 0);
-			Utils.RegisterObject(L, translator, -4, "None", FairyGUI.FitScreen.None);
-			Utils.RegisterObject(L, translator, -4, "FitSize", FairyGUI.FitScreen.FitSize);
-			Utils.RegisterObject(L, translator, -4, "FitWidthAndSetMiddle", FairyGUI.FitScreen.FitWidthAndSetMiddle);
-			Utils.RegisterObject(L, translator, -4, "FitHeightAndSetCenter", FairyGUI.FitScreen.FitHeightAndSetCenter);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "None", FairyGUI.FitScreen.None);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "FitSize", FairyGUI.FitScreen.FitSize);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "FitWidthAndSetMiddle", FairyGUI.FitScreen.FitWidthAndSetMiddle);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "FitHeightAndSetCenter", FairyGUI.FitScreen.FitHeightAndSetCenter);
 			
 			
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             
 			Utils.EndClassRegister(typeof(FairyGUI.FitScreen), L, translator);
         }
@@ -443,12 +443,12 @@ namespace XLua.CSObjectWrap
 			Utils.BeginObjectRegister(typeof(UnityGameFramework.Runtime.ShutdownType), L, translator, 0, 0, 0, 0);
 			Utils.EndObjectRegister(typeof(UnityGameFramework.Runtime.ShutdownType), L, translator, null, null, null, null, null);
 		    Utils.BeginClassRegister(typeof(UnityGameFramework.Runtime.ShutdownType), L, null, 4, 0, 0);
-			Utils.RegisterObject(L, translator, -4, "None", UnityGameFramework.Runtime.ShutdownType.None);
-			Utils.RegisterObject(L, translator, -4, "Restart", UnityGameFramework.Runtime.ShutdownType.Restart);
-			Utils.RegisterObject(L, translator, -4, "Quit", UnityGameFramework.Runtime.ShutdownType.Quit);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "None", UnityGameFramework.Runtime.ShutdownType.None);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Restart", UnityGameFramework.Runtime.ShutdownType.Restart);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Quit", UnityGameFramework.Runtime.ShutdownType.Quit);
 			
 			
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             
 			Utils.EndClassRegister(typeof(UnityGameFramework.Runtime.ShutdownType), L, translator);
         }
@@ -507,12 +507,12 @@ namespace XLua.CSObjectWrap
 			Utils.BeginObjectRegister(typeof(UnityGameFramework.Runtime.DebuggerActiveWindowType), L, translator, 0, 0, 0, 0);
 			Utils.EndObjectRegister(typeof(UnityGameFramework.Runtime.DebuggerActiveWindowType), L, translator, null, null, null, null, null);
 		    Utils.BeginClassRegister(typeof(UnityGameFramework.Runtime.DebuggerActiveWindowType), L, null, 4, 0, 0);
-			Utils.RegisterObject(L, translator, -4, "Auto", UnityGameFramework.Runtime.DebuggerActiveWindowType.Auto);
-			Utils.RegisterObject(L, translator, -4, "Close", UnityGameFramework.Runtime.DebuggerActiveWindowType.Close);
-			Utils.RegisterObject(L, translator, -4, "Open", UnityGameFramework.Runtime.DebuggerActiveWindowType.Open);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Auto", UnityGameFramework.Runtime.DebuggerActiveWindowType.Auto);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Close", UnityGameFramework.Runtime.DebuggerActiveWindowType.Close);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Open", UnityGameFramework.Runtime.DebuggerActiveWindowType.Open);
 			
 			
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             
 			Utils.EndClassRegister(typeof(UnityGameFramework.Runtime.DebuggerActiveWindowType), L, translator);
         }
@@ -569,12 +569,12 @@ namespace XLua.CSObjectWrap
 			Utils.BeginObjectRegister(typeof(UnityGameFramework.Runtime.ReadWritePathType), L, translator, 0, 0, 0, 0);
 			Utils.EndObjectRegister(typeof(UnityGameFramework.Runtime.ReadWritePathType), L, translator, null, null, null, null, null);
 		    Utils.BeginClassRegister(typeof(UnityGameFramework.Runtime.ReadWritePathType), L, null, 4, 0, 0);
-			Utils.RegisterObject(L, translator, -4, "Unspecified", UnityGameFramework.Runtime.ReadWritePathType.Unspecified);
-			Utils.RegisterObject(L, translator, -4, "TemporaryCache", UnityGameFramework.Runtime.ReadWritePathType.TemporaryCache);
-			Utils.RegisterObject(L, translator, -4, "PersistentData", UnityGameFramework.Runtime.ReadWritePathType.PersistentData);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Unspecified", UnityGameFramework.Runtime.ReadWritePathType.Unspecified);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "TemporaryCache", UnityGameFramework.Runtime.ReadWritePathType.TemporaryCache);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "PersistentData", UnityGameFramework.Runtime.ReadWritePathType.PersistentData);
 			
 			
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             
 			Utils.EndClassRegister(typeof(UnityGameFramework.Runtime.ReadWritePathType), L, translator);
         }

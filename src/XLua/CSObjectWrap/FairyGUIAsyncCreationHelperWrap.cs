@@ -31,7 +31,7 @@ namespace XLua.CSObjectWrap
 			
 			
 			
-			Utils.RegisterFunc(L, -4, "CreateObject", _m_CreateObject_xlua_st_);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "CreateObject", _m_CreateObject_xlua_st_);
             
 			
 			

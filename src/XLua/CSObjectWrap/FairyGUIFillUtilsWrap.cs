@@ -20,11 +20,11 @@ namespace XLua.CSObjectWrap
             XLua.Utils.BeginClassRegister(type, L, __CreateInstance, 6, 0, 0);
             // -4 addresses the class table that BeginClassRegister left on the stack. Every
             // registration must sit between Begin and End for that index to hold.
-            XLua.Utils.RegisterFunc(L, -4, "FillHorizontal", _m_FillHorizontal_xlua_st_);
-            XLua.Utils.RegisterFunc(L, -4, "FillVertical", _m_FillVertical_xlua_st_);
-            XLua.Utils.RegisterFunc(L, -4, "FillRadial90", _m_FillRadial90_xlua_st_);
-            XLua.Utils.RegisterFunc(L, -4, "FillRadial180", _m_FillRadial180_xlua_st_);
-            XLua.Utils.RegisterFunc(L, -4, "FillRadial360", _m_FillRadial360_xlua_st_);
+            XLua.Utils.RegisterFunc(L, XLua.Utils.CLS_IDX, "FillHorizontal", _m_FillHorizontal_xlua_st_);
+            XLua.Utils.RegisterFunc(L, XLua.Utils.CLS_IDX, "FillVertical", _m_FillVertical_xlua_st_);
+            XLua.Utils.RegisterFunc(L, XLua.Utils.CLS_IDX, "FillRadial90", _m_FillRadial90_xlua_st_);
+            XLua.Utils.RegisterFunc(L, XLua.Utils.CLS_IDX, "FillRadial180", _m_FillRadial180_xlua_st_);
+            XLua.Utils.RegisterFunc(L, XLua.Utils.CLS_IDX, "FillRadial360", _m_FillRadial360_xlua_st_);
             XLua.Utils.EndClassRegister(type, L, translator);
         }
         /// <summary>

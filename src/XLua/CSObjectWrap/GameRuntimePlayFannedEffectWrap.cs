@@ -25,32 +25,32 @@ namespace XLua.CSObjectWrap
             // Index -3 is the method table left on the stack by BeginObjectRegister. The getter
             // table is at -2 and the setter table at -1, so the order of these calls decides which
             // table each function goes into.
-            Utils.RegisterFunc(L, -3, "GetDistancePoint", _m_GetDistancePoint);
-            Utils.RegisterFunc(L, -3, "OnAwake", _m_OnAwake);
-            Utils.RegisterFunc(L, -3, "OnStart", _m_OnStart);
-            Utils.RegisterFunc(L, -3, "OnEnd", _m_OnEnd);
-            Utils.RegisterFunc(L, -3, "OnReset", _m_OnReset);
-            Utils.RegisterFunc(L, -3, "OnUpdate", _m_OnUpdate);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetDistancePoint", _m_GetDistancePoint);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "OnAwake", _m_OnAwake);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "OnStart", _m_OnStart);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "OnEnd", _m_OnEnd);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "OnReset", _m_OnReset);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "OnUpdate", _m_OnUpdate);
             // Getters go into the table at -2. A name here may repeat a setter name, because the
             // two tables are separate.
-            Utils.RegisterFunc(L, -2, "targetGroups", _g_get_targetGroups);
-            Utils.RegisterFunc(L, -2, "ViewAngle", _g_get_ViewAngle);
-            Utils.RegisterFunc(L, -2, "Count", _g_get_Count);
-            Utils.RegisterFunc(L, -2, "ArriveDistance", _g_get_ArriveDistance);
-            Utils.RegisterFunc(L, -2, "MoveSpeed", _g_get_MoveSpeed);
-            Utils.RegisterFunc(L, -2, "distance", _g_get_distance);
-            Utils.RegisterFunc(L, -2, "effectData", _g_get_effectData);
-            Utils.RegisterFunc(L, -2, "IsAcross", _g_get_IsAcross);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "targetGroups", _g_get_targetGroups);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "ViewAngle", _g_get_ViewAngle);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "Count", _g_get_Count);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "ArriveDistance", _g_get_ArriveDistance);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "MoveSpeed", _g_get_MoveSpeed);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "distance", _g_get_distance);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "effectData", _g_get_effectData);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "IsAcross", _g_get_IsAcross);
             // Setters go into the table at -1. They reuse the getter names so that reading and
             // assigning the same field in Lua reaches the matching pair.
-            Utils.RegisterFunc(L, -1, "targetGroups", _s_set_targetGroups);
-            Utils.RegisterFunc(L, -1, "ViewAngle", _s_set_ViewAngle);
-            Utils.RegisterFunc(L, -1, "Count", _s_set_Count);
-            Utils.RegisterFunc(L, -1, "ArriveDistance", _s_set_ArriveDistance);
-            Utils.RegisterFunc(L, -1, "MoveSpeed", _s_set_MoveSpeed);
-            Utils.RegisterFunc(L, -1, "distance", _s_set_distance);
-            Utils.RegisterFunc(L, -1, "effectData", _s_set_effectData);
-            Utils.RegisterFunc(L, -1, "IsAcross", _s_set_IsAcross);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "targetGroups", _s_set_targetGroups);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "ViewAngle", _s_set_ViewAngle);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "Count", _s_set_Count);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "ArriveDistance", _s_set_ArriveDistance);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "MoveSpeed", _s_set_MoveSpeed);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "distance", _s_set_distance);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "effectData", _s_set_effectData);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "IsAcross", _s_set_IsAcross);
             // No custom metamethods or extra tables are added, so every slot is null.
             Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
             // Registers __CreateInstance as the constructor, with one class field and no static

@@ -17,8 +17,8 @@ namespace XLua.CSObjectWrap
             // The counts must match the registrations below: two methods go on the metatable, and
             // no fields or properties are registered.
             Utils.BeginObjectRegister(type, L, translator, 0, 2, 0, 0, -1);
-            Utils.RegisterFunc(L, -3, "BeginSample", _m_BeginSample);
-            Utils.RegisterFunc(L, -3, "EndSample", _m_EndSample);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "BeginSample", _m_BeginSample);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "EndSample", _m_EndSample);
             Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
             // The constructor is exposed through the class table, so Lua calls it as a function
             // and the class table arrives as stack slot 1.

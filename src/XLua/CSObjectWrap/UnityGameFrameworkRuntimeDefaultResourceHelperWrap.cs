@@ -17,9 +17,9 @@ namespace XLua.CSObjectWrap
             // Three methods are registered below, so the method count is 3; any method added or
             // removed must change it too.
             Utils.BeginObjectRegister(type, L, translator, 0, 3, 0, 0, -1);
-            Utils.RegisterFunc(L, -3, "LoadBytes", _m_LoadBytes);
-            Utils.RegisterFunc(L, -3, "UnloadScene", _m_UnloadScene);
-            Utils.RegisterFunc(L, -3, "Release", _m_Release);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "LoadBytes", _m_LoadBytes);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "UnloadScene", _m_UnloadScene);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Release", _m_Release);
             Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
             Utils.BeginClassRegister(type, L, __CreateInstance, 1, 0, 0);
             Utils.EndClassRegister(type, L, translator);
