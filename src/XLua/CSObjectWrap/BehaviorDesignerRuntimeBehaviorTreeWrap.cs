@@ -476,7 +476,7 @@ namespace XLua.CSObjectWrap
                     string _name = LuaAPI.lua_tostring(L, 2);
                     // Any Lua value is accepted here. Tables and functions are converted by the
                     // translator's generic object rules, and nil arrives as null.
-                    object _value = (object)translator.GetObject(L, 3, typeof(object));
+                    object _value = translator.GetObject(L, 3, typeof(object));
                     
                     Game.Runtime.BehaviorExtension.SetVariableUserData( gen_to_be_invoked, _name, _value );
                     
@@ -722,7 +722,7 @@ namespace XLua.CSObjectWrap
                     string _name = LuaAPI.lua_tostring(L, 2);
                     // The payload is any Lua value converted to object. nil is sent as a null
                     // payload.
-                    object _value = (object)translator.GetObject(L, 3, typeof(object));
+                    object _value = translator.GetObject(L, 3, typeof(object));
                     
                     Game.Runtime.BehaviorExtension.SendObjectEvent( gen_to_be_invoked, _name, _value );
                     

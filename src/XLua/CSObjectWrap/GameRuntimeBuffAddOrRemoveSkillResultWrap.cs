@@ -141,9 +141,9 @@ namespace XLua.CSObjectWrap
             try {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
 				Game.Runtime.BuffAddOrRemoveSkillResult gen_to_be_invoked = (Game.Runtime.BuffAddOrRemoveSkillResult)translator.FastGetCSObj(L, 1);
-                // The Lua value is read as an integer and cast to int; a value outside the int
+                // The Lua value is read as an int; a value outside the int
                 // range does not fit in Type.
-                gen_to_be_invoked.Type = (int)LuaDLL.Lua.xlua_tointeger(L, 2);
+                gen_to_be_invoked.Type = LuaDLL.Lua.xlua_tointeger(L, 2);
             } catch(System.Exception gen_e) {
                 return LuaDLL.Lua.luaL_error(L, "c# exception:" + gen_e);
             }

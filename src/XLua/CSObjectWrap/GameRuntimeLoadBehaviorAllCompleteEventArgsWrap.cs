@@ -71,7 +71,7 @@ namespace XLua.CSObjectWrap
             
             
             
-                    ((GameFramework.BaseEventArgs)gen_to_be_invoked).Clear(  );
+                    gen_to_be_invoked.Clear(  );
                     
                     
                     

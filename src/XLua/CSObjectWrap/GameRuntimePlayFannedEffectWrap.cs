@@ -124,7 +124,7 @@ namespace XLua.CSObjectWrap
                 // behaviour tree expects (awake, start, update, end, reset) is up to the calling
                 // script.
                 Game.Runtime.PlayFannedEffect self = (Game.Runtime.PlayFannedEffect)translator.FastGetCSObj(L, 1);
-                ((BehaviorDesigner.Runtime.Tasks.Task)self).OnAwake();
+                self.OnAwake();
                 // Returning 0 means the Lua caller receives no values.
                 return 0;
             }
@@ -141,7 +141,7 @@ namespace XLua.CSObjectWrap
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
                 Game.Runtime.PlayFannedEffect self = (Game.Runtime.PlayFannedEffect)translator.FastGetCSObj(L, 1);
-                ((BehaviorDesigner.Runtime.Tasks.Task)self).OnStart();
+                self.OnStart();
                 return 0;
             }
             catch (System.Exception e)
@@ -157,7 +157,7 @@ namespace XLua.CSObjectWrap
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
                 Game.Runtime.PlayFannedEffect self = (Game.Runtime.PlayFannedEffect)translator.FastGetCSObj(L, 1);
-                ((BehaviorDesigner.Runtime.Tasks.Task)self).OnEnd();
+                self.OnEnd();
                 return 0;
             }
             catch (System.Exception e)
@@ -173,7 +173,7 @@ namespace XLua.CSObjectWrap
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
                 Game.Runtime.PlayFannedEffect self = (Game.Runtime.PlayFannedEffect)translator.FastGetCSObj(L, 1);
-                ((BehaviorDesigner.Runtime.Tasks.Task)self).OnReset();
+                self.OnReset();
                 return 0;
             }
             catch (System.Exception e)
@@ -191,7 +191,7 @@ namespace XLua.CSObjectWrap
                 Game.Runtime.PlayFannedEffect self = (Game.Runtime.PlayFannedEffect)translator.FastGetCSObj(L, 1);
                 // OnUpdate's status is passed back to Lua, so a script driving the task by hand
                 // can decide whether to keep calling it.
-                var status = ((BehaviorDesigner.Runtime.Tasks.Task)self).OnUpdate();
+                var status = self.OnUpdate();
                 translator.Push(L, status);
                 // Exactly one return value, the status.
                 return 1;
