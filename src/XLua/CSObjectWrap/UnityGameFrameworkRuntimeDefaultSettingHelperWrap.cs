@@ -294,21 +294,21 @@ namespace XLua.CSObjectWrap
             Utils.BeginObjectRegister(typeof(DefaultSettingHelper), L, translator, 0, 15, 0, 0);
             // -3 is the method table that BeginObjectRegister left on the stack. Each name here is
             // what Lua scripts call with colon syntax, e.g. helper:GetInt("k").
-            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Load", new LuaDLL.lua_CSFunction(_m_Load));
-            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Save", new LuaDLL.lua_CSFunction(_m_Save));
-            Utils.RegisterFunc(L, Utils.METHOD_IDX, "HasSetting", new LuaDLL.lua_CSFunction(_m_HasSetting));
-            Utils.RegisterFunc(L, Utils.METHOD_IDX, "RemoveSetting", new LuaDLL.lua_CSFunction(_m_RemoveSetting));
-            Utils.RegisterFunc(L, Utils.METHOD_IDX, "RemoveAllSettings", new LuaDLL.lua_CSFunction(_m_RemoveAllSettings));
-            Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetBool", new LuaDLL.lua_CSFunction(_m_GetBool));
-            Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetBool", new LuaDLL.lua_CSFunction(_m_SetBool));
-            Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetInt", new LuaDLL.lua_CSFunction(_m_GetInt));
-            Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetInt", new LuaDLL.lua_CSFunction(_m_SetInt));
-            Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetFloat", new LuaDLL.lua_CSFunction(_m_GetFloat));
-            Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetFloat", new LuaDLL.lua_CSFunction(_m_SetFloat));
-            Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetString", new LuaDLL.lua_CSFunction(_m_GetString));
-            Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetString", new LuaDLL.lua_CSFunction(_m_SetString));
-            Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetObject", new LuaDLL.lua_CSFunction(_m_GetObject));
-            Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetObject", new LuaDLL.lua_CSFunction(_m_SetObject));
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Load", _m_Load);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Save", _m_Save);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "HasSetting", _m_HasSetting);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "RemoveSetting", _m_RemoveSetting);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "RemoveAllSettings", _m_RemoveAllSettings);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetBool", _m_GetBool);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetBool", _m_SetBool);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetInt", _m_GetInt);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetInt", _m_SetInt);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetFloat", _m_GetFloat);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetFloat", _m_SetFloat);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetString", _m_GetString);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetString", _m_SetString);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetObject", _m_GetObject);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetObject", _m_SetObject);
             Utils.EndObjectRegister(typeof(DefaultSettingHelper), L, translator, null, null, null, null, null);
             // __CreateInstance is what runs when a script calls DefaultSettingHelper() on the
             // class table.
