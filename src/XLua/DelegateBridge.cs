@@ -557,186 +557,151 @@ namespace XLua
 		// Action maps to the no-argument wrapper.
 		if (type == typeof(System.Action))
 		{
-			System.Action ret = new System.Action(__Gen_Delegate_Imp0);
-			return ret;
+			return new System.Action(__Gen_Delegate_Imp0);
 		}
 		if (type == typeof(DG.Tweening.TweenCallback))
 		{
-			DG.Tweening.TweenCallback ret = new DG.Tweening.TweenCallback(__Gen_Delegate_Imp0);
-			return ret;
+			return new DG.Tweening.TweenCallback(__Gen_Delegate_Imp0);
 		}
 		if (type == typeof(FairyGUI.EventCallback0))
 		{
-			FairyGUI.EventCallback0 ret = new FairyGUI.EventCallback0(__Gen_Delegate_Imp0);
-			return ret;
+			return new FairyGUI.EventCallback0(__Gen_Delegate_Imp0);
 		}
 		if (type == typeof(FairyGUI.GTweenCallback))
 		{
-			FairyGUI.GTweenCallback ret = new FairyGUI.GTweenCallback(__Gen_Delegate_Imp0);
-			return ret;
+			return new FairyGUI.GTweenCallback(__Gen_Delegate_Imp0);
 		}
 		if (type == typeof(FairyGUI.UILoadCallback))
 		{
-			FairyGUI.UILoadCallback ret = new FairyGUI.UILoadCallback(__Gen_Delegate_Imp0);
-			return ret;
+			return new FairyGUI.UILoadCallback(__Gen_Delegate_Imp0);
 		}
 		if (type == typeof(FairyGUI.PlayCompleteCallback))
 		{
-			FairyGUI.PlayCompleteCallback ret = new FairyGUI.PlayCompleteCallback(__Gen_Delegate_Imp0);
-			return ret;
+			return new FairyGUI.PlayCompleteCallback(__Gen_Delegate_Imp0);
 		}
 		if (type == typeof(FairyGUI.TransitionHook))
 		{
-			FairyGUI.TransitionHook ret = new FairyGUI.TransitionHook(__Gen_Delegate_Imp0);
-			return ret;
+			return new FairyGUI.TransitionHook(__Gen_Delegate_Imp0);
 		}
 		if (type == typeof(System.Action<System.Single,System.Single>))
 		{
-			System.Action<System.Single,System.Single> ret = new System.Action<System.Single,System.Single>(__Gen_Delegate_Imp1);
-			return ret;
+			return new System.Action<System.Single,System.Single>(__Gen_Delegate_Imp1);
 		}
 		if (type == typeof(System.Action<System.Int32,System.Int32>))
 		{
-			System.Action<System.Int32,System.Int32> ret = new System.Action<System.Int32,System.Int32>(__Gen_Delegate_Imp2);
-			return ret;
+			return new System.Action<System.Int32,System.Int32>(__Gen_Delegate_Imp2);
 		}
 		// This is the only entry here that returns a boolean. Its result follows the Lua truth
 		// rules described in __Gen_Delegate_Imp3.
 		if (type == typeof(System.Func<System.Int32,System.Boolean>))
 		{
-			System.Func<System.Int32,System.Boolean> ret = new System.Func<System.Int32,System.Boolean>(__Gen_Delegate_Imp3);
-			return ret;
+			return new System.Func<System.Int32,System.Boolean>(__Gen_Delegate_Imp3);
 		}
 		if (type == typeof(System.Action<System.Object>))
 		{
-			System.Action<System.Object> ret = new System.Action<System.Object>(__Gen_Delegate_Imp4);
-			return ret;
+			return new System.Action<System.Object>(__Gen_Delegate_Imp4);
 		}
 		if (type == typeof(FairyGUI.TimerCallback))
 		{
-			FairyGUI.TimerCallback ret = new FairyGUI.TimerCallback(__Gen_Delegate_Imp4);
-			return ret;
+			return new FairyGUI.TimerCallback(__Gen_Delegate_Imp4);
 		}
 		if (type == typeof(System.Action<System.String,System.Object>))
 		{
-			System.Action<System.String,System.Object> ret = new System.Action<System.String,System.Object>(__Gen_Delegate_Imp5);
-			return ret;
+			return new System.Action<System.String,System.Object>(__Gen_Delegate_Imp5);
 		}
 		if (type == typeof(System.Action<System.Object,System.Object>))
 		{
-			System.Action<System.Object,System.Object> ret = new System.Action<System.Object,System.Object>(__Gen_Delegate_Imp6);
-			return ret;
+			return new System.Action<System.Object,System.Object>(__Gen_Delegate_Imp6);
 		}
 		if (type == typeof(System.Action<System.Object,System.Object,System.Object>))
 		{
-			System.Action<System.Object,System.Object,System.Object> ret = new System.Action<System.Object,System.Object,System.Object>(__Gen_Delegate_Imp7);
-			return ret;
+			return new System.Action<System.Object,System.Object,System.Object>(__Gen_Delegate_Imp7);
 		}
 		if (type == typeof(System.Action<System.String>))
 		{
-			System.Action<System.String> ret = new System.Action<System.String>(__Gen_Delegate_Imp8);
-			return ret;
+			return new System.Action<System.String>(__Gen_Delegate_Imp8);
 		}
 		if (type == typeof(BehaviorDesigner.Runtime.Behavior.BehaviorHandler))
 		{
-			BehaviorDesigner.Runtime.Behavior.BehaviorHandler ret = new BehaviorDesigner.Runtime.Behavior.BehaviorHandler(__Gen_Delegate_Imp9);
-			return ret;
+			return new BehaviorDesigner.Runtime.Behavior.BehaviorHandler(__Gen_Delegate_Imp9);
 		}
 		if (type == typeof(System.Action<UnityGameFramework.Runtime.EntityLogic,UnityEngine.Transform,System.Object>))
 		{
-			System.Action<UnityGameFramework.Runtime.EntityLogic,UnityEngine.Transform,System.Object> ret = new System.Action<UnityGameFramework.Runtime.EntityLogic,UnityEngine.Transform,System.Object>(__Gen_Delegate_Imp10);
-			return ret;
+			return new System.Action<UnityGameFramework.Runtime.EntityLogic,UnityEngine.Transform,System.Object>(__Gen_Delegate_Imp10);
 		}
 		// EventHandler passes the sender as Object and the event args as the concrete
 		// GameEventArgs type, matching the push calls in __Gen_Delegate_Imp11.
 		if (type == typeof(System.EventHandler<GameFramework.Event.GameEventArgs>))
 		{
-			System.EventHandler<GameFramework.Event.GameEventArgs> ret = new System.EventHandler<GameFramework.Event.GameEventArgs>(__Gen_Delegate_Imp11);
-			return ret;
+			return new System.EventHandler<GameFramework.Event.GameEventArgs>(__Gen_Delegate_Imp11);
 		}
 		if (type == typeof(System.Action<UnityGameFramework.Runtime.EntityLogic,System.Object>))
 		{
-			System.Action<UnityGameFramework.Runtime.EntityLogic,System.Object> ret = new System.Action<UnityGameFramework.Runtime.EntityLogic,System.Object>(__Gen_Delegate_Imp12);
-			return ret;
+			return new System.Action<UnityGameFramework.Runtime.EntityLogic,System.Object>(__Gen_Delegate_Imp12);
 		}
 		if (type == typeof(GameFramework.Resource.LoadAssetSuccessCallback))
 		{
-			GameFramework.Resource.LoadAssetSuccessCallback ret = new GameFramework.Resource.LoadAssetSuccessCallback(__Gen_Delegate_Imp13);
-			return ret;
+			return new GameFramework.Resource.LoadAssetSuccessCallback(__Gen_Delegate_Imp13);
 		}
 		if (type == typeof(GameFramework.Resource.LoadAssetFailureCallback))
 		{
-			GameFramework.Resource.LoadAssetFailureCallback ret = new GameFramework.Resource.LoadAssetFailureCallback(__Gen_Delegate_Imp14);
-			return ret;
+			return new GameFramework.Resource.LoadAssetFailureCallback(__Gen_Delegate_Imp14);
 		}
 		if (type == typeof(GameFramework.Resource.LoadAssetUpdateCallback))
 		{
-			GameFramework.Resource.LoadAssetUpdateCallback ret = new GameFramework.Resource.LoadAssetUpdateCallback(__Gen_Delegate_Imp15);
-			return ret;
+			return new GameFramework.Resource.LoadAssetUpdateCallback(__Gen_Delegate_Imp15);
 		}
 		// The scene load success and update delegates share the string, float, object shape of
 		// LoadAssetUpdateCallback, so all three use __Gen_Delegate_Imp15.
 		if (type == typeof(Game.Runtime.LoadSceneSuccess))
 		{
-			Game.Runtime.LoadSceneSuccess ret = new Game.Runtime.LoadSceneSuccess(__Gen_Delegate_Imp15);
-			return ret;
+			return new Game.Runtime.LoadSceneSuccess(__Gen_Delegate_Imp15);
 		}
 		if (type == typeof(Game.Runtime.LoadSceneUpdate))
 		{
-			Game.Runtime.LoadSceneUpdate ret = new Game.Runtime.LoadSceneUpdate(__Gen_Delegate_Imp15);
-			return ret;
+			return new Game.Runtime.LoadSceneUpdate(__Gen_Delegate_Imp15);
 		}
 		if (type == typeof(GameFramework.Resource.LoadAssetDependencyAssetCallback))
 		{
-			GameFramework.Resource.LoadAssetDependencyAssetCallback ret = new GameFramework.Resource.LoadAssetDependencyAssetCallback(__Gen_Delegate_Imp16);
-			return ret;
+			return new GameFramework.Resource.LoadAssetDependencyAssetCallback(__Gen_Delegate_Imp16);
 		}
 		if (type == typeof(UnityEngine.Application.LogCallback))
 		{
-			UnityEngine.Application.LogCallback ret = new UnityEngine.Application.LogCallback(__Gen_Delegate_Imp17);
-			return ret;
+			return new UnityEngine.Application.LogCallback(__Gen_Delegate_Imp17);
 		}
 		if (type == typeof(Game.Runtime.LoadSceneFailure))
 		{
-			Game.Runtime.LoadSceneFailure ret = new Game.Runtime.LoadSceneFailure(__Gen_Delegate_Imp18);
-			return ret;
+			return new Game.Runtime.LoadSceneFailure(__Gen_Delegate_Imp18);
 		}
 		if (type == typeof(Game.Runtime.WebRequestExtensionStart))
 		{
-			Game.Runtime.WebRequestExtensionStart ret = new Game.Runtime.WebRequestExtensionStart(__Gen_Delegate_Imp19);
-			return ret;
+			return new Game.Runtime.WebRequestExtensionStart(__Gen_Delegate_Imp19);
 		}
 		if (type == typeof(Game.Runtime.WebRequestExtensionSuccess))
 		{
-			Game.Runtime.WebRequestExtensionSuccess ret = new Game.Runtime.WebRequestExtensionSuccess(__Gen_Delegate_Imp20);
-			return ret;
+			return new Game.Runtime.WebRequestExtensionSuccess(__Gen_Delegate_Imp20);
 		}
 		if (type == typeof(Game.Runtime.WebRequestExtensionFailure))
 		{
-			Game.Runtime.WebRequestExtensionFailure ret = new Game.Runtime.WebRequestExtensionFailure(__Gen_Delegate_Imp21);
-			return ret;
+			return new Game.Runtime.WebRequestExtensionFailure(__Gen_Delegate_Imp21);
 		}
 		if (type == typeof(FairyGUI.EventCallback1))
 		{
-			FairyGUI.EventCallback1 ret = new FairyGUI.EventCallback1(__Gen_Delegate_Imp22);
-			return ret;
+			return new FairyGUI.EventCallback1(__Gen_Delegate_Imp22);
 		}
 		if (type == typeof(FairyGUI.GTweenCallback1))
 		{
-			FairyGUI.GTweenCallback1 ret = new FairyGUI.GTweenCallback1(__Gen_Delegate_Imp23);
-			return ret;
+			return new FairyGUI.GTweenCallback1(__Gen_Delegate_Imp23);
 		}
 		if (type == typeof(FairyGUI.ListItemRenderer))
 		{
-			FairyGUI.ListItemRenderer ret = new FairyGUI.ListItemRenderer(__Gen_Delegate_Imp24);
-			return ret;
+			return new FairyGUI.ListItemRenderer(__Gen_Delegate_Imp24);
 		}
 		if (type == typeof(FairyGUI.ListItemProvider))
 		{
 			// This is the only entry that returns a string, taken from the Lua function's single
 			// result.
-			FairyGUI.ListItemProvider ret = new FairyGUI.ListItemProvider(__Gen_Delegate_Imp25);
-			return ret;
+			return new FairyGUI.ListItemProvider(__Gen_Delegate_Imp25);
 		}
 		// Types not listed above get null, so callers must handle a missing bridge themselves.
 		return null;

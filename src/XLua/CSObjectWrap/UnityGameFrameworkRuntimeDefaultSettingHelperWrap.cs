@@ -18,7 +18,6 @@ namespace XLua.CSObjectWrap
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int __CreateInstance(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
@@ -31,13 +30,12 @@ namespace XLua.CSObjectWrap
                 }
                 DefaultSettingHelper obj = new DefaultSettingHelper();
                 translator.Push(L, obj);
-                result = 1;
+                return 1;
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         public UnityGameFrameworkRuntimeDefaultSettingHelperWrap()
@@ -47,7 +45,6 @@ namespace XLua.CSObjectWrap
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_GetBool(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
@@ -78,19 +75,17 @@ namespace XLua.CSObjectWrap
                 }
                 // This is reached when no overload matched by count and types. The script gets a
                 // Lua error rather than a default value.
-                result = LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetBool!");
+                return LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetBool!");
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_GetFloat(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
@@ -116,19 +111,17 @@ namespace XLua.CSObjectWrap
                     LuaDLL.Lua.lua_pushnumber(L, o2);
                     return 1;
                 }
-                result = LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetFloat!");
+                return LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetFloat!");
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_GetInt(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
@@ -153,19 +146,17 @@ namespace XLua.CSObjectWrap
                     LuaDLL.Lua.xlua_pushinteger(L, o2);
                     return 1;
                 }
-                result = LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetInt!");
+                return LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetInt!");
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_GetObject(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
@@ -198,19 +189,17 @@ namespace XLua.CSObjectWrap
                     translator.PushAny(L, o2);
                     return 1;
                 }
-                result = LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetObject!");
+                return LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetObject!");
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_GetString(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
@@ -234,19 +223,17 @@ namespace XLua.CSObjectWrap
                     LuaDLL.Lua.lua_pushstring(L, o2);
                     return 1;
                 }
-                result = LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetString!");
+                return LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetString!");
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_HasSetting(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
@@ -256,19 +243,17 @@ namespace XLua.CSObjectWrap
                 string fileName = LuaDLL.Lua.lua_tostring(L, 2);
                 bool o = obj.HasSetting(fileName);
                 LuaDLL.Lua.lua_pushboolean(L, o);
-                result = 1;
+                return 1;
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_Load(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
@@ -277,13 +262,12 @@ namespace XLua.CSObjectWrap
                 // here on failure.
                 bool o = obj.Load();
                 LuaDLL.Lua.lua_pushboolean(L, o);
-                result = 1;
+                return 1;
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         public static void __Register(IntPtr L)
@@ -319,45 +303,40 @@ namespace XLua.CSObjectWrap
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_RemoveAllSettings(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
                 DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
                 obj.RemoveAllSettings();
                 // 0 results, so the call yields nothing in Lua.
-                result = 0;
+                return 0;
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_RemoveSetting(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
                 DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
                 string fileName = LuaDLL.Lua.lua_tostring(L, 2);
                 obj.RemoveSetting(fileName);
-                result = 0;
+                return 0;
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_Save(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
@@ -366,19 +345,17 @@ namespace XLua.CSObjectWrap
                 // Load.
                 bool o = obj.Save();
                 LuaDLL.Lua.lua_pushboolean(L, o);
-                result = 1;
+                return 1;
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_SetBool(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
@@ -388,19 +365,17 @@ namespace XLua.CSObjectWrap
                 // string gives true.
                 bool boolValue = LuaDLL.Lua.lua_toboolean(L, 3);
                 obj.SetBool(fileName, boolValue);
-                result = 0;
+                return 0;
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_SetFloat(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
@@ -410,19 +385,17 @@ namespace XLua.CSObjectWrap
                 // may differ slightly from the one written.
                 float floatValue = (float)LuaDLL.Lua.lua_tonumber(L, 3);
                 obj.SetFloat(fileName, floatValue);
-                result = 0;
+                return 0;
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_SetInt(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
@@ -431,19 +404,17 @@ namespace XLua.CSObjectWrap
                 // Only the integer part survives the conversion to a C# int.
                 int intValue = LuaDLL.Lua.xlua_tointeger(L, 3);
                 obj.SetInt(fileName, intValue);
-                result = 0;
+                return 0;
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_SetObject(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
@@ -453,19 +424,17 @@ namespace XLua.CSObjectWrap
                 // the Lua value to, so reading it back with GetObject needs a matching Type.
                 object objectValue = translator.GetObject(L, 3, typeof(object));
                 obj.SetObject(fileName, objectValue);
-                result = 0;
+                return 0;
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_SetString(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
@@ -473,13 +442,12 @@ namespace XLua.CSObjectWrap
                 string fileName = LuaDLL.Lua.lua_tostring(L, 2);
                 string stringValue = LuaDLL.Lua.lua_tostring(L, 3);
                 obj.SetString(fileName, stringValue);
-                result = 0;
+                return 0;
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
     }
 }
