@@ -97,9 +97,9 @@ namespace XLua.CSObjectWrap
                 
                     // GetObject converts slot 2 to the requested type; a nil argument reaches
                     // SetBehaviorSource as null, and no check is made here.
-                    BehaviorDesigner.Runtime.BehaviorSource gen_param0 = (BehaviorDesigner.Runtime.BehaviorSource)translator.GetObject(L, 2, typeof(BehaviorDesigner.Runtime.BehaviorSource));
+                    BehaviorDesigner.Runtime.BehaviorSource _source = (BehaviorDesigner.Runtime.BehaviorSource)translator.GetObject(L, 2, typeof(BehaviorDesigner.Runtime.BehaviorSource));
                     
-                    gen_to_be_invoked.SetBehaviorSource( gen_param0 );
+                    gen_to_be_invoked.SetBehaviorSource( _source );
                     
                     
                 
@@ -183,11 +183,11 @@ namespace XLua.CSObjectWrap
                 
                     // lua_tostring also accepts a number in slot 2 and converts it to its string
                     // form; a nil or other non-string value arrives as null.
-                    string gen_param0 = LuaAPI.lua_tostring(L, 2);
+                    string _name = LuaAPI.lua_tostring(L, 2);
                     
                     // Lua receives whatever GetVariable returns, including null when no variable
                     // matches the name; no check is made here.
-                    BehaviorDesigner.Runtime.SharedVariable gen_ret = gen_to_be_invoked.GetVariable( gen_param0 );
+                    BehaviorDesigner.Runtime.SharedVariable gen_ret = gen_to_be_invoked.GetVariable( _name );
                     translator.Push(L, gen_ret);
                     
                     
@@ -209,12 +209,12 @@ namespace XLua.CSObjectWrap
                 BehaviorDesigner.Runtime.ExternalBehavior gen_to_be_invoked = (BehaviorDesigner.Runtime.ExternalBehavior)translator.FastGetCSObj(L, 1);
                 
                 
-                    string gen_param0 = LuaAPI.lua_tostring(L, 2);
+                    string _name = LuaAPI.lua_tostring(L, 2);
                     // The value must already be a SharedVariable object; a plain Lua value that
                     // cannot be converted makes the cast throw, which becomes a Lua error.
-                    BehaviorDesigner.Runtime.SharedVariable gen_param1 = (BehaviorDesigner.Runtime.SharedVariable)translator.GetObject(L, 3, typeof(BehaviorDesigner.Runtime.SharedVariable));
+                    BehaviorDesigner.Runtime.SharedVariable _item = (BehaviorDesigner.Runtime.SharedVariable)translator.GetObject(L, 3, typeof(BehaviorDesigner.Runtime.SharedVariable));
                     
-                    gen_to_be_invoked.SetVariable( gen_param0, gen_param1 );
+                    gen_to_be_invoked.SetVariable( _name, _item );
                     
                     
                     
@@ -236,12 +236,12 @@ namespace XLua.CSObjectWrap
                 BehaviorDesigner.Runtime.ExternalBehavior gen_to_be_invoked = (BehaviorDesigner.Runtime.ExternalBehavior)translator.FastGetCSObj(L, 1);
                 
                 
-                    string gen_param0 = LuaAPI.lua_tostring(L, 2);
+                    string _name = LuaAPI.lua_tostring(L, 2);
                     // Because the target type is object, any Lua value is accepted here, and
                     // matching it to the variable's type is left to SetVariableValue.
-                    object gen_param1 = translator.GetObject(L, 3, typeof(object));
+                    object _value = translator.GetObject(L, 3, typeof(object));
                     
-                    gen_to_be_invoked.SetVariableValue( gen_param0, gen_param1 );
+                    gen_to_be_invoked.SetVariableValue( _name, _value );
                     
                     
                     
@@ -263,11 +263,11 @@ namespace XLua.CSObjectWrap
                 BehaviorDesigner.Runtime.ExternalBehavior gen_to_be_invoked = (BehaviorDesigner.Runtime.ExternalBehavior)translator.FastGetCSObj(L, 1);
                 
                 
-                    string gen_param0 = LuaAPI.lua_tostring(L, 2);
+                    string _name = LuaAPI.lua_tostring(L, 2);
                     
                     // Only one task is returned even when several share the name; use
                     // FindTasksWithName to get all of them.
-                    BehaviorDesigner.Runtime.Tasks.Task gen_ret = gen_to_be_invoked.FindTaskWithName( gen_param0 );
+                    BehaviorDesigner.Runtime.Tasks.Task gen_ret = gen_to_be_invoked.FindTaskWithName( _name );
                     translator.Push(L, gen_ret);
                     
                     
@@ -289,9 +289,9 @@ namespace XLua.CSObjectWrap
                 BehaviorDesigner.Runtime.ExternalBehavior gen_to_be_invoked = (BehaviorDesigner.Runtime.ExternalBehavior)translator.FastGetCSObj(L, 1);
                 
                 
-                    string gen_param0 = LuaAPI.lua_tostring(L, 2);
+                    string _name = LuaAPI.lua_tostring(L, 2);
                     
-                    System.Collections.Generic.List<BehaviorDesigner.Runtime.Tasks.Task> gen_ret = gen_to_be_invoked.FindTasksWithName( gen_param0 );
+                    System.Collections.Generic.List<BehaviorDesigner.Runtime.Tasks.Task> gen_ret = gen_to_be_invoked.FindTasksWithName( _name );
                     // The list is pushed as one C# object, so scripts index it through its members
                     // rather than as a Lua table.
                     translator.Push(L, gen_ret);

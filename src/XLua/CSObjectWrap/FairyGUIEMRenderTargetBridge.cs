@@ -24,9 +24,9 @@ namespace XLua.CSObjectWrap
         public void EM_BeforeUpdate()
         {
             IntPtr L = luaEnv.L;
-            // oldTop is the stack index of the pushed error handler passed to lua_pcall; oldTop -
+            // errFunc is the stack index of the pushed error handler passed to lua_pcall; errFunc -
             // 1 is the top before this call, restored on success and on every error path.
-            int oldTop = LuaAPI.load_error_func(L, luaEnv.errorFuncRef);
+            int errFunc = LuaAPI.load_error_func(L, luaEnv.errorFuncRef);
             LuaAPI.lua_getref(L, luaReference);
             LuaAPI.xlua_pushasciistring(L, "EM_BeforeUpdate");
             
@@ -34,79 +34,79 @@ namespace XLua.CSObjectWrap
             // top for the throw.
             if (0 != LuaAPI.xlua_pgettable(L, -2))
             {
-                luaEnv.ThrowExceptionFromError(oldTop - 1);
+                luaEnv.ThrowExceptionFromError(errFunc - 1);
             }
             
             if (!LuaAPI.lua_isfunction(L, -1))
             {
                 // Gives the throw a message to report, since the field holds no function.
                 LuaAPI.xlua_pushasciistring(L, "no such function EM_BeforeUpdate");
-                luaEnv.ThrowExceptionFromError(oldTop - 1);
+                luaEnv.ThrowExceptionFromError(errFunc - 1);
             }
             
             // Copies the table above the function as self and drops the original, leaving handler,
             // function, self; hence one argument below.
             LuaAPI.lua_pushvalue(L, -2);
             LuaAPI.lua_remove(L, -3);
-            int __gen_error = LuaAPI.lua_pcall(L, 1, 0, oldTop);
+            int __gen_error = LuaAPI.lua_pcall(L, 1, 0, errFunc);
             if (__gen_error != 0)
-                luaEnv.ThrowExceptionFromError(oldTop - 1);
-            LuaAPI.lua_settop(L, oldTop - 1);
+                luaEnv.ThrowExceptionFromError(errFunc - 1);
+            LuaAPI.lua_settop(L, errFunc - 1);
         }
         
         public void EM_Update(FairyGUI.UpdateContext context)
         {
             IntPtr L = luaEnv.L;
-			int oldTop = LuaAPI.load_error_func(L, luaEnv.errorFuncRef);
+			int errFunc = LuaAPI.load_error_func(L, luaEnv.errorFuncRef);
 		    ObjectTranslator translator = luaEnv.translator;
             LuaAPI.lua_getref(L, luaReference);
             LuaAPI.xlua_pushasciistring(L, "EM_Update");
             
             if (0 != LuaAPI.xlua_pgettable(L, -2))
             {
-                luaEnv.ThrowExceptionFromError(oldTop - 1);
+                luaEnv.ThrowExceptionFromError(errFunc - 1);
             }
             
             if (!LuaAPI.lua_isfunction(L, -1))
             {
                 LuaAPI.xlua_pushasciistring(L, "no such function EM_Update");
-                luaEnv.ThrowExceptionFromError(oldTop - 1);
+                luaEnv.ThrowExceptionFromError(errFunc - 1);
             }
             
             LuaAPI.lua_pushvalue(L, -2);
             LuaAPI.lua_remove(L, -3);
             translator.Push(L, context);
             // Two arguments: self, then context.
-            int __gen_error = LuaAPI.lua_pcall(L, 2, 0, oldTop);
+            int __gen_error = LuaAPI.lua_pcall(L, 2, 0, errFunc);
             if (__gen_error != 0)
-                luaEnv.ThrowExceptionFromError(oldTop - 1);
-            LuaAPI.lua_settop(L, oldTop - 1);
+                luaEnv.ThrowExceptionFromError(errFunc - 1);
+            LuaAPI.lua_settop(L, errFunc - 1);
         }
         
         public void EM_Reload()
         {
             IntPtr L = luaEnv.L;
-            int oldTop = LuaAPI.load_error_func(L, luaEnv.errorFuncRef);
+            int errFunc = LuaAPI.load_error_func(L, luaEnv.errorFuncRef);
             LuaAPI.lua_getref(L, luaReference);
             LuaAPI.xlua_pushasciistring(L, "EM_Reload");
             
             if (0 != LuaAPI.xlua_pgettable(L, -2))
             {
-                luaEnv.ThrowExceptionFromError(oldTop - 1);
+                luaEnv.ThrowExceptionFromError(errFunc - 1);
             }
             
             if (!LuaAPI.lua_isfunction(L, -1))
             {
                 LuaAPI.xlua_pushasciistring(L, "no such function EM_Reload");
-                luaEnv.ThrowExceptionFromError(oldTop - 1);
+                luaEnv.ThrowExceptionFromError(errFunc - 1);
             }
             
             LuaAPI.lua_pushvalue(L, -2);
             LuaAPI.lua_remove(L, -3);
-            int __gen_error = LuaAPI.lua_pcall(L, 1, 0, oldTop);
+            int __gen_error = LuaAPI.lua_pcall(L, 1, 0, errFunc);
             if (__gen_error != 0)
-                luaEnv.ThrowExceptionFromError(oldTop - 1);
-            LuaAPI.lua_settop(L, oldTop - 1);
+                luaEnv.ThrowExceptionFromError(errFunc - 1);
+            LuaAPI.lua_settop(L, errFunc - 1);
         }
         
         public int EM_sortingOrder 

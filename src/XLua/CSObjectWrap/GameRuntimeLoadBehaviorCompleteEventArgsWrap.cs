@@ -93,12 +93,12 @@ namespace XLua.CSObjectWrap
             
                 // Slots 2 and 3 follow self. xlua_tointeger does not raise a Lua type error for
                 // non-number values, so such values go to Fill unchecked.
-                int gen_param_0 = LuaDLL.Lua.xlua_tointeger(L, 2);
-                int gen_param_1 = LuaDLL.Lua.xlua_tointeger(L, 3);
+                int _progress = LuaDLL.Lua.xlua_tointeger(L, 2);
+                int _maxProgress = LuaDLL.Lua.xlua_tointeger(L, 3);
                 
                     // The two integers are passed to Fill in stack order, slot 2 first and then
                     // slot 3; the returned instance is pushed for chaining.
-                    Game.Runtime.LoadBehaviorCompleteEventArgs gen_ret = gen_to_be_invoked.Fill( gen_param_0, gen_param_1 );
+                    Game.Runtime.LoadBehaviorCompleteEventArgs gen_ret = gen_to_be_invoked.Fill( _progress, _maxProgress );
                     translator.Push(L, gen_ret);
                     
                     

@@ -99,10 +99,10 @@ namespace XLua.CSObjectWrap
                 // lua_tonumber gives 0 for a missing or non-numeric argument. GetDistancePoint
                 // then runs with 0 and no error is raised. The double is narrowed to float, so
                 // precision beyond float is lost.
-                float first = (float)LuaDLL.Lua.lua_tonumber(L, 2);
-                float second = (float)LuaDLL.Lua.lua_tonumber(L, 3);
+                float angle = (float)LuaDLL.Lua.lua_tonumber(L, 2);
+                float distance = (float)LuaDLL.Lua.lua_tonumber(L, 3);
                 UnityEngine.Vector3 point =
-                    self.GetDistancePoint(first, second);
+                    self.GetDistancePoint(angle, distance);
                 // The Vector3 is pushed through the translator's dedicated Vector3 path, so Lua
                 // receives a value copy. Changing it in Lua does not affect the task.
                 translator.PushUnityEngineVector3(L, point);

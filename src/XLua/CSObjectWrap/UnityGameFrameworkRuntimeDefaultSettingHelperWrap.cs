@@ -28,8 +28,8 @@ namespace XLua.CSObjectWrap
                 {
                     return LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper constructor!");
                 }
-                DefaultSettingHelper obj = new DefaultSettingHelper();
-                translator.Push(L, obj);
+                DefaultSettingHelper helper = new DefaultSettingHelper();
+                translator.Push(L, helper);
                 return 1;
             }
             catch (Exception exception)
@@ -50,27 +50,27 @@ namespace XLua.CSObjectWrap
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
                 // Index 1 is always the helper itself, because scripts call with colon syntax.
                 // Real arguments start at index 2, and lua_gettop counts the helper as well.
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                int num = LuaDLL.Lua.lua_gettop(L);
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                int argCount = LuaDLL.Lua.lua_gettop(L);
                 // Overloads are told apart by stack size. 2 means the key only, and 3 means the
                 // key plus a default. A nil key passes the check as well as a string.
-                if (num == 2
+                if (argCount == 2
                     && (LuaDLL.Lua.lua_isnil(L, 2) || LuaDLL.Lua.lua_type(L, 2) == LuaTypes.LUA_TSTRING))
                 {
-                    string fileName = LuaDLL.Lua.lua_tostring(L, 2);
-                    bool o = obj.GetBool(fileName);
+                    string settingName = LuaDLL.Lua.lua_tostring(L, 2);
+                    bool gen_ret = helper.GetBool(settingName);
                     // Exactly one value is returned to Lua.
-                    LuaDLL.Lua.lua_pushboolean(L, o);
+                    LuaDLL.Lua.lua_pushboolean(L, gen_ret);
                     return 1;
                 }
-                if (num == 3
+                if (argCount == 3
                     && (LuaDLL.Lua.lua_isnil(L, 2) || LuaDLL.Lua.lua_type(L, 2) == LuaTypes.LUA_TSTRING)
                     && LuaDLL.Lua.lua_type(L, 3) == LuaTypes.LUA_TBOOLEAN)
                 {
-                    string fileName2 = LuaDLL.Lua.lua_tostring(L, 2);
+                    string settingName = LuaDLL.Lua.lua_tostring(L, 2);
                     bool defaultValue = LuaDLL.Lua.lua_toboolean(L, 3);
-                    bool o2 = obj.GetBool(fileName2, defaultValue);
-                    LuaDLL.Lua.lua_pushboolean(L, o2);
+                    bool gen_ret = helper.GetBool(settingName, defaultValue);
+                    LuaDLL.Lua.lua_pushboolean(L, gen_ret);
                     return 1;
                 }
                 // This is reached when no overload matched by count and types. The script gets a
@@ -89,26 +89,26 @@ namespace XLua.CSObjectWrap
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                int num = LuaDLL.Lua.lua_gettop(L);
-                if (num == 2
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                int argCount = LuaDLL.Lua.lua_gettop(L);
+                if (argCount == 2
                     && (LuaDLL.Lua.lua_isnil(L, 2) || LuaDLL.Lua.lua_type(L, 2) == LuaTypes.LUA_TSTRING))
                 {
-                    string fileName = LuaDLL.Lua.lua_tostring(L, 2);
-                    float o = obj.GetFloat(fileName);
-                    LuaDLL.Lua.lua_pushnumber(L, o);
+                    string settingName = LuaDLL.Lua.lua_tostring(L, 2);
+                    float gen_ret = helper.GetFloat(settingName);
+                    LuaDLL.Lua.lua_pushnumber(L, gen_ret);
                     return 1;
                 }
-                if (num == 3
+                if (argCount == 3
                     && (LuaDLL.Lua.lua_isnil(L, 2) || LuaDLL.Lua.lua_type(L, 2) == LuaTypes.LUA_TSTRING)
                     && LuaDLL.Lua.lua_type(L, 3) == LuaTypes.LUA_TNUMBER)
                 {
-                    string fileName2 = LuaDLL.Lua.lua_tostring(L, 2);
+                    string settingName = LuaDLL.Lua.lua_tostring(L, 2);
                     // Lua numbers are doubles, so this narrows to float. For example, 0.1 comes
                     // back as 0.100000001490116 when read from Lua again.
                     float defaultValue = (float)LuaDLL.Lua.lua_tonumber(L, 3);
-                    float o2 = obj.GetFloat(fileName2, defaultValue);
-                    LuaDLL.Lua.lua_pushnumber(L, o2);
+                    float gen_ret = helper.GetFloat(settingName, defaultValue);
+                    LuaDLL.Lua.lua_pushnumber(L, gen_ret);
                     return 1;
                 }
                 return LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetFloat!");
@@ -125,25 +125,25 @@ namespace XLua.CSObjectWrap
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                int num = LuaDLL.Lua.lua_gettop(L);
-                if (num == 2
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                int argCount = LuaDLL.Lua.lua_gettop(L);
+                if (argCount == 2
                     && (LuaDLL.Lua.lua_isnil(L, 2) || LuaDLL.Lua.lua_type(L, 2) == LuaTypes.LUA_TSTRING))
                 {
-                    string fileName = LuaDLL.Lua.lua_tostring(L, 2);
-                    int o = obj.GetInt(fileName);
-                    LuaDLL.Lua.xlua_pushinteger(L, o);
+                    string settingName = LuaDLL.Lua.lua_tostring(L, 2);
+                    int gen_ret = helper.GetInt(settingName);
+                    LuaDLL.Lua.xlua_pushinteger(L, gen_ret);
                     return 1;
                 }
-                if (num == 3
+                if (argCount == 3
                     && (LuaDLL.Lua.lua_isnil(L, 2) || LuaDLL.Lua.lua_type(L, 2) == LuaTypes.LUA_TSTRING)
                     && LuaDLL.Lua.lua_type(L, 3) == LuaTypes.LUA_TNUMBER)
                 {
-                    string fileName2 = LuaDLL.Lua.lua_tostring(L, 2);
+                    string settingName = LuaDLL.Lua.lua_tostring(L, 2);
                     // Only the integer part survives the conversion to a C# int.
                     int defaultValue = LuaDLL.Lua.xlua_tointeger(L, 3);
-                    int o2 = obj.GetInt(fileName2, defaultValue);
-                    LuaDLL.Lua.xlua_pushinteger(L, o2);
+                    int gen_ret = helper.GetInt(settingName, defaultValue);
+                    LuaDLL.Lua.xlua_pushinteger(L, gen_ret);
                     return 1;
                 }
                 return LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetInt!");
@@ -160,33 +160,33 @@ namespace XLua.CSObjectWrap
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                int num = LuaDLL.Lua.lua_gettop(L);
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                int argCount = LuaDLL.Lua.lua_gettop(L);
                 // The argument order here is type first, then key, which differs from SetObject,
                 // where the key comes first. A call to GetObject with 3 arguments has stack size
                 // 3, or 4 when a default object follows.
-                if (num == 3
+                if (argCount == 3
                     && (translator.Assignable<Type>(L, 2)
                     && (LuaDLL.Lua.lua_isnil(L, 3) || LuaDLL.Lua.lua_type(L, 3) == LuaTypes.LUA_TSTRING)))
                 {
                     Type objectType = (Type)translator.GetObject(L, 2, typeof(Type));
-                    string fileName = LuaDLL.Lua.lua_tostring(L, 3);
-                    object o = obj.GetObject(objectType, fileName);
+                    string settingName = LuaDLL.Lua.lua_tostring(L, 3);
+                    object gen_ret = helper.GetObject(objectType, settingName);
                     // PushAny picks the Lua form at run time, since the stored object can be of
                     // any type.
-                    translator.PushAny(L, o);
+                    translator.PushAny(L, gen_ret);
                     return 1;
                 }
-                if (num == 4
+                if (argCount == 4
                     && (translator.Assignable<Type>(L, 2)
                     && (LuaDLL.Lua.lua_isnil(L, 3) || LuaDLL.Lua.lua_type(L, 3) == LuaTypes.LUA_TSTRING)
                     && translator.Assignable<object>(L, 4)))
                 {
-                    Type objectType2 = (Type)translator.GetObject(L, 2, typeof(Type));
-                    string fileName2 = LuaDLL.Lua.lua_tostring(L, 3);
+                    Type objectType = (Type)translator.GetObject(L, 2, typeof(Type));
+                    string settingName = LuaDLL.Lua.lua_tostring(L, 3);
                     object defaultObject = translator.GetObject(L, 4, typeof(object));
-                    object o2 = obj.GetObject(objectType2, fileName2, defaultObject);
-                    translator.PushAny(L, o2);
+                    object gen_ret = helper.GetObject(objectType, settingName, defaultObject);
+                    translator.PushAny(L, gen_ret);
                     return 1;
                 }
                 return LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetObject!");
@@ -203,24 +203,24 @@ namespace XLua.CSObjectWrap
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                int num = LuaDLL.Lua.lua_gettop(L);
-                if (num == 2
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                int argCount = LuaDLL.Lua.lua_gettop(L);
+                if (argCount == 2
                     && (LuaDLL.Lua.lua_isnil(L, 2) || LuaDLL.Lua.lua_type(L, 2) == LuaTypes.LUA_TSTRING))
                 {
-                    string fileName = LuaDLL.Lua.lua_tostring(L, 2);
-                    string o = obj.GetString(fileName);
-                    LuaDLL.Lua.lua_pushstring(L, o);
+                    string settingName = LuaDLL.Lua.lua_tostring(L, 2);
+                    string gen_ret = helper.GetString(settingName);
+                    LuaDLL.Lua.lua_pushstring(L, gen_ret);
                     return 1;
                 }
-                if (num == 3
+                if (argCount == 3
                     && (LuaDLL.Lua.lua_isnil(L, 2) || LuaDLL.Lua.lua_type(L, 2) == LuaTypes.LUA_TSTRING)
                     && (LuaDLL.Lua.lua_isnil(L, 3) || LuaDLL.Lua.lua_type(L, 3) == LuaTypes.LUA_TSTRING))
                 {
-                    string fileName2 = LuaDLL.Lua.lua_tostring(L, 2);
+                    string settingName = LuaDLL.Lua.lua_tostring(L, 2);
                     string defaultValue = LuaDLL.Lua.lua_tostring(L, 3);
-                    string o2 = obj.GetString(fileName2, defaultValue);
-                    LuaDLL.Lua.lua_pushstring(L, o2);
+                    string gen_ret = helper.GetString(settingName, defaultValue);
+                    LuaDLL.Lua.lua_pushstring(L, gen_ret);
                     return 1;
                 }
                 return LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetString!");
@@ -237,12 +237,12 @@ namespace XLua.CSObjectWrap
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
                 // Arguments are not counted or type-checked in this method. Whatever sits at index
                 // 2 is converted, so a missing key reads as nil.
-                string fileName = LuaDLL.Lua.lua_tostring(L, 2);
-                bool o = obj.HasSetting(fileName);
-                LuaDLL.Lua.lua_pushboolean(L, o);
+                string settingName = LuaDLL.Lua.lua_tostring(L, 2);
+                bool gen_ret = helper.HasSetting(settingName);
+                LuaDLL.Lua.lua_pushboolean(L, gen_ret);
                 return 1;
             }
             catch (Exception exception)
@@ -257,11 +257,11 @@ namespace XLua.CSObjectWrap
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
                 // The bool result from Load is handed to the script as is, and nothing is thrown
                 // here on failure.
-                bool o = obj.Load();
-                LuaDLL.Lua.lua_pushboolean(L, o);
+                bool gen_ret = helper.Load();
+                LuaDLL.Lua.lua_pushboolean(L, gen_ret);
                 return 1;
             }
             catch (Exception exception)
@@ -306,8 +306,8 @@ namespace XLua.CSObjectWrap
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                obj.RemoveAllSettings();
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                helper.RemoveAllSettings();
                 // 0 results, so the call yields nothing in Lua.
                 return 0;
             }
@@ -323,9 +323,9 @@ namespace XLua.CSObjectWrap
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                string fileName = LuaDLL.Lua.lua_tostring(L, 2);
-                obj.RemoveSetting(fileName);
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                string settingName = LuaDLL.Lua.lua_tostring(L, 2);
+                helper.RemoveSetting(settingName);
                 return 0;
             }
             catch (Exception exception)
@@ -340,11 +340,11 @@ namespace XLua.CSObjectWrap
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
                 // The bool result from Save is handed to the script as is, in the same way as
                 // Load.
-                bool o = obj.Save();
-                LuaDLL.Lua.lua_pushboolean(L, o);
+                bool gen_ret = helper.Save();
+                LuaDLL.Lua.lua_pushboolean(L, gen_ret);
                 return 1;
             }
             catch (Exception exception)
@@ -359,12 +359,12 @@ namespace XLua.CSObjectWrap
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                string fileName = LuaDLL.Lua.lua_tostring(L, 2);
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                string settingName = LuaDLL.Lua.lua_tostring(L, 2);
                 // This follows Lua truth: only nil and false give false. The number 0 or an empty
                 // string gives true.
                 bool boolValue = LuaDLL.Lua.lua_toboolean(L, 3);
-                obj.SetBool(fileName, boolValue);
+                helper.SetBool(settingName, boolValue);
                 return 0;
             }
             catch (Exception exception)
@@ -379,12 +379,12 @@ namespace XLua.CSObjectWrap
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                string fileName = LuaDLL.Lua.lua_tostring(L, 2);
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                string settingName = LuaDLL.Lua.lua_tostring(L, 2);
                 // This narrows from double to float, the same as in GetFloat. The value read back
                 // may differ slightly from the one written.
                 float floatValue = (float)LuaDLL.Lua.lua_tonumber(L, 3);
-                obj.SetFloat(fileName, floatValue);
+                helper.SetFloat(settingName, floatValue);
                 return 0;
             }
             catch (Exception exception)
@@ -399,11 +399,11 @@ namespace XLua.CSObjectWrap
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                string fileName = LuaDLL.Lua.lua_tostring(L, 2);
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                string settingName = LuaDLL.Lua.lua_tostring(L, 2);
                 // Only the integer part survives the conversion to a C# int.
                 int intValue = LuaDLL.Lua.xlua_tointeger(L, 3);
-                obj.SetInt(fileName, intValue);
+                helper.SetInt(settingName, intValue);
                 return 0;
             }
             catch (Exception exception)
@@ -418,12 +418,12 @@ namespace XLua.CSObjectWrap
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                string fileName = LuaDLL.Lua.lua_tostring(L, 2);
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                string settingName = LuaDLL.Lua.lua_tostring(L, 2);
                 // Index 3 is taken as a plain object. Its C# type is whatever the translator maps
                 // the Lua value to, so reading it back with GetObject needs a matching Type.
                 object objectValue = translator.GetObject(L, 3, typeof(object));
-                obj.SetObject(fileName, objectValue);
+                helper.SetObject(settingName, objectValue);
                 return 0;
             }
             catch (Exception exception)
@@ -438,10 +438,10 @@ namespace XLua.CSObjectWrap
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                string fileName = LuaDLL.Lua.lua_tostring(L, 2);
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                string settingName = LuaDLL.Lua.lua_tostring(L, 2);
                 string stringValue = LuaDLL.Lua.lua_tostring(L, 3);
-                obj.SetString(fileName, stringValue);
+                helper.SetString(settingName, stringValue);
                 return 0;
             }
             catch (Exception exception)
