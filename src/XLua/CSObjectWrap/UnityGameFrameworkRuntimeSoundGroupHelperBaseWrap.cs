@@ -11,10 +11,6 @@ namespace XLua.CSObjectWrap
     /// </summary>
     public class UnityGameFrameworkRuntimeSoundGroupHelperBaseWrap 
     {
-		private static LuaDLL.lua_CSFunction cachedCallback1 = null;
-		private static LuaDLL.lua_CSFunction cachedCallback2 = null;
-		private static LuaDLL.lua_CSFunction cachedCallback3 = null;	
-		
         public static void __Register(IntPtr L)
         {
 			ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);

@@ -10,9 +10,6 @@ namespace XLua.CSObjectWrap
     /// </summary>
     public class UnityGameFrameworkRuntimeSoundHelperBaseWrap 
     {
-		private static LuaDLL.lua_CSFunction cachedCallback1 = null;
-		private static LuaDLL.lua_CSFunction cachedCallback2 = null;	
-		
         public static void __Register(IntPtr L)
         {
 			ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
