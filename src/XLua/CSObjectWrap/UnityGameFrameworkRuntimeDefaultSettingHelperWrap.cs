@@ -18,7 +18,6 @@ namespace XLua.CSObjectWrap
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int __CreateInstance(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
@@ -29,15 +28,14 @@ namespace XLua.CSObjectWrap
                 {
                     return LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper constructor!");
                 }
-                DefaultSettingHelper obj = new DefaultSettingHelper();
-                translator.Push(L, obj);
-                result = 1;
+                DefaultSettingHelper helper = new DefaultSettingHelper();
+                translator.Push(L, helper);
+                return 1;
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         public UnityGameFrameworkRuntimeDefaultSettingHelperWrap()
@@ -47,243 +45,229 @@ namespace XLua.CSObjectWrap
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_GetBool(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
                 // Index 1 is always the helper itself, because scripts call with colon syntax.
                 // Real arguments start at index 2, and lua_gettop counts the helper as well.
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                int num = LuaDLL.Lua.lua_gettop(L);
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                int argCount = LuaDLL.Lua.lua_gettop(L);
                 // Overloads are told apart by stack size. 2 means the key only, and 3 means the
                 // key plus a default. A nil key passes the check as well as a string.
-                if (num == 2
+                if (argCount == 2
                     && (LuaDLL.Lua.lua_isnil(L, 2) || LuaDLL.Lua.lua_type(L, 2) == LuaTypes.LUA_TSTRING))
                 {
-                    string fileName = LuaDLL.Lua.lua_tostring(L, 2);
-                    bool o = obj.GetBool(fileName);
+                    string settingName = LuaDLL.Lua.lua_tostring(L, 2);
+                    bool gen_ret = helper.GetBool(settingName);
                     // Exactly one value is returned to Lua.
-                    LuaDLL.Lua.lua_pushboolean(L, o);
+                    LuaDLL.Lua.lua_pushboolean(L, gen_ret);
                     return 1;
                 }
-                if (num == 3
+                if (argCount == 3
                     && (LuaDLL.Lua.lua_isnil(L, 2) || LuaDLL.Lua.lua_type(L, 2) == LuaTypes.LUA_TSTRING)
                     && LuaDLL.Lua.lua_type(L, 3) == LuaTypes.LUA_TBOOLEAN)
                 {
-                    string fileName2 = LuaDLL.Lua.lua_tostring(L, 2);
+                    string settingName = LuaDLL.Lua.lua_tostring(L, 2);
                     bool defaultValue = LuaDLL.Lua.lua_toboolean(L, 3);
-                    bool o2 = obj.GetBool(fileName2, defaultValue);
-                    LuaDLL.Lua.lua_pushboolean(L, o2);
+                    bool gen_ret = helper.GetBool(settingName, defaultValue);
+                    LuaDLL.Lua.lua_pushboolean(L, gen_ret);
                     return 1;
                 }
                 // This is reached when no overload matched by count and types. The script gets a
                 // Lua error rather than a default value.
-                result = LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetBool!");
+                return LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetBool!");
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_GetFloat(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                int num = LuaDLL.Lua.lua_gettop(L);
-                if (num == 2
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                int argCount = LuaDLL.Lua.lua_gettop(L);
+                if (argCount == 2
                     && (LuaDLL.Lua.lua_isnil(L, 2) || LuaDLL.Lua.lua_type(L, 2) == LuaTypes.LUA_TSTRING))
                 {
-                    string fileName = LuaDLL.Lua.lua_tostring(L, 2);
-                    float o = obj.GetFloat(fileName);
-                    LuaDLL.Lua.lua_pushnumber(L, o);
+                    string settingName = LuaDLL.Lua.lua_tostring(L, 2);
+                    float gen_ret = helper.GetFloat(settingName);
+                    LuaDLL.Lua.lua_pushnumber(L, gen_ret);
                     return 1;
                 }
-                if (num == 3
+                if (argCount == 3
                     && (LuaDLL.Lua.lua_isnil(L, 2) || LuaDLL.Lua.lua_type(L, 2) == LuaTypes.LUA_TSTRING)
                     && LuaDLL.Lua.lua_type(L, 3) == LuaTypes.LUA_TNUMBER)
                 {
-                    string fileName2 = LuaDLL.Lua.lua_tostring(L, 2);
+                    string settingName = LuaDLL.Lua.lua_tostring(L, 2);
                     // Lua numbers are doubles, so this narrows to float. For example, 0.1 comes
                     // back as 0.100000001490116 when read from Lua again.
                     float defaultValue = (float)LuaDLL.Lua.lua_tonumber(L, 3);
-                    float o2 = obj.GetFloat(fileName2, defaultValue);
-                    LuaDLL.Lua.lua_pushnumber(L, o2);
+                    float gen_ret = helper.GetFloat(settingName, defaultValue);
+                    LuaDLL.Lua.lua_pushnumber(L, gen_ret);
                     return 1;
                 }
-                result = LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetFloat!");
+                return LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetFloat!");
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_GetInt(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                int num = LuaDLL.Lua.lua_gettop(L);
-                if (num == 2
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                int argCount = LuaDLL.Lua.lua_gettop(L);
+                if (argCount == 2
                     && (LuaDLL.Lua.lua_isnil(L, 2) || LuaDLL.Lua.lua_type(L, 2) == LuaTypes.LUA_TSTRING))
                 {
-                    string fileName = LuaDLL.Lua.lua_tostring(L, 2);
-                    int o = obj.GetInt(fileName);
-                    LuaDLL.Lua.xlua_pushinteger(L, o);
+                    string settingName = LuaDLL.Lua.lua_tostring(L, 2);
+                    int gen_ret = helper.GetInt(settingName);
+                    LuaDLL.Lua.xlua_pushinteger(L, gen_ret);
                     return 1;
                 }
-                if (num == 3
+                if (argCount == 3
                     && (LuaDLL.Lua.lua_isnil(L, 2) || LuaDLL.Lua.lua_type(L, 2) == LuaTypes.LUA_TSTRING)
                     && LuaDLL.Lua.lua_type(L, 3) == LuaTypes.LUA_TNUMBER)
                 {
-                    string fileName2 = LuaDLL.Lua.lua_tostring(L, 2);
+                    string settingName = LuaDLL.Lua.lua_tostring(L, 2);
                     // Only the integer part survives the conversion to a C# int.
                     int defaultValue = LuaDLL.Lua.xlua_tointeger(L, 3);
-                    int o2 = obj.GetInt(fileName2, defaultValue);
-                    LuaDLL.Lua.xlua_pushinteger(L, o2);
+                    int gen_ret = helper.GetInt(settingName, defaultValue);
+                    LuaDLL.Lua.xlua_pushinteger(L, gen_ret);
                     return 1;
                 }
-                result = LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetInt!");
+                return LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetInt!");
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_GetObject(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                int num = LuaDLL.Lua.lua_gettop(L);
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                int argCount = LuaDLL.Lua.lua_gettop(L);
                 // The argument order here is type first, then key, which differs from SetObject,
                 // where the key comes first. A call to GetObject with 3 arguments has stack size
                 // 3, or 4 when a default object follows.
-                if (num == 3
+                if (argCount == 3
                     && (translator.Assignable<Type>(L, 2)
                     && (LuaDLL.Lua.lua_isnil(L, 3) || LuaDLL.Lua.lua_type(L, 3) == LuaTypes.LUA_TSTRING)))
                 {
                     Type objectType = (Type)translator.GetObject(L, 2, typeof(Type));
-                    string fileName = LuaDLL.Lua.lua_tostring(L, 3);
-                    object o = obj.GetObject(objectType, fileName);
+                    string settingName = LuaDLL.Lua.lua_tostring(L, 3);
+                    object gen_ret = helper.GetObject(objectType, settingName);
                     // PushAny picks the Lua form at run time, since the stored object can be of
                     // any type.
-                    translator.PushAny(L, o);
+                    translator.PushAny(L, gen_ret);
                     return 1;
                 }
-                if (num == 4
+                if (argCount == 4
                     && (translator.Assignable<Type>(L, 2)
                     && (LuaDLL.Lua.lua_isnil(L, 3) || LuaDLL.Lua.lua_type(L, 3) == LuaTypes.LUA_TSTRING)
                     && translator.Assignable<object>(L, 4)))
                 {
-                    Type objectType2 = (Type)translator.GetObject(L, 2, typeof(Type));
-                    string fileName2 = LuaDLL.Lua.lua_tostring(L, 3);
+                    Type objectType = (Type)translator.GetObject(L, 2, typeof(Type));
+                    string settingName = LuaDLL.Lua.lua_tostring(L, 3);
                     object defaultObject = translator.GetObject(L, 4, typeof(object));
-                    object o2 = obj.GetObject(objectType2, fileName2, defaultObject);
-                    translator.PushAny(L, o2);
+                    object gen_ret = helper.GetObject(objectType, settingName, defaultObject);
+                    translator.PushAny(L, gen_ret);
                     return 1;
                 }
-                result = LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetObject!");
+                return LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetObject!");
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_GetString(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                int num = LuaDLL.Lua.lua_gettop(L);
-                if (num == 2
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                int argCount = LuaDLL.Lua.lua_gettop(L);
+                if (argCount == 2
                     && (LuaDLL.Lua.lua_isnil(L, 2) || LuaDLL.Lua.lua_type(L, 2) == LuaTypes.LUA_TSTRING))
                 {
-                    string fileName = LuaDLL.Lua.lua_tostring(L, 2);
-                    string o = obj.GetString(fileName);
-                    LuaDLL.Lua.lua_pushstring(L, o);
+                    string settingName = LuaDLL.Lua.lua_tostring(L, 2);
+                    string gen_ret = helper.GetString(settingName);
+                    LuaDLL.Lua.lua_pushstring(L, gen_ret);
                     return 1;
                 }
-                if (num == 3
+                if (argCount == 3
                     && (LuaDLL.Lua.lua_isnil(L, 2) || LuaDLL.Lua.lua_type(L, 2) == LuaTypes.LUA_TSTRING)
                     && (LuaDLL.Lua.lua_isnil(L, 3) || LuaDLL.Lua.lua_type(L, 3) == LuaTypes.LUA_TSTRING))
                 {
-                    string fileName2 = LuaDLL.Lua.lua_tostring(L, 2);
+                    string settingName = LuaDLL.Lua.lua_tostring(L, 2);
                     string defaultValue = LuaDLL.Lua.lua_tostring(L, 3);
-                    string o2 = obj.GetString(fileName2, defaultValue);
-                    LuaDLL.Lua.lua_pushstring(L, o2);
+                    string gen_ret = helper.GetString(settingName, defaultValue);
+                    LuaDLL.Lua.lua_pushstring(L, gen_ret);
                     return 1;
                 }
-                result = LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetString!");
+                return LuaDLL.Lua.luaL_error(L, "invalid arguments to UnityGameFramework.Runtime.DefaultSettingHelper.GetString!");
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_HasSetting(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
                 // Arguments are not counted or type-checked in this method. Whatever sits at index
                 // 2 is converted, so a missing key reads as nil.
-                string fileName = LuaDLL.Lua.lua_tostring(L, 2);
-                bool o = obj.HasSetting(fileName);
-                LuaDLL.Lua.lua_pushboolean(L, o);
-                result = 1;
+                string settingName = LuaDLL.Lua.lua_tostring(L, 2);
+                bool gen_ret = helper.HasSetting(settingName);
+                LuaDLL.Lua.lua_pushboolean(L, gen_ret);
+                return 1;
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_Load(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
                 // The bool result from Load is handed to the script as is, and nothing is thrown
                 // here on failure.
-                bool o = obj.Load();
-                LuaDLL.Lua.lua_pushboolean(L, o);
-                result = 1;
+                bool gen_ret = helper.Load();
+                LuaDLL.Lua.lua_pushboolean(L, gen_ret);
+                return 1;
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         public static void __Register(IntPtr L)
@@ -294,21 +278,21 @@ namespace XLua.CSObjectWrap
             Utils.BeginObjectRegister(typeof(DefaultSettingHelper), L, translator, 0, 15, 0, 0);
             // -3 is the method table that BeginObjectRegister left on the stack. Each name here is
             // what Lua scripts call with colon syntax, e.g. helper:GetInt("k").
-            Utils.RegisterFunc(L, -3, "Load", new LuaDLL.lua_CSFunction(_m_Load));
-            Utils.RegisterFunc(L, -3, "Save", new LuaDLL.lua_CSFunction(_m_Save));
-            Utils.RegisterFunc(L, -3, "HasSetting", new LuaDLL.lua_CSFunction(_m_HasSetting));
-            Utils.RegisterFunc(L, -3, "RemoveSetting", new LuaDLL.lua_CSFunction(_m_RemoveSetting));
-            Utils.RegisterFunc(L, -3, "RemoveAllSettings", new LuaDLL.lua_CSFunction(_m_RemoveAllSettings));
-            Utils.RegisterFunc(L, -3, "GetBool", new LuaDLL.lua_CSFunction(_m_GetBool));
-            Utils.RegisterFunc(L, -3, "SetBool", new LuaDLL.lua_CSFunction(_m_SetBool));
-            Utils.RegisterFunc(L, -3, "GetInt", new LuaDLL.lua_CSFunction(_m_GetInt));
-            Utils.RegisterFunc(L, -3, "SetInt", new LuaDLL.lua_CSFunction(_m_SetInt));
-            Utils.RegisterFunc(L, -3, "GetFloat", new LuaDLL.lua_CSFunction(_m_GetFloat));
-            Utils.RegisterFunc(L, -3, "SetFloat", new LuaDLL.lua_CSFunction(_m_SetFloat));
-            Utils.RegisterFunc(L, -3, "GetString", new LuaDLL.lua_CSFunction(_m_GetString));
-            Utils.RegisterFunc(L, -3, "SetString", new LuaDLL.lua_CSFunction(_m_SetString));
-            Utils.RegisterFunc(L, -3, "GetObject", new LuaDLL.lua_CSFunction(_m_GetObject));
-            Utils.RegisterFunc(L, -3, "SetObject", new LuaDLL.lua_CSFunction(_m_SetObject));
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Load", _m_Load);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Save", _m_Save);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "HasSetting", _m_HasSetting);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "RemoveSetting", _m_RemoveSetting);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "RemoveAllSettings", _m_RemoveAllSettings);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetBool", _m_GetBool);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetBool", _m_SetBool);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetInt", _m_GetInt);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetInt", _m_SetInt);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetFloat", _m_GetFloat);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetFloat", _m_SetFloat);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetString", _m_GetString);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetString", _m_SetString);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetObject", _m_GetObject);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetObject", _m_SetObject);
             Utils.EndObjectRegister(typeof(DefaultSettingHelper), L, translator, null, null, null, null, null);
             // __CreateInstance is what runs when a script calls DefaultSettingHelper() on the
             // class table.
@@ -319,167 +303,151 @@ namespace XLua.CSObjectWrap
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_RemoveAllSettings(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                obj.RemoveAllSettings();
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                helper.RemoveAllSettings();
                 // 0 results, so the call yields nothing in Lua.
-                result = 0;
+                return 0;
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_RemoveSetting(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                string fileName = LuaDLL.Lua.lua_tostring(L, 2);
-                obj.RemoveSetting(fileName);
-                result = 0;
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                string settingName = LuaDLL.Lua.lua_tostring(L, 2);
+                helper.RemoveSetting(settingName);
+                return 0;
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_Save(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
                 // The bool result from Save is handed to the script as is, in the same way as
                 // Load.
-                bool o = obj.Save();
-                LuaDLL.Lua.lua_pushboolean(L, o);
-                result = 1;
+                bool gen_ret = helper.Save();
+                LuaDLL.Lua.lua_pushboolean(L, gen_ret);
+                return 1;
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_SetBool(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                string fileName = LuaDLL.Lua.lua_tostring(L, 2);
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                string settingName = LuaDLL.Lua.lua_tostring(L, 2);
                 // This follows Lua truth: only nil and false give false. The number 0 or an empty
                 // string gives true.
                 bool boolValue = LuaDLL.Lua.lua_toboolean(L, 3);
-                obj.SetBool(fileName, boolValue);
-                result = 0;
+                helper.SetBool(settingName, boolValue);
+                return 0;
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_SetFloat(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                string fileName = LuaDLL.Lua.lua_tostring(L, 2);
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                string settingName = LuaDLL.Lua.lua_tostring(L, 2);
                 // This narrows from double to float, the same as in GetFloat. The value read back
                 // may differ slightly from the one written.
                 float floatValue = (float)LuaDLL.Lua.lua_tonumber(L, 3);
-                obj.SetFloat(fileName, floatValue);
-                result = 0;
+                helper.SetFloat(settingName, floatValue);
+                return 0;
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_SetInt(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                string fileName = LuaDLL.Lua.lua_tostring(L, 2);
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                string settingName = LuaDLL.Lua.lua_tostring(L, 2);
                 // Only the integer part survives the conversion to a C# int.
                 int intValue = LuaDLL.Lua.xlua_tointeger(L, 3);
-                obj.SetInt(fileName, intValue);
-                result = 0;
+                helper.SetInt(settingName, intValue);
+                return 0;
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_SetObject(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                string fileName = LuaDLL.Lua.lua_tostring(L, 2);
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                string settingName = LuaDLL.Lua.lua_tostring(L, 2);
                 // Index 3 is taken as a plain object. Its C# type is whatever the translator maps
                 // the Lua value to, so reading it back with GetObject needs a matching Type.
                 object objectValue = translator.GetObject(L, 3, typeof(object));
-                obj.SetObject(fileName, objectValue);
-                result = 0;
+                helper.SetObject(settingName, objectValue);
+                return 0;
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
 
         [MonoPInvokeCallback(typeof(LuaDLL.lua_CSFunction))]
         private static int _m_SetString(IntPtr L)
         {
-            int result;
             try
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                DefaultSettingHelper obj = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
-                string fileName = LuaDLL.Lua.lua_tostring(L, 2);
+                DefaultSettingHelper helper = (DefaultSettingHelper)translator.FastGetCSObj(L, 1);
+                string settingName = LuaDLL.Lua.lua_tostring(L, 2);
                 string stringValue = LuaDLL.Lua.lua_tostring(L, 3);
-                obj.SetString(fileName, stringValue);
-                result = 0;
+                helper.SetString(settingName, stringValue);
+                return 0;
             }
             catch (Exception exception)
             {
-                result = LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
+                return LuaDLL.Lua.luaL_error(L, "c# exception:" + exception);
             }
-            return result;
         }
     }
 }
